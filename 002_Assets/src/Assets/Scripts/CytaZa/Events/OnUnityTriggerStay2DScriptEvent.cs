@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+using CytaZa;
+
+namespace CytaZa
+{
+	[ScriptNode("Events/Unity/Component/On Unity Trigger Stay 2D", "This event occurs whenever this component has its OnTriggerStay2D method called.", AllowInFunctions = false, Flags = ScriptNode.NodeFlags.AllowOnlyOne, UnityDocsFunction = "MonoBehaviour.OnTriggerStay2D")]
+	internal sealed class OnUnityTriggerStay2DScriptEvent : ScriptEvent
+	{
+		[ScriptPort("other", "The other collider.")]
+		private OutputPort<Collider2D> other = new OutputPort<Collider2D>();
+
+		internal void Invoke(Collider2D other)
+		{
+			if(!IsBusy)
+			{
+				this.other.Value = other;
+
+				OnEventOccured();
+			}
+		}
+	}
+}

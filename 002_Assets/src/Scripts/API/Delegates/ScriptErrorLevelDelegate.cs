@@ -1,0 +1,4 @@
+namespace CytaZa
+{
+    public enum ScriptErrorLevel { Error, Warning }
+}

@@ -1,0 +1,4 @@
+namespace CytaZa
+{
+    public delegate void ScriptFunctionDelegate(ScriptFunction func);
+}

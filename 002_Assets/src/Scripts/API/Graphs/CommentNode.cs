@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace CytaZa
+{
+    public enum CommentType { None, Box }
+}

@@ -1,0 +1,7 @@
+namespace CytaZa
+{
+    public interface IInputLinkedPort
+    {
+        void UpdateLinkedPort();
+    }
+}

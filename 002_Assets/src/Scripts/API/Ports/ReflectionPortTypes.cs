@@ -1,0 +1,7 @@
+namespace CytaZa
+{
+    public enum ReflectionPortTypes
+    {
+        Field, Property, Method,
+    }
+}

@@ -1,0 +1,8 @@
+namespace CytaZa
+{
+    interface IDebuggerCallbacks
+    {
+        void OnPausedOnNode(ScriptNode node);
+        void OnPauseChanged(bool isPaused);
+    }
+}

@@ -1,0 +1,8 @@
+namespace CytaZa
+{
+    public interface IScriptExecutor
+    {
+        void ExecuteTriggers();
+        void AddTriggerToQueue(TriggerPort trigger);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CytaZa
+{
+    public interface IParseUtility
+    {
+        Object FindObjectByIndex(int index);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace CytaZa
+{
+	[ScriptNode("Actions/Unity/Assets/Material/Material Disable Keyword", "Disables a keyword in a Material.", UnityDocsFunction = "Material.DisableKeyword")]
+	sealed class MaterialCallDisableKeyword : ScriptAction
+	{
+		[ScriptPort("material", "The Material.")]
+		InputPort<Material> material = new InputPort<Material>();
+
+		[ScriptPort("keyword", "The keyword.")]
+		InputPort<string> keyword = new InputPort<string>();
+
+		protected override void OnExecuted()
+		{
+            var m = material.GetValue();
+            var k = keyword.GetValue();
+            if (m != null)
+                m.DisableKeyword(k);
+            SetAsDone();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace CytaZa
+{
+    public enum DebugLogLevels
+    {
+        Info,
+        Warning,
+        Error
+    }
+}

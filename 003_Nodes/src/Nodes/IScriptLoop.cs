@@ -1,0 +1,7 @@
+namespace CytaZa
+{
+    public interface IScriptLoop
+    {
+        void BreakLoop();
+    }
+}

@@ -1,0 +1,8 @@
+namespace CytaZa
+{
+    public enum ScreenSleepTimeout
+    {
+        SystemDefault,
+        NeverSleep
+    }
+}

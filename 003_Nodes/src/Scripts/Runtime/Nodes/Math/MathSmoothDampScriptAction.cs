@@ -1,0 +1,36 @@
+using UnityEngine;
+
+namespace CytaZa
+{
+    [ScriptNode("Actions/Math/Float/Math Smooth Damping", "Moves between two values smoothly.", UnityDocsFunction = "Mathf.SmoothDamp")]
+    internal sealed class MathSmoothDampScriptAction : ScriptAction
+    {
+        [ScriptPort("current", "The current value.")]
+        private InputPort<float> current = new InputPort<float>();
+
+        [ScriptPort("target", "The target value.")]
+        private InputPort<float> target = new InputPort<float>();
+
+        [ScriptPort("velocityVar", "The velocity variable.")]
+        private InputPort<ScriptVariable<float>> velocityVariable = new InputPort<ScriptVariable<float>>();
+
+        [ScriptPort("smoothTime", "The approximate time it takes to finish the transition.")]
+        private InputPort<float> smoothTime = new InputPort<float>();
+
+        [ScriptPort("result", "The resulting value.")]
+        private OutputPort<float> result = new OutputPort<float>();
+
+        protected override void OnExecuted()
+        {
+            var velVarResult = velocityVariable.GetValue();
+            float velocity = velVarResult != null ? velVarResult.Value : 0f;
+            result.Value = Mathf.SmoothDamp(current, target, ref velocity, smoothTime);
+
+            if (velVarResult != null)
+            {
+                velVarResult.Value = velocity;
+            }
+            SetAsDone();
+        }
+    }
+}

@@ -1,0 +1,37 @@
+namespace CytaZa
+{
+	using System;
+	using CytaZa;
+	using UnityEngine;
+	using System.Globalization;
+
+	[ScriptNodeAttribute("Actions/System/DateTime/DateTime Parse Exact #2", "Calls the Parse Exact in Date Time. Overload #2.", MicrosoftDocsFunction = "system.datetime.parseexact")]
+	internal sealed class DateTimeCallParseExact1 : ScriptAction
+	{
+		[ScriptPortAttribute("s", "The s parameter.")]
+		private InputPort<string> s = new InputPort<string>();
+		
+		[ScriptPortAttribute("format", "The format parameter.")]
+		private InputPort<string> format = new InputPort<string>();
+		
+		[ScriptPortAttribute("provider", "The provider parameter.")]
+		private InputPort<IFormatProvider> provider = new InputPort<IFormatProvider>();
+		
+		[ScriptPortAttribute("style", "The style parameter.")]
+		private InputPort<DateTimeStyles> style = new InputPort<DateTimeStyles>();
+		
+		[ScriptPortAttribute("result", "The return value.")]
+		private OutputPort<DateTime> result = new OutputPort<DateTime>();
+		
+		protected override void OnExecuted()
+        {
+            string s = this.s.GetValue();
+            string format = this.format.GetValue();
+            IFormatProvider provider = this.provider.GetValue();
+            DateTimeStyles style = this.style.GetValue();
+            DateTime result = DateTime.ParseExact(s, format, provider, style);
+            this.result.Value = result;
+            SetAsDone();
+        }
+	}
+}

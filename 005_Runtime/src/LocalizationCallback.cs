@@ -1,0 +1,7 @@
+namespace Localization
+{
+	/// <summary>
+	/// Localization callback delegate.
+	/// </summary>
+	public delegate void LocalizationCallback();
+}

@@ -1,0 +1,6 @@
+namespace Nfc
+{
+    public delegate void NewTagScanned(NfcRecord record);
+
+    public delegate void NfcCallback();
+}

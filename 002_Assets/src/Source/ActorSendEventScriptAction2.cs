@@ -1,4 +1,3 @@
-using CytaZa.Extras;
 using UnityEngine;
 
 namespace CytaZa

@@ -1,6 +1,5 @@
 using System;
 
-using CytaZa.Extras;
 using UnityEngine;
 
 namespace CytaZa

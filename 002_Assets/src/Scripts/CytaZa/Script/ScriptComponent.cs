@@ -126,7 +126,7 @@ namespace CytaZa
 					// Execute awake event(s).
 					if (onAwake != null)
 					{
-						onAwake();
+						onAwake.Invoke();
 						loadedScript.ExecuteTriggers();
 					}
 				}
@@ -156,7 +156,7 @@ namespace CytaZa
 				CheckChangedStage();
 				if (onStart != null)
 				{
-					onStart();
+					onStart.Invoke();
 					loadedScript.ExecuteTriggers();
 				}
 			}
@@ -173,7 +173,7 @@ namespace CytaZa
 				CheckChangedStage();
 				if (onEnable != null)
 				{
-					onEnable();
+					onEnable.Invoke();
 				}
 			}
 		}
@@ -189,7 +189,7 @@ namespace CytaZa
 				CheckChangedStage();
 				if (onDisable != null)
 				{
-					onDisable();
+					onDisable.Invoke();
 					loadedScript.ExecuteTriggers();
 				}
 				CheckChangedStage();
@@ -211,7 +211,7 @@ namespace CytaZa
 				CheckChangedStage();
 				if (onDestroy != null)
 				{
-					onDestroy();
+					onDestroy.Invoke();
 					loadedScript.ExecuteTriggers();
 				}
 
@@ -230,7 +230,7 @@ namespace CytaZa
 			if (CanInvoke && onApplicationFocus != null)
 			{
 				CheckChangedStage();
-				if (onApplicationFocus != null) onApplicationFocus (focusStatus);
+				if (onApplicationFocus != null) onApplicationFocus.Invoke(focusStatus);
 			}
 		}
 
@@ -239,7 +239,7 @@ namespace CytaZa
 			if (CanInvoke && onApplicationPause != null)
 			{
 				CheckChangedStage();
-				if (onApplicationPause != null) onApplicationPause (pauseStatus);
+				if (onApplicationPause != null) onApplicationPause.Invoke(pauseStatus);
 			}
 		}
 
@@ -248,7 +248,7 @@ namespace CytaZa
 			if (CanInvoke && onApplicationQuit != null)
 			{
 				CheckChangedStage();
-				if (onApplicationQuit != null) onApplicationQuit();
+				if (onApplicationQuit != null) onApplicationQuit.Invoke();
 			}
 		}
 
@@ -261,7 +261,7 @@ namespace CytaZa
 					CheckChangedStage();
 					if (onUpdate != null)
 					{
-						onUpdate();
+						onUpdate.Invoke();
 					}
 
 					loadedScript.Update (Time.deltaTime);
@@ -286,7 +286,7 @@ namespace CytaZa
 
 				if (onLateUpdate != null)
 				{
-					onLateUpdate();
+					onLateUpdate.Invoke();
 					loadedScript.ExecuteTriggers();
 				}
 			}
@@ -300,7 +300,7 @@ namespace CytaZa
 
 				if (onFixedUpdate != null)
 				{
-					onFixedUpdate();
+					onFixedUpdate.Invoke();
 					loadedScript.ExecuteTriggers();
 				}
 			}
@@ -315,7 +315,7 @@ namespace CytaZa
 
 				if (onSceneLoaded != null)
 				{
-					onSceneLoaded (scene, mode);
+					onSceneLoaded.Invoke(scene, mode);
 					loadedScript.ExecuteTriggers();
 				}
 			}
@@ -332,7 +332,7 @@ namespace CytaZa
 
 				if (onSceneUnloaded != null)
 				{
-					onSceneUnloaded (scene);
+					onSceneUnloaded.Invoke(scene);
 					loadedScript.ExecuteTriggers();
 				}
 			}
@@ -345,7 +345,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onCollisionEnter != null)
 			{
 				CheckChangedStage();
-				if (onCollisionEnter != null) onCollisionEnter (collision);
+				if (onCollisionEnter != null) onCollisionEnter.Invoke(collision);
 			}
 		}
 
@@ -354,7 +354,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onCollisionExit != null)
 			{
 				CheckChangedStage();
-				if (onCollisionExit != null) onCollisionExit (collision);
+				if (onCollisionExit != null) onCollisionExit.Invoke(collision);
 			}
 		}
 
@@ -363,7 +363,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onCollisionStay != null)
 			{
 				CheckChangedStage();
-				if (onCollisionStay != null) onCollisionStay (collision);
+				if (onCollisionStay != null) onCollisionStay.Invoke(collision);
 			}
 		}
 
@@ -372,7 +372,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onCollisionEnter2D != null)
 			{
 				CheckChangedStage();
-				if (onCollisionEnter2D != null) onCollisionEnter2D (collision);
+				if (onCollisionEnter2D != null) onCollisionEnter2D.Invoke(collision);
 			}
 		}
 
@@ -381,7 +381,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onCollisionExit2D != null)
 			{
 				CheckChangedStage();
-				if (onCollisionExit2D != null) onCollisionExit2D (collision);
+				if (onCollisionExit2D != null) onCollisionExit2D.Invoke(collision);
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onCollisionStay2D != null)
 			{
 				CheckChangedStage();
-				if (onCollisionStay2D != null) onCollisionStay2D (collision);
+				if (onCollisionStay2D != null) onCollisionStay2D.Invoke(collision);
 			}
 		}
 
@@ -399,7 +399,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onTriggerEnter != null)
 			{
 				CheckChangedStage();
-				if (onTriggerEnter != null) onTriggerEnter (collider);
+				if (onTriggerEnter != null) onTriggerEnter.Invoke(collider);
 			}
 		}
 
@@ -408,7 +408,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onTriggerExit != null)
 			{
 				CheckChangedStage();
-				if (onTriggerExit != null) onTriggerExit (collider);
+				if (onTriggerExit != null) onTriggerExit.Invoke(collider);
 			}
 		}
 
@@ -417,7 +417,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onTriggerStay != null)
 			{
 				CheckChangedStage();
-				if (onTriggerStay != null) onTriggerStay (collider);
+				if (onTriggerStay != null) onTriggerStay.Invoke(collider);
 			}
 		}
 
@@ -426,7 +426,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onTriggerEnter2D != null)
 			{
 				CheckChangedStage();
-				if (onTriggerEnter2D != null) onTriggerEnter2D (collider);
+				if (onTriggerEnter2D != null) onTriggerEnter2D.Invoke(collider);
 			}
 		}
 
@@ -435,7 +435,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onTriggerExit2D != null)
 			{
 				CheckChangedStage();
-				if (onTriggerExit2D != null) onTriggerExit2D (collider);
+				if (onTriggerExit2D != null) onTriggerExit2D.Invoke(collider);
 			}
 		}
 
@@ -444,7 +444,7 @@ namespace CytaZa
 			if (loadedScript != null && loadedScript.IsActive && onTriggerStay2D != null)
 			{
 				CheckChangedStage();
-				if (onTriggerStay2D != null) onTriggerStay2D (collider);
+				if (onTriggerStay2D != null) onTriggerStay2D.Invoke(collider);
 			}
 		}
 
@@ -455,7 +455,7 @@ namespace CytaZa
 				CheckChangedStage();
 				if (onDrawGizmos != null)
 				{
-					onDrawGizmos();
+					onDrawGizmos.Invoke();
 					loadedScript.ExecuteTriggers();
 				}
 			}
@@ -468,7 +468,7 @@ namespace CytaZa
 				CheckChangedStage();
 				if (onDrawGizmosSelected != null)
 				{
-					onDrawGizmosSelected();
+					onDrawGizmosSelected.Invoke();
 					loadedScript.ExecuteTriggers();
 				}
 			}

@@ -277,18 +277,4 @@ namespace CytaZa
             yield return input;
         }
     }
-
-    /// <summary>
-    /// The output return of this function.
-    /// </summary>
-    public abstract class FuncReturnScriptAction : ScriptAction
-    {
-        public abstract bool IsOriginal { get; }
-        public abstract FuncReturnScriptAction OriginalPort { get; }
-        public abstract InputPort<string> NameInput { get; }
-        public abstract InputPort<string> DescInput { get; }
-        public abstract OutputPort ReturnOutput { get; }
-
-        protected abstract bool SetOverrideOutput(OutputPort output);
-    }
 }

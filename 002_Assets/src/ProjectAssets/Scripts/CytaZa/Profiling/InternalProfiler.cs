@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 
 namespace CytaZa

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using CytaZa;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>Plays the scene's part: holders made in code with their saved fields set before Awake, and the log collected.</summary>
+    internal sealed class Host : IDisposable
+    {
+        public readonly List<string> Log = new List<string>();
+
+        public Host()
+        {
+            EngineHost.Reset();
+            Application.logMessageReceived += OnLog;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            EngineHost.Reset();
+        }
+
+        private void OnLog(string condition, string stackTrace, LogType type)
+        {
+            Log.Add(type == LogType.Log ? condition : type + ": " + condition);
+        }
+
+        /// <summary>A script file's text with a new GUID, so that ScriptManager's cache gives each test its own script.</summary>
+        public static TextAsset Asset(string body, string name = "test")
+        {
+            return new TextAsset("<script guid=" + Guid.NewGuid() + ">\n" + body.Replace("\r", "") + "\n</script>\n") { name = name };
+        }
+
+        public static T AddHolder<T>(GameObject go, TextAsset asset, params (string field, object value)[] fields) where T : MonoBehaviour
+        {
+            bool active = go.activeSelf;
+            go.SetActive(false);
+            T holder = go.AddComponent<T>();
+            ScriptBrowser browser = new ScriptBrowser();
+            browser.scriptAsset = asset;
+            Set(holder, "script", browser);
+            foreach (var (field, value) in fields) Set(holder, field, value);
+            go.SetActive(active);
+            return holder;
+        }
+
+        public static ScriptComponent Run(TextAsset asset, string objectName = "holder")
+        {
+            return AddHolder<ScriptComponent>(new GameObject(objectName), asset);
+        }
+
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        public static void Frames(int n)
+        {
+            EngineHost.RunFrames(n);
+        }
+    }
+}

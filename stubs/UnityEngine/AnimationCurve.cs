@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Keyframe
+    public partial struct Keyframe
     {
         public float time;
         public float value;
@@ -23,7 +23,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public class AnimationCurve
+    public partial class AnimationCurve
     {
         private Keyframe[] keyframes;
 

@@ -5,36 +5,36 @@ namespace UnityEngine
 {
 	/// <summary>Makes a non-public field serialized: Instantiate copies it.</summary>
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
+	public sealed partial class SerializeField : Attribute
 	{
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeReference : Attribute
+	public sealed partial class SerializeReference : Attribute
 	{
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
+	public sealed partial class HideInInspector : Attribute
 	{
 	}
 
 	/// <summary>Base of the attributes that change how a field shows in the inspector.</summary>
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public abstract class PropertyAttribute : Attribute
+	public abstract partial class PropertyAttribute : Attribute
 	{
 		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
-	public class TooltipAttribute : PropertyAttribute
+	public partial class TooltipAttribute : PropertyAttribute
 	{
 		public readonly string tooltip;
 		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public sealed class RangeAttribute : PropertyAttribute
+	public sealed partial class RangeAttribute : PropertyAttribute
 	{
 		public readonly float min;
 		public readonly float max;
@@ -42,7 +42,7 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public sealed class MultilineAttribute : PropertyAttribute
+	public sealed partial class MultilineAttribute : PropertyAttribute
 	{
 		public readonly int lines;
 		public MultilineAttribute() { lines = 3; }
@@ -50,7 +50,7 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public sealed class TextAreaAttribute : PropertyAttribute
+	public sealed partial class TextAreaAttribute : PropertyAttribute
 	{
 		public readonly int minLines;
 		public readonly int maxLines;
@@ -59,14 +59,14 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
-	public class HeaderAttribute : PropertyAttribute
+	public partial class HeaderAttribute : PropertyAttribute
 	{
 		public readonly string header;
 		public HeaderAttribute(string header) { this.header = header; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
-	public class SpaceAttribute : PropertyAttribute
+	public partial class SpaceAttribute : PropertyAttribute
 	{
 		public readonly float height;
 		public SpaceAttribute() { height = 8f; }
@@ -74,7 +74,7 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
-	public sealed class AddComponentMenu : Attribute
+	public sealed partial class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { componentMenu = menuName; }
 		public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
@@ -84,7 +84,7 @@ namespace UnityEngine
 
 	/// <summary>AddComponent adds the required components first.</summary>
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
-	public sealed class RequireComponent : Attribute
+	public sealed partial class RequireComponent : Attribute
 	{
 		public Type m_Type0;
 		public Type m_Type1;
@@ -97,22 +97,22 @@ namespace UnityEngine
 
 	/// <summary>AddComponent refuses a second component of such a type.</summary>
 	[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
-	public sealed class DisallowMultipleComponent : Attribute
+	public sealed partial class DisallowMultipleComponent : Attribute
 	{
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute
+	public sealed partial class ExecuteInEditMode : Attribute
 	{
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteAlways : Attribute
+	public sealed partial class ExecuteAlways : Attribute
 	{
 	}
 
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-	public sealed class ContextMenu : Attribute
+	public sealed partial class ContextMenu : Attribute
 	{
 		public readonly string menuItem;
 		public readonly bool validate;
@@ -124,7 +124,7 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
-	public sealed class CreateAssetMenuAttribute : Attribute
+	public sealed partial class CreateAssetMenuAttribute : Attribute
 	{
 		public string menuName { get; set; }
 		public string fileName { get; set; }
@@ -138,7 +138,7 @@ namespace UnityEngine
 		void OnAfterDeserialize();
 	}
 
-	internal static class Attributes
+	internal static partial class Attributes
 	{
 		/// <summary>Whether a component of type 'added' may not join one of type 'existing' (DisallowMultipleComponent on a shared base).</summary>
 		internal static bool DisallowsTogether(Type existing, Type added)
@@ -155,7 +155,7 @@ namespace UnityEngine
 namespace UnityEngine.Serialization
 {
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
-	public class FormerlySerializedAsAttribute : Attribute
+	public partial class FormerlySerializedAsAttribute : Attribute
 	{
 		private readonly string m_oldName;
 		public FormerlySerializedAsAttribute(string oldName) { m_oldName = oldName; }

@@ -43,7 +43,7 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
 	/// <summary>The stand-in's own host API: runs frames and holds the settings a host sets. See the top of this file.</summary>
-	public static class EngineHost
+	public static partial class EngineHost
 	{
 		public static float DeltaTime = 1f / 60f;
 		public static RuntimePlatform Platform = DefaultPlatform();
@@ -193,7 +193,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Frame timing. The host sets the frame length with EngineHost.DeltaTime.</summary>
-	public static class Time
+	public static partial class Time
 	{
 		private static double s_Time;
 		private static double s_UnscaledTime;
@@ -284,12 +284,12 @@ namespace UnityEngine
 
 	#region Yield instructions
 
-	public class YieldInstruction
+	public partial class YieldInstruction
 	{
 	}
 
 	/// <summary>A running coroutine; yield it to wait for it to finish.</summary>
-	public sealed class Coroutine : YieldInstruction
+	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal enum Wait { None, NextFrame, Seconds, Fixed, EndOfFrame, Custom, Async, Child }
 
@@ -307,21 +307,21 @@ namespace UnityEngine
 		internal Coroutine() { }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed partial class WaitForSeconds : YieldInstruction
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
+	public sealed partial class WaitForFixedUpdate : YieldInstruction
 	{
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed partial class WaitForEndOfFrame : YieldInstruction
 	{
 	}
 
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract partial class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
 		public object Current => null;
@@ -330,7 +330,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Waits for the given seconds of unscaled time (the stand-in's real time is the frames' unscaled time).</summary>
-	public class WaitForSecondsRealtime : CustomYieldInstruction
+	public partial class WaitForSecondsRealtime : CustomYieldInstruction
 	{
 		private double m_WaitUntil = -1;
 
@@ -352,14 +352,14 @@ namespace UnityEngine
 		public override void Reset() { m_WaitUntil = -1; }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
+	public sealed partial class WaitUntil : CustomYieldInstruction
 	{
 		private readonly Func<bool> m_Predicate;
 		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
 		public override bool keepWaiting => !m_Predicate();
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
+	public sealed partial class WaitWhile : CustomYieldInstruction
 	{
 		private readonly Func<bool> m_Predicate;
 		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
@@ -367,7 +367,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>An operation that completes over frames (scene loads). Yield it to wait for it.</summary>
-	public class AsyncOperation : YieldInstruction
+	public partial class AsyncOperation : YieldInstruction
 	{
 		internal bool m_IsDone;
 		internal float m_Progress;
@@ -405,7 +405,7 @@ namespace UnityEngine
 	#endregion
 
 	/// <summary>Finds and calls messages by name, like Unity: on the most-derived declaration, public or not.</summary>
-	internal static class Messages
+	internal static partial class Messages
 	{
 		private static readonly Dictionary<(Type, string), MethodInfo[]> s_Cache = new Dictionary<(Type, string), MethodInfo[]>();
 		private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -507,7 +507,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The stand-in's object registry and lifecycle.</summary>
-	internal static class Engine
+	internal static partial class Engine
 	{
 		[ThreadStatic] internal static GameObject s_ConstructingGameObject;
 
@@ -1219,7 +1219,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Copies serialized field values the way Unity's serialization does for Instantiate.</summary>
-	internal static class Cloning
+	internal static partial class Cloning
 	{
 		private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -1319,7 +1319,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Runs coroutines the way Unity's player loop does.</summary>
-	internal static class Coroutines
+	internal static partial class Coroutines
 	{
 		private static readonly List<Coroutine> s_Active = new List<Coroutine>();
 
@@ -1526,7 +1526,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>MonoBehaviour.Invoke and InvokeRepeating.</summary>
-	internal static class Invokes
+	internal static partial class Invokes
 	{
 		private sealed class Entry
 		{

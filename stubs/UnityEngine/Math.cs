@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public struct Vector2 : IEquatable<Vector2>, IFormattable
+	public partial struct Vector2 : IEquatable<Vector2>, IFormattable
 	{
 		public const float kEpsilon = 1E-05f;
 		public const float kEpsilonNormalSqrt = 1E-15f;
@@ -142,7 +142,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Vector3 : IEquatable<Vector3>, IFormattable
+	public partial struct Vector3 : IEquatable<Vector3>, IFormattable
 	{
 		public const float kEpsilon = 1E-05f;
 		public const float kEpsilonNormalSqrt = 1E-15f;
@@ -359,7 +359,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Vector4 : IEquatable<Vector4>, IFormattable
+	public partial struct Vector4 : IEquatable<Vector4>, IFormattable
 	{
 		public const float kEpsilon = 1E-05f;
 
@@ -439,7 +439,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Quaternion : IEquatable<Quaternion>, IFormattable
+	public partial struct Quaternion : IEquatable<Quaternion>, IFormattable
 	{
 		public const float kEpsilon = 1E-06f;
 
@@ -693,7 +693,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Matrix4x4 : IEquatable<Matrix4x4>, IFormattable
+	public partial struct Matrix4x4 : IEquatable<Matrix4x4>, IFormattable
 	{
 		// Field names as Unity's: mRowColumn.
 		public float m00, m10, m20, m30;
@@ -977,7 +977,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Color : IEquatable<Color>, IFormattable
+	public partial struct Color : IEquatable<Color>, IFormattable
 	{
 		public float r;
 		public float g;
@@ -1080,7 +1080,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Color32 : IFormattable
+	public partial struct Color32 : IFormattable
 	{
 		public byte r;
 		public byte g;
@@ -1117,7 +1117,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Rect : IEquatable<Rect>, IFormattable
+	public partial struct Rect : IEquatable<Rect>, IFormattable
 	{
 		private float m_XMin;
 		private float m_YMin;
@@ -1204,7 +1204,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Bounds : IEquatable<Bounds>, IFormattable
+	public partial struct Bounds : IEquatable<Bounds>, IFormattable
 	{
 		private Vector3 m_Center;
 		private Vector3 m_Extents;
@@ -1281,7 +1281,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Ray : IFormattable
+	public partial struct Ray : IFormattable
 	{
 		private Vector3 m_Origin;
 		private Vector3 m_Direction;
@@ -1302,7 +1302,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct LayerMask
+	public partial struct LayerMask
 	{
 		private int m_Mask;
 
@@ -1341,7 +1341,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Mathf
+	public static partial class Mathf
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
@@ -1590,9 +1590,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>Unity's Random: a seedable xorshift128 generator (InitState sets the seed).</summary>
-	public static class Random
+	public static partial class Random
 	{
-		public struct State
+		public partial struct State
 		{
 			internal uint s0, s1, s2, s3;
 		}

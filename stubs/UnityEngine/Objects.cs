@@ -36,7 +36,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Base of everything the engine owns. A destroyed object compares equal to null, and converts to false.
 	/// </summary>
-	public class Object
+	public partial class Object
 	{
 		private static int s_NextInstanceID;
 
@@ -223,7 +223,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A GameObject: a name, a tag, a layer, an active state, a Transform and components.</summary>
-	public sealed class GameObject : Object
+	public sealed partial class GameObject : Object
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal Transform m_Transform;
@@ -600,7 +600,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Base of everything attached to a GameObject.</summary>
-	public class Component : Object
+	public partial class Component : Object
 	{
 		internal GameObject m_GameObject;
 		internal bool m_Awoken;
@@ -664,7 +664,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Position, rotation and scale of a GameObject, and its place in the hierarchy.</summary>
-	public class Transform : Component, IEnumerable
+	public partial class Transform : Component, IEnumerable
 	{
 		internal Transform m_Parent;
 		internal readonly List<Transform> m_Children = new List<Transform>();
@@ -968,7 +968,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A component that can be enabled and disabled.</summary>
-	public class Behaviour : Component
+	public partial class Behaviour : Component
 	{
 		internal bool m_Enabled = true;
 		internal bool m_EnableCalled;
@@ -988,7 +988,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The base of script components: messages by name, coroutines and Invoke.</summary>
-	public class MonoBehaviour : Behaviour
+	public partial class MonoBehaviour : Behaviour
 	{
 		internal bool m_Started;
 
@@ -1045,7 +1045,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A data object that lives outside of GameObjects.</summary>
-	public class ScriptableObject : Object
+	public partial class ScriptableObject : Object
 	{
 		public ScriptableObject()
 		{
@@ -1076,7 +1076,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A text file asset: its text and its bytes.</summary>
-	public class TextAsset : Object
+	public partial class TextAsset : Object
 	{
 		private readonly byte[] m_Bytes;
 		private string m_Text;
@@ -1116,7 +1116,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A camera. Nothing is rendered; the components of an enabled camera get OnRenderImage each frame.</summary>
-	public sealed class Camera : Behaviour
+	public sealed partial class Camera : Behaviour
 	{
 		/// <summary>The first enabled camera tagged "MainCamera" on an active GameObject.</summary>
 		public static Camera main
@@ -1140,20 +1140,20 @@ namespace UnityEngine
 	}
 
 	/// <summary>A 3D collider: keeps what is set on it; there is no physics simulation.</summary>
-	public class Collider : Component
+	public partial class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 	}
 
 	/// <summary>A 2D collider: keeps what is set on it; there is no physics simulation.</summary>
-	public class Collider2D : Behaviour
+	public partial class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
 	}
 
 	/// <summary>Data of a 3D collision. A host builds one to send OnCollisionEnter and the like.</summary>
-	public class Collision
+	public partial class Collision
 	{
 		public Collision() { }
 
@@ -1170,7 +1170,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Data of a 2D collision. A host builds one to send OnCollisionEnter2D and the like.</summary>
-	public class Collision2D
+	public partial class Collision2D
 	{
 		public Collision2D() { }
 
@@ -1189,7 +1189,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The data an animation event carries to its receiver.</summary>
-	public sealed class AnimationEvent
+	public sealed partial class AnimationEvent
 	{
 		public string stringParameter { get; set; } = "";
 		public float floatParameter { get; set; }
@@ -1201,14 +1201,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>Base of textures; a placeholder that holds its size.</summary>
-	public class Texture : Object
+	public partial class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 	}
 
 	/// <summary>A render target placeholder; nothing is drawn into it.</summary>
-	public class RenderTexture : Texture
+	public partial class RenderTexture : Texture
 	{
 		public RenderTexture(int width, int height, int depth)
 		{
@@ -1222,19 +1222,19 @@ namespace UnityEngine
 		public static RenderTexture active { get; set; }
 	}
 
-	public class UnityException : Exception
+	public partial class UnityException : Exception
 	{
 		public UnityException() : base("A Unity Runtime error occurred!") { }
 		public UnityException(string message) : base(message) { }
 		public UnityException(string message, Exception innerException) : base(message, innerException) { }
 	}
 
-	public class MissingComponentException : Exception
+	public partial class MissingComponentException : Exception
 	{
 		public MissingComponentException(string message) : base(message) { }
 	}
 
-	public class MissingReferenceException : Exception
+	public partial class MissingReferenceException : Exception
 	{
 		public MissingReferenceException(string message) : base(message) { }
 	}

@@ -23,7 +23,7 @@ namespace UnityEngine.SceneManagement
 		Additive = 1
 	}
 
-	internal sealed class SceneData
+	internal sealed partial class SceneData
 	{
 		internal int handle;
 		internal string name;
@@ -33,7 +33,7 @@ namespace UnityEngine.SceneManagement
 		internal readonly List<Transform> roots = new List<Transform>();
 	}
 
-	public struct Scene : IEquatable<Scene>
+	public partial struct Scene : IEquatable<Scene>
 	{
 		private readonly int m_Handle;
 
@@ -76,7 +76,7 @@ namespace UnityEngine.SceneManagement
 		public override int GetHashCode() { return m_Handle; }
 	}
 
-	public static class SceneManager
+	public static partial class SceneManager
 	{
 		private static readonly Dictionary<int, SceneData> s_All = new Dictionary<int, SceneData>();
 		private static readonly List<SceneData> s_Loaded = new List<SceneData>();

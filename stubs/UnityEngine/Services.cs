@@ -89,7 +89,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Logging: prints to the console (Console.Out) and raises Application.logMessageReceived.</summary>
-	public static class Debug
+	public static partial class Debug
 	{
 		private static readonly object s_Lock = new object();
 
@@ -169,7 +169,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The application: settings come from EngineHost; logging and quitting events.</summary>
-	public static class Application
+	public static partial class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
@@ -243,7 +243,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Loads files from EngineHost.ResourcesFolder. A file loads as a TextAsset (text and bytes).</summary>
-	public static class Resources
+	public static partial class Resources
 	{
 		private static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
@@ -298,7 +298,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Preferences kept in memory.</summary>
-	public static class PlayerPrefs
+	public static partial class PlayerPrefs
 	{
 		private static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
 
@@ -355,7 +355,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Reports the keys, buttons, axes and mouse position that the host sets (EngineHost.SetKey, SetMouseButton, SetAxis, MousePosition).</summary>
-	public static class Input
+	public static partial class Input
 	{
 		private static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> s_HeldLastFrame = new HashSet<KeyCode>();
@@ -449,14 +449,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>The screen size the host sets (EngineHost.ScreenWidth/ScreenHeight).</summary>
-	public static class Screen
+	public static partial class Screen
 	{
 		public static int width => EngineHost.ScreenWidth;
 		public static int height => EngineHost.ScreenHeight;
 	}
 
 	/// <summary>Editor gizmos: nothing is drawn.</summary>
-	public static class Gizmos
+	public static partial class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;

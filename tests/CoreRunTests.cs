@@ -261,6 +261,32 @@ stageIndex=0
                 Assert.Equal(typeof(int), stage.FindNode(4).FindOutputPort("arg1", null).OutputType);
                 Assert.Equal(DebugLogLevels.Warning, log.FindInputPort("logLevel").GetDefaultValue());
                 Assert.Equal(2, stage.FindNode(1).TriggerPorts[0].TriggerCount);
+
+                // A copy, as each holder gets, keeps the functions in their folders.
+                Assert.Equal("Helpers", again.MakeACopy().FindFunction("Twice").Path);
+            }
+        }
+
+        [Fact]
+        public void AnActionsWarningsAreNotItsErrors()
+        {
+            using (Host host = new Host())
+            {
+                Script script = ParseEditable(@"<script guid=6f0f1a2b-0000-4000-8000-000000000001>
+<stage index=0 name=""Main"">
+{
+type=CytaZa.PauseScriptAction
+id=1
+pauseTime=-1
+}
+</stage>
+</script>");
+                ScriptNode pause = script.GetStage(0).FindNode(1);
+                string text;
+                Assert.True(pause.EvaluateErrors(out text));
+                Assert.Equal("[pauseTime] The value cannot be negative.", text);
+                Assert.True(pause.EvaluateWarnings(out text));
+                Assert.Equal("The action is never executed.", text);
             }
         }
 

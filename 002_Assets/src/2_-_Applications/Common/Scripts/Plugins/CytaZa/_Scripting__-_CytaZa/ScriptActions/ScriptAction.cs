@@ -297,7 +297,7 @@ namespace CytaZa
 		#region Op.
 		protected override bool EvaluateWarnings(out string errorParam, out string errorText)
 		{
-			if(base.EvaluateErrors(out errorParam, out errorText)) return true;
+			if(base.EvaluateWarnings(out errorParam, out errorText)) return true;
 			if(EvaluateTriggers(out errorParam, out errorText)) return true;
 			return false;
 		}

@@ -129,6 +129,8 @@ namespace Nfc
         {
             byte[] data = record.Data;
             bool valid = (data.Length == 4);
+            if (!valid)
+                return null;
             int len = Math.Min(4, data.Length);
             byte[] modifiedData = new byte[len];
             Buffer.BlockCopy(data, 0, modifiedData, 0, len);
@@ -152,8 +154,8 @@ namespace Nfc
                 byte[] data = record.Data;
                 ushort encoding = (ushort)((data[1] << 8) | (data[0]));
                 ushort toyType = (ushort)((data[3] << 8) | (data[2]));
-                ulong toyCode = (ulong)((data[10] << 16) | (data[9] << 8) | data[8] |
-                    (data[7] << 24) | (data[6] << 16) | (data[5] << 8) | data[4]);
+                ulong toyCode = ((ulong)((data[10] << 16) | (data[9] << 8) | data[8]) << 32) |
+                    (uint)((data[7] << 24) | (data[6] << 16) | (data[5] << 8) | data[4]);
                 DecodedV2 result = null;
 
                 byte a = (byte)(toyType & 0xFF);

@@ -16,17 +16,17 @@ namespace Localization.Internal{
 		/// Used as blueprint for generating characterContext entries
 		/// </summary>
 		private static char[][] contextCharacterConfiguration={
-			new char[]{'\u0623','\uFE83','\uFE83','\uFE84'},	// أ Alif WithHamzaAbove
+			new char[]{'\u0623','\uFE83','\uFE84','\uFE84'},	// أ Alif WithHamzaAbove
 			new char[]{'\u0628','\uFE91','\uFE92','\uFE90'},	// ب Baa
 			new char[]{'\u062A','\uFE97','\uFE98','\uFE96'},	// ت Taa
 			new char[]{'\u062B','\uFE9B','\uFE9C','\uFE9A'},	// ث Thaa
 			new char[]{'\u062C','\uFE9F','\uFEA0','\uFE9E'},	// ج Jeem
 			new char[]{'\u062D','\uFEA3','\uFEA4','\uFEA2'},	// ح Haa
 			new char[]{'\u062E','\uFEA7','\uFEA8','\uFEA6'},	// خ Khaa
-			new char[]{'\u062F','\uFEA9','\uFEA9','\uFEAA'},	// د Dal
-			new char[]{'\u0630','\uFEAB','\uFEAB','\uFEAC'},	// ذ Thal
-			new char[]{'\u0631','\uFEAD','\uFEAD','\uFEAE'},	// ر Ra
-			new char[]{'\u0632','\uFEAF','\uFEAF','\uFEB0'},	// ز Zain
+			new char[]{'\u062F','\uFEA9','\uFEAA','\uFEAA'},	// د Dal
+			new char[]{'\u0630','\uFEAB','\uFEAC','\uFEAC'},	// ذ Thal
+			new char[]{'\u0631','\uFEAD','\uFEAE','\uFEAE'},	// ر Ra
+			new char[]{'\u0632','\uFEAF','\uFEB0','\uFEB0'},	// ز Zain
 			new char[]{'\u0633','\uFEB3','\uFEB4','\uFEB2'},	// س Seen
 			new char[]{'\u0634','\uFEB7','\uFEB8','\uFEB6'},	// ش Sheen
 			new char[]{'\u0635','\uFEBB','\uFEBC','\uFEBA'},	// ص Sad
@@ -42,11 +42,11 @@ namespace Localization.Internal{
 			new char[]{'\u0645','\uFEE3','\uFEE4','\uFEE2'},	// م Meem
 			new char[]{'\u0646','\uFEE7','\uFEE8','\uFEE6'},	// ن Noon
 			new char[]{'\u0647','\uFEEB','\uFEEC','\uFEEA'},	// ه Heh
-			new char[]{'\u0648','\uFEED','\uFEED','\uFEEE'},	// و Waw
+			new char[]{'\u0648','\uFEED','\uFEEE','\uFEEE'},	// و Waw
 			new char[]{'\u064A','\uFEF3','\uFEF4','\uFEF2'},	// ي Yeh
-			new char[]{'\u0622','\uFE81','\uFE81','\uFE82'},	// آ Madda
-			new char[]{'\u0629','\uFE93','\uFE93','\uFE94'},	// ة Teh_Marbuta
-			new char[]{'\u0649','\uFEEF','\uFEEF','\uFEF0'},	// ى ALEF_MAKSURA ى
+			new char[]{'\u0622','\uFE81','\uFE82','\uFE82'},	// آ Madda
+			new char[]{'\u0629','\uFE93','\uFE94','\uFE94'},	// ة Teh_Marbuta
+			new char[]{'\u0649','\uFEEF','\uFEF0','\uFEF0'},	// ى ALEF_MAKSURA ى
 		};
 		/// <summary>
 		/// DO NOT USE DIRECTLY.

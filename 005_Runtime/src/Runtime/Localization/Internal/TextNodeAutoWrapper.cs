@@ -29,7 +29,7 @@ namespace Localization.Internal{
 			int overflow_index=0;//The text position where the line officially overflowed
 			for(int b=nodeBegin;b<=nodeEnd;b++){
 				if(nodes[b].GetType()==typeof(Text)){
-					text.Append(nodes[b].ToString());
+					text.Append((nodes[b] as Text).Data);
 					if(MeasureLineWidth(text.ToString())>maxWidth){
 						overflow_index=b;
 						break;
@@ -41,7 +41,7 @@ namespace Localization.Internal{
 			for(int cn=overflow_index;!found&&(cn>=nodeBegin);cn--){
 				if(nodes[cn].GetType()!=typeof(Text))
 					continue;
-				string txt=nodes[cn].ToString();
+				string txt=(nodes[cn] as Text).Data;
 				for(int ct=txt.Length;ct>0;){
 					int ctt=ct-1;
 					trimmed=trimmed.Remove(trimmed.Length-1,1);

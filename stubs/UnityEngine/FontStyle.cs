@@ -1,0 +1,11 @@
+// Part of the Unity stand-in: stands in for UnityEngine.FontStyle.
+namespace UnityEngine
+{
+	public enum FontStyle
+	{
+		Normal = 0,
+		Bold = 1,
+		Italic = 2,
+		BoldAndItalic = 3
+	}
+}

@@ -138,6 +138,7 @@ namespace Movement.Components
                 groundMover = GetComponentInParent<GroundMover>();
 
             lastParent = transform.parent;
+            lastPosition = transform.position;
         }
         /// <summary>
         /// Update any animation information.

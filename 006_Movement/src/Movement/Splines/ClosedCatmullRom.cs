@@ -75,6 +75,7 @@ namespace Movement.Splines
 			this.controlPoints = points;
 			this.times = times;
 			lengths = new float[points.Length];
+			CalculateDistance();
 		}
 
 		public override Vector3 Evaluate(float t)
@@ -252,11 +253,8 @@ namespace Movement.Splines
 
 		protected override float ArcLength(float t1, float t2)
 		{
-			var totalTime = times[times.Length - 1] - times[0];
-			t1 = t1 % totalTime;
-			if (t2 > 1f) t2 = t2 % totalTime;
-			if (t1 < 0f) t1 *= -1.0f;
-			if (t2 < 0f) t2 *= -1.0f;
+			t1 = WrapTime(t1);
+			if (t2 < times[0] || t2 > times[times.Length - 1]) t2 = WrapTime(t2);
 			if (t1 == t2)
 				return 0f;
 			else if (t2 < t1)

@@ -67,6 +67,7 @@ namespace Movement.Splines
 			this.endPoint = endPoint;
 			this.control1 = control1;
 			this.control2 = control2;
+			CalculateDistance();
 		}
 
 		public override void SetPoint(int index, Vector3 point)

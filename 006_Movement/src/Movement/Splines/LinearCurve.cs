@@ -112,6 +112,7 @@ namespace Movement.Splines
 		{
 			this.startPoint = start;
 			this.endPoint = end;
+			CalculateDistance();
 		}
 
 		public override void SetPoint(int index, Vector3 point)

@@ -94,6 +94,7 @@ namespace Movement.Splines
             this.times = times;
 
             lengths = new float[points.Length - 1];
+            CalculateDistance();
         }
 
         public override Vector3 Evaluate(float t)

@@ -81,6 +81,7 @@ namespace Movement.Splines
             this.startPoint = startPoint;
             this.control = control;
             this.endPoint = endPoint;
+            CalculateDistance();
         }
 
         public override void SetPoint(int index, Vector3 point)

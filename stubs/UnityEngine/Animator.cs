@@ -1,0 +1,18 @@
+// Part of the Unity stand-in: Animator. Nothing is animated: it keeps its parameters and its speed.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Animator : Behaviour
+	{
+		private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+		private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+
+		public float speed { get; set; } = 1f;
+
+		public void SetBool(string name, bool value) { m_Bools[name] = value; }
+		public bool GetBool(string name) { bool value; return m_Bools.TryGetValue(name, out value) && value; }
+		public void SetFloat(string name, float value) { m_Floats[name] = value; }
+		public float GetFloat(string name) { float value; return m_Floats.TryGetValue(name, out value) ? value : 0f; }
+	}
+}

@@ -710,11 +710,11 @@ namespace CytaZa
             if (eventIndex < 0 || eventIndex >= ScriptActorEvents.SharedExtraCount)
                 return false;
 
-            if ((actorEventsMask & (1UL << eventIndex)) == 0)
-                return false;
-
             bool result = false;
-            ActorEventScriptEvent[] e = cachedActorSharedEvents[eventIndex];
+            ActorEventScriptEvent[] e = null;
+
+            if ((actorEventsMask & (1UL << eventIndex)) != 0)
+                e = cachedActorSharedEvents[eventIndex];
             ActorAnyEventScriptEvent[] e2;
 
             // If it didn't do anything, return false.

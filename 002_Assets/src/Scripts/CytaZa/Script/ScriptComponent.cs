@@ -107,6 +107,9 @@ namespace CytaZa
 					// Deserialize.
 					DeserializeProperties();
 
+					// Activate the script.
+					loadedScript.Activate (0);
+
 					// Find the reference to this instance.
 					componentActor = loadedScript.FindActor (ThisActorName);
 
@@ -115,9 +118,6 @@ namespace CytaZa
 					{
 						componentActor.Register (this);
 					}
-
-					// Activate the script.
-					loadedScript.Activate (0);
 
 					// Ensure event is refreshed.
 					lastStageIndex = -1;

@@ -1,0 +1,175 @@
+using System;
+using System.Linq;
+using System.Text;
+using CytaZa;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    /// <summary>The core's other jobs, each through a script file run by a ScriptComponent, then the rules they rest on.</summary>
+    public class CoreJobsTests
+    {
+        #region Script text helpers.
+        private static string Node(string type, ulong id, params string[] lines)
+        {
+            return "{\ntype=CytaZa." + type + "\nid=" + id + "\n" + string.Join("\n", lines) + "\n}\n";
+        }
+
+        /// <summary>A log node: "message" with its argument (an output "node_field", a variable "@name" or a literal).</summary>
+        private static string Log(ulong id, string message, string arg = null, string next = null)
+        {
+            return Node("PrintLogArgScriptAction", id, "message=\"" + message + "\"", "arg=" + (arg ?? "null"), next != null ? "onFinished=T:" + next : "");
+        }
+
+        private static string Stage(int index, params string[] body)
+        {
+            return "<stage index=" + index + " name=\"S" + index + "\">\n" + string.Concat(body) + "</stage>\n";
+        }
+
+        private static string Entry(string next)
+        {
+            return Node("StageEntrypointScriptEvent", 1, "onEvent=T:" + next);
+        }
+        #endregion
+
+        [Fact]
+        public void UnityCallbacksFireTheirEventNodes()
+        {
+            using (Host host = new Host())
+            {
+                // Each OnUnity* event logs its name and, where it has one, its output.
+                (string name, string output)[] events =
+                {
+                    ("Awake", null), ("Start", null), ("Enable", null), ("Disable", null), ("Destroy", null), ("Update", null),
+                    ("LateUpdate", null), ("FixedUpdate", "deltaTime"), ("ApplicationFocus", "focusStatus"), ("ApplicationPause", "pauseStatus"),
+                    ("ApplicationQuit", null), ("SceneLoaded", "mode"), ("SceneUnloaded", "scene"), ("DrawGizmos", null), ("DrawGizmosSelected", null),
+                    ("CollisionEnter", "collision"), ("CollisionStay", "collision"), ("CollisionExit", "collision"),
+                    ("CollisionEnter2D", "collision"), ("CollisionStay2D", "collision"), ("CollisionExit2D", "collision"),
+                    ("TriggerEnter", "other"), ("TriggerStay", "other"), ("TriggerExit", "other"),
+                    ("TriggerEnter2D", "other"), ("TriggerStay2D", "other"), ("TriggerExit2D", "other"),
+                };
+                StringBuilder body = new StringBuilder(Node("StageEntrypointScriptEvent", 1));
+                for (int i = 0; i < events.Length; i++)
+                {
+                    ulong evt = (ulong)(10 + 2 * i);
+                    body.Append(Node("OnUnity" + events[i].name + "ScriptEvent", evt, "onEvent=T:" + (evt + 1)));
+                    body.Append(Log(evt + 1, events[i].name + " {0}", events[i].output != null ? evt + "_" + events[i].output : null));
+                }
+                GameObject go = new GameObject("holder");
+                Object.DontDestroyOnLoad(go);
+                Host.AddHolder<ScriptComponent>(go, Host.Asset(Stage(0, body.ToString())));
+                Assert.Equal(new[] { "Awake " }, host.Log);
+
+                EngineHost.DeltaTime = Time.fixedDeltaTime;
+                Host.Frames(1);
+                Assert.Equal(new[] { "Awake ", "Enable ", "Start ", "FixedUpdate 0.02", "Update ", "LateUpdate " }, host.Log);
+                host.Log.Clear();
+
+                EngineHost.SetApplicationFocus(false);
+                EngineHost.SetApplicationPause(true);
+                Collision hit = new Collision(new GameObject("wall").AddComponent<Collider>(), Vector3.up);
+                Collider2D zone = new GameObject("zone").AddComponent<Collider2D>();
+                foreach (string phase in new[] { "Enter", "Stay", "Exit" })
+                {
+                    go.SendMessage("OnCollision" + phase, hit);
+                    go.SendMessage("OnCollision" + phase + "2D", new Collision2D(zone, null, Vector2.zero));
+                    go.SendMessage("OnTrigger" + phase, hit.collider);
+                    go.SendMessage("OnTrigger" + phase + "2D", zone);
+                }
+                go.SendMessage("OnDrawGizmos");
+                go.SendMessage("OnDrawGizmosSelected");
+                Application.Quit();
+                SceneManager.LoadScene("Other");
+                Host.Frames(1);
+                foreach (string expected in new[] { "ApplicationFocus False", "ApplicationPause True", "ApplicationQuit ", "SceneLoaded Single",
+                    "SceneUnloaded UnityEngine.SceneManagement.Scene", "DrawGizmos ", "DrawGizmosSelected ", "CollisionEnter UnityEngine.Collision", "TriggerExit2D zone (UnityEngine.Collider2D)" })
+                {
+                    Assert.Contains(expected, host.Log);
+                }
+                Assert.Equal(27 - 6 - 2, host.Log.Count(l => !l.StartsWith("Update") && !l.StartsWith("FixedUpdate") && !l.StartsWith("LateUpdate")));
+
+                host.Log.Clear();
+                Object.Destroy(go);
+                Host.Frames(1);
+                Assert.Equal(new[] { "Disable ", "Destroy " }, host.Log.Where(l => l.StartsWith("D")));
+            }
+        }
+
+        private static string ActorEvent(ulong id, string actor, string eventName, string message, string output)
+        {
+            return Node("ActorEventScriptEvent", id, "actor=actor:" + actor, "eventName=\"" + eventName + "\"", "onEvent=T:" + (id + 1))
+                + Log(id + 1, message, id + "_" + output);
+        }
+
+        /// <summary>Adds a component with its saved fields set before its Awake, as a scene would.</summary>
+        private static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
+        {
+            bool active = go.activeSelf;
+            go.SetActive(false);
+            T component = go.AddComponent<T>();
+            foreach (var (field, value) in fields) Host.Set(component, field, value);
+            go.SetActive(active);
+            return component;
+        }
+
+        private static ScriptActorLink Link(string actorName)
+        {
+            return Add<ScriptActorLink>(new GameObject(actorName), ("actorName", actorName));
+        }
+
+        [Fact]
+        public void ActorsBindThroughLinksAndCarryEventsInAndOut()
+        {
+            using (Host host = new Host())
+            {
+                ScriptActorLink door = Link("Door");
+                Host.Frames(1);
+                Host.Run(Host.Asset("<actor name=\"Door\">\n" + Stage(0, ActorEvent(10, "Door", "Ping", "b ping {0}", "argumentFloat"))), "b");
+                ScriptComponent a = Host.Run(Host.Asset("<actor name=\"this\">\n<actor name=\"Door\">\n<actor name=\"Lamp\">\n" + Stage(0,
+                    Entry("2"),
+                    Node("ActorSendEventScriptAction2", 2, "actor=actor:Door", "eventName=\"Ping\"", "argumentFloat=2.5", "onFinished=T:3"),
+                    Node("ActorSendEventScriptAction", 3, "actor=actor:this", "eventName=\"Self\"", "argument=\"me\""),
+                    ActorEvent(10, "this", "OnCreated", "this created", "argumentInt"),
+                    ActorEvent(12, "Door", "Open", "open {0}", "argumentInt"),
+                    ActorEvent(14, "Door", "Turn", "turn {0}", "argumentFloat"),
+                    ActorEvent(16, "Door", "Hold", "hold {0}", "argumentRaw"),
+                    ActorEvent(18, "Lamp", "OnCreated", "lamp created", "argumentInt"),
+                    ActorEvent(20, "this", "Self", "self {0}", "argumentRaw"),
+                    ActorEvent(22, "this", "Step", "step {0}", "argumentInt"),
+                    Node("ActorAnyEventScriptEvent", 30, "actor=actor:Door", "onEvent=T:31"),
+                    Log(31, "any {0}", "30_eventName"))), "a");
+                Host.Frames(1);
+                Assert.Equal(new[] { "b ping 2.5", "this created", "any Ping", "self me" }, host.Log);
+                Assert.Same(a.gameObject, a.Script.FindActor("this").GameObject);
+                Assert.Same(door.gameObject, a.Script.FindActor("Door").GameObject);
+
+                host.Log.Clear();
+                door.SendEvent("Open", 3);
+                door.SendEvent("Turn", 1.5f);
+                door.SendEvent("Hold", (object)"key");
+                door.SendEvent("Open;7");
+                door.gameObject.SendMessage("OnTriggerEnter", new GameObject("hand").AddComponent<Collider>());
+                Assert.Equal(new[] { "open 3", "any Open", "turn 1.5", "any Turn", "hold key", "any Hold", "open 7", "any Open", "any OnTriggerEnter" }, host.Log);
+
+                // A link made after the script loaded binds its actor; the receiver turns animation events into actor events.
+                host.Log.Clear();
+                ScriptActorLink lamp = Link("Lamp");
+                Host.Frames(1);
+                Assert.Same(lamp.gameObject, a.Script.FindActor("Lamp").GameObject);
+                ScriptAnimationEventReceiver receiver = Add<ScriptAnimationEventReceiver>(a.gameObject, ("scriptComponent", a));
+                receiver.SendMessage("SendAnimEvent", new AnimationEvent { stringParameter = "Step", intParameter = 4 });
+                ScriptAnimationEventReceiver doorReceiver = Add<ScriptAnimationEventReceiver>(door.gameObject, ("actorLink", door));
+                doorReceiver.SendMessage("SendAnimEvent", new AnimationEvent { stringParameter = "Open", intParameter = 5 });
+                Assert.Equal(new[] { "lamp created", "step 4", "open 5", "any Open" }, host.Log);
+
+                Object.Destroy(door.gameObject);
+                Host.Frames(1);
+                Assert.Null(a.Script.FindActor("Door").GameObject);
+                Assert.Equal("any OnDestroy", host.Log.Last());
+            }
+        }
+    }
+}

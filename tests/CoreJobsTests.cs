@@ -171,5 +171,91 @@ namespace Tests
                 Assert.Equal("any OnDestroy", host.Log.Last());
             }
         }
+
+        private static string Listener(string who)
+        {
+            return Stage(0, Node("ChannelMessageScriptEvent", 10, "channel=channel:Radio", "messageName=\"Hello\"", "arg1Type=type:System.Int32", "onEvent=T:11"),
+                Log(11, who + " got {0}", "10_arg1"));
+        }
+
+        [Fact]
+        public void ChannelBroadcastsReachEveryListeningScript()
+        {
+            using (Host host = new Host())
+            {
+                Host.Run(Host.Asset(Listener("a")));
+                Host.Run(Host.Asset(Listener("b")));
+                Host.Run(Host.Asset(Stage(0, Entry("2"),
+                    Node("ChannelBroadcastScriptAction", 2, "channel=channel:Radio", "messageName=\"Hello\"", "arg1=5"))));
+                Host.Frames(2);
+                Assert.Equal(new[] { "a got 5", "b got 5" }, host.Log);
+
+                host.Log.Clear();
+                ScriptChannelBroadcast broadcast = Add<ScriptChannelBroadcast>(new GameObject("button"), ("channelName", "Radio"), ("messageName", "Hello"));
+                broadcast.BroadcastToChannel(7);
+                Host.Frames(1);
+                broadcast.BroadcastToChannel("text");
+                Host.Frames(1);
+                Assert.Equal(new[] { "a got 7", "b got 7", "a got ", "b got " }, host.Log);
+            }
+        }
+
+        [Fact]
+        public void ScriptMessagesReachTheirEventsAndTheSendNodesBranchOnReceipt()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent target = Host.Run(Host.Asset(Stage(0, Node("ScriptMessageScriptEvent", 10, "messageName=\"Knock\"", "arg1Type=type:System.String", "onEvent=T:11"),
+                    Log(11, "knock {0}", "10_arg1"))), "target");
+                Assert.True(target.SendMessage("Knock", "c#"));
+                Assert.False(target.SendMessage("Ring"));
+                Host.Frames(1);
+                Assert.Equal(new[] { "knock c#" }, host.Log);
+
+                host.Log.Clear();
+                string sender = "<library>\n<variable name=\"to\" type=UnityEngine.GameObject public=1>null</variable>\n"
+                    + "<variable name=\"comp\" type=CytaZa.ScriptComponent public=1>null</variable>\n</library>\n" + Stage(0, Entry("2,5"),
+                    Node("SendMessageToGameObjectScriptAction", 2, "gameObject=@to", "messageName=\"Knock\"", "arg1=\"go\"", "onTrue=T:3", "onFalse=T:4"),
+                    Log(3, "received"), Log(4, "missed"),
+                    Node("SendMessageToScriptComponentScriptAction", 5, "scriptComponent=@comp", "messageName=\"Ring\"", "onTrue=T:6", "onFalse=T:7"),
+                    Log(6, "rung"), Log(7, "not rung"));
+                ScriptComponent send = Host.AddHolder<ScriptComponent>(new GameObject("sender"), Host.Asset(sender),
+                    ("serializedObjects", new Object[] { target.gameObject, target }),
+                    ("serializedProps", new[] { new ScriptComponent.SerializedProperty("to", "obj:0"), new ScriptComponent.SerializedProperty("comp", "obj:1") }));
+                Host.Frames(2);
+                Assert.Equal(new[] { "received", "not rung", "knock go" }, host.Log);
+            }
+        }
+
+        /// <summary>Greet(who, times): logs, fires its Greeted event, returns said (string) and count (dynamic int).</summary>
+        private const string Greet = "<function name=\"Greet\" public=\"1\">\n"
+            + "{\ntype=CytaZa.FunctionEntryScriptEvent\nid=1\nautomaticExit=true\nonEvent=T:4\n}\n"
+            + "{\ntype=CytaZa.FuncStringParamScriptNode\nid=2\nname=\"who\"\n}\n"
+            + "{\ntype=CytaZa.FuncIntParamScriptNode\nid=3\nname=\"times\"\ndefaultValue=2\n}\n"
+            + "{\ntype=CytaZa.PrintLogArgScriptAction\nid=4\nmessage=\"hi {0}\"\narg=2_output\nonFinished=T:5\n}\n"
+            + "{\ntype=CytaZa.FuncEventScriptAction\nid=5\nname=\"Greeted\"\nonFinished=T:6\n}\n"
+            + "{\ntype=CytaZa.FuncStringReturnScriptAction\nid=6\nname=\"said\"\ninput=2_output\nonFinished=T:7\n}\n"
+            + "{\ntype=CytaZa.FuncDynamicReturnScriptAction\nid=7\nname=\"count\"\ninputType=type:System.Int32\ninput=3_output\n}\n"
+            + "</function>\n"
+            + "<function name=\"Stop\" public=\"1\">\n"
+            + "{\ntype=CytaZa.FunctionEntryScriptEvent\nid=1\nonEvent=T:2\n}\n"
+            + "{\ntype=CytaZa.FunctionExitScriptAction\nid=2\nwaitOneFrame=false\n}\n"
+            + "</function>\n";
+
+        [Fact]
+        public void FunctionsTakeParametersFireEventsReturnAndExit()
+        {
+            using (Host host = new Host())
+            {
+                Host.Run(Host.Asset("<library>\n" + Greet + "</library>\n" + Stage(0, Entry("2"),
+                    Node("ScriptFunctionNode", 2, "function=\"Greet\"", "param-who=\"Bob\"", "param-times=3", "trigger-Greeted=T:5", "onFinished=T:3"),
+                    Node("PrintLogTwoArgScriptAction", 3, "message=\"said {0} {1}\"", "arg1=2_return-said", "arg2=2_return-count", "onFinished=T:6"),
+                    Log(5, "greeted"),
+                    Node("ScriptFunctionNode", 6, "function=\"Stop\"", "onFinished=T:7"),
+                    Log(7, "stopped"))));
+                Host.Frames(1);
+                Assert.Equal(new[] { "hi Bob", "greeted", "said Bob 3", "stopped" }, host.Log);
+            }
+        }
     }
 }

@@ -472,7 +472,7 @@ namespace CytaZa
 
         protected void SetModified()
         {
-            if (ignoreModifications || stage == null || stage.IsParsing) return;
+            if (ignoreModifications || stage == null || stage.IsParsing || stage.IsReadOnly) return;
             isModified = true;
             stage.SetModified();
             if (stage.IsInsideFunction)

@@ -380,8 +380,8 @@ namespace CytaZa
                     {
                         var funcCopy = func.CreateCopy(stage.LinkedScript);
                         newFuncNode.function = funcCopy;
-                        funcCopy.Executed += OnFunctionExecuted;
-                        funcCopy.EventExecuted += OnFunctionEventExecuted;
+                        funcCopy.Executed += newFuncNode.OnFunctionExecuted;
+                        funcCopy.EventExecuted += newFuncNode.OnFunctionEventExecuted;
                         newFuncNode.functionIsCopy = true;
                         // Gather inport extraports for input parameters
                         newFuncNode.ResetPorts();
@@ -401,8 +401,8 @@ namespace CytaZa
                             parsedFunc.AfterParsed -= afterParsedDelegate;
                             var funcCopy = parsedFunc.CreateCopy(stage.LinkedScript);
                             newFuncNode.function = funcCopy;
-                            funcCopy.Executed += OnFunctionExecuted;
-                            funcCopy.EventExecuted += OnFunctionEventExecuted;
+                            funcCopy.Executed += newFuncNode.OnFunctionExecuted;
+                            funcCopy.EventExecuted += newFuncNode.OnFunctionEventExecuted;
                             newFuncNode.functionIsCopy = true;
                             // Gather inport extraports for input parameters
                             newFuncNode.ResetPorts();

@@ -257,5 +257,70 @@ namespace Tests
                 Assert.Equal(new[] { "hi Bob", "greeted", "said Bob 3", "stopped" }, host.Log);
             }
         }
+
+        private const string SharedLibrary = "<library guid=5b0e7a52-1c2d-4e3f-8a9b-0c1d2e3f4a5b>\n"
+            + "<variable name=\"greeting\" type=System.String public=1>\"hello\"</variable>\n"
+            + "<function name=\"Shout\" public=\"1\">\n"
+            + "{\ntype=CytaZa.FunctionEntryScriptEvent\nid=1\nautomaticExit=true\nonEvent=T:2\n}\n"
+            + "{\ntype=CytaZa.FuncStringParamScriptNode\nid=3\nname=\"what\"\n}\n"
+            + "{\ntype=CytaZa.PrintLogTwoArgScriptAction\nid=2\nmessage=\"{0} {1}\"\narg1=@greeting\narg2=3_output\n}\n"
+            + "</function>\n</library>\n";
+
+        [Fact]
+        public void SharedLibrariesAndFunctionsInvokedFromCode()
+        {
+            using (Host host = new Host())
+            {
+                // A scene's reference database loads the shared library that the script names as its dependency [0].
+                TextAsset libAsset = new TextAsset(SharedLibrary) { name = "shared" };
+                Add<ReferenceDB>(new GameObject("refs"), ("referencedLibraries", new[] { new ReferenceDB.RefLibrary("5b0e7a52-1c2d-4e3f-8a9b-0c1d2e3f4a5b", libAsset) }));
+                ScriptComponent holder = Host.Run(Host.Asset("<library>\n<dependency guid=5b0e7a52-1c2d-4e3f-8a9b-0c1d2e3f4a5b>\n" + Greet
+                    + "<function name=\"Slow\" public=\"1\">\n"
+                    + "{\ntype=CytaZa.FunctionEntryScriptEvent\nid=1\nautomaticExit=true\nonEvent=T:2\n}\n"
+                    + "{\ntype=CytaZa.FuncIntParamScriptNode\nid=3\nname=\"n\"\n}\n"
+                    + "{\ntype=CytaZa.PauseScriptAction\nid=2\npauseTime=0.25\nonFinished=T:4\n}\n"
+                    + "{\ntype=CytaZa.FuncIntReturnScriptAction\nid=4\nname=\"back\"\ninput=3_output\n}\n"
+                    + "</function>\n</library>\n" + Stage(0, Entry("2"),
+                    Node("ScriptFunctionNode", 2, "function=\"[0].Shout\"", "param-what=\"world\""))));
+                Host.Frames(1);
+                Assert.Equal(new[] { "hello world" }, host.Log);
+
+                ScriptInvocation greet = holder.InvokeFunction("Greet", true, "Ann", 4);
+                Assert.True(greet.Finished);
+                Assert.Equal(new object[] { "Ann", 4 }, greet.Results);
+                Assert.Equal("hi Ann", host.Log.Last());
+
+                ScriptInvocation slow = holder.InvokeFunction("Slow", true, 7);
+                Host.Frames(5);
+                Assert.False(slow.Finished);
+                Host.Frames(15);
+                Assert.True(slow.Finished);
+                Assert.Equal(7, slow.GetResult<int>(0));
+                Assert.Throws<ArgumentException>(() => holder.InvokeFunction("Slow", true, "seven"));
+                Assert.Throws<ArgumentOutOfRangeException>(() => holder.InvokeFunction("Slow", false));
+            }
+        }
+
+        [Fact]
+        public void MarkShouldContinueKeepsAScriptRunningAfterItsHolderIsDestroyed()
+        {
+            using (Host host = new Host())
+            {
+                string body = Stage(0, Entry("2"), Node("PauseScriptAction", 2, "pauseTime=0.25", "onFinished=T:3"), Log(3, "still here", null, "4"),
+                    Node("StageExitScriptAction", 4)) + Stage(1, Entry("2"), Log(2, "next stage"));
+                ScriptComponent kept = Host.Run(Host.Asset(body), "kept");
+                ScriptComponent dropped = Host.Run(Host.Asset(body), "dropped");
+                Script script = kept.Script;
+                kept.MarkShouldContinue();
+                Host.Frames(1);
+                Object.Destroy(kept.gameObject);
+                Object.Destroy(dropped.gameObject);
+                Host.Frames(20);
+                Assert.Equal(new[] { "still here" }, host.Log);
+                // Out of its holder, the script ends after its stage instead of going on to another.
+                Assert.False(script.IsActive);
+                Assert.True(script.IsDisposed);
+            }
+        }
     }
 }

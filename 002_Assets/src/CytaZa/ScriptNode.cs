@@ -355,10 +355,10 @@ namespace CytaZa
             return null;
         }
 
-        /// <summary>Clears the values the outputs hold after a run.</summary>
+        /// <summary>Clears the values the outputs hold after a run; a hidden output (a function's return value) keeps its value for the caller.</summary>
         protected void ResetOutputPortValues()
         {
-            OutputPort[] ports = OutputPorts;
+            OutputPort[] ports = VisibleOutputPorts;
             for (int i = 0; i < ports.Length; i++)
             {
                 ports[i].ResetValue();

@@ -85,8 +85,11 @@ namespace CytaZa
 			if (stage)
 			{
 				if (overrideEvent != null)
-					overrideEvent.triggerPort.Completed += OnTriggerCompleted;
-				else triggerPort.Completed += OnTriggerCompleted;
+				{
+					if (overrideEvent.triggerPort != null)
+						overrideEvent.triggerPort.Completed += OnTriggerCompleted;
+				}
+				else if (triggerPort != null) triggerPort.Completed += OnTriggerCompleted;
 			}
 			
 			base.OnInit(stage);
@@ -97,8 +100,11 @@ namespace CytaZa
 			if (stage)
 			{
 				if (overrideEvent != null)
-					overrideEvent.triggerPort.Completed -= OnTriggerCompleted;
-				else triggerPort.Completed -= OnTriggerCompleted;
+				{
+					if (overrideEvent.triggerPort != null)
+						overrideEvent.triggerPort.Completed -= OnTriggerCompleted;
+				}
+				else if (triggerPort != null) triggerPort.Completed -= OnTriggerCompleted;
 			}
 			
 			base.OnDeinit(stage);

@@ -322,5 +322,84 @@ namespace Tests
                 Assert.True(script.IsDisposed);
             }
         }
+
+        private static string Log3(ulong id, string message, string arg1, string arg2, string arg3, string next = null)
+        {
+            return Node("PrintLogThreeArgScriptAction", id, "message=\"" + message + "\"", "arg1=" + arg1, "arg2=" + arg2, "arg3=" + arg3, next != null ? "onFinished=T:" + next : "");
+        }
+
+        [Fact]
+        public void VariablesPublicOverridesPrivateLocalGlobalAndBoundPorts()
+        {
+            using (Host host = new Host())
+            {
+                Camera camera = new GameObject("cam") { tag = "MainCamera" }.AddComponent<Camera>();
+                TextAsset asset = Host.Asset("<library>\n<variable name=\"speed\" type=System.Single public=1>2.5</variable>\n"
+                    + "<variable name=\"secret\" type=System.Int32 public=0>3</variable>\n"
+                    + "<variable name=\"focused\" type=System.Boolean public=1>true</variable>\n</library>\n" + Stage(0,
+                    "<localvar name=\"count\" type=System.Int32 public=1>5</localvar>\n",
+                    Entry("2"), Log3(2, "{0} {1} {2}", "@speed", "@secret", "@count", "3"),
+                    Log3(3, "{0} {1:0.00} {2}", "@Time.frameCount", "@Math.PI", "@Camera.main", "4"),
+                    Node("PrintLogTwoArgScriptAction", 4, "message=\"{0:yyyy} {1}\"", "arg1=@DateTime.MaxValue", "arg2=@TimeSpan.Zero"),
+                    Node("OnUnityApplicationFocusScriptEvent", 10, "focusStatus=O:@focused", "onEvent=T:11"), Log(11, "focused {0}", "@focused")));
+                Host.AddHolder<ScriptComponent>(new GameObject("a"), asset,
+                    ("serializedProps", new[] { new ScriptComponent.SerializedProperty("speed", "9"), new ScriptComponent.SerializedProperty("secret", "7") }));
+                Assert.Equal("Warning: Unable to find public variable with name [secret] in script.", Assert.Single(host.Log));
+                Host.Run(asset, "b");
+                host.Log.Clear();
+                Host.Frames(1);
+                Assert.Equal(new[] { "9 3 5", "1 3.14 cam (UnityEngine.Camera)", "9999 00:00:00", "2.5 3 5", "1 3.14 cam (UnityEngine.Camera)", "9999 00:00:00" }, host.Log);
+
+                host.Log.Clear();
+                EngineHost.SetApplicationFocus(false);
+                Host.Frames(1);
+                Assert.Equal(new[] { "focused False", "focused False" }, host.Log);
+            }
+        }
+
+        [Fact]
+        public void ExecuteModesAndBranches()
+        {
+            using (Host host = new Host())
+            {
+                EngineHost.IsDebugBuild = false;
+                Host.Run(Host.Asset(Stage(0, Entry("2,3,5,7"),
+                    Log(2, "a", null, "4,8"),
+                    Node("PauseScriptAction", 3, "pauseTime=0.1", "onFinished=T:4,8"),
+                    Node("PrintLogScriptAction", 4, "executeMode=ExecuteOnAll", "message=\"all\""),
+                    Node("PrintLogScriptAction", 8, "message=\"any\""),
+                    Node("PrintLogScriptAction", 5, "executeMode=Disabled", "message=\"never\"", "onFinished=T:6"),
+                    Log(6, "after disabled"),
+                    Node("DebugIsDebugBuildScriptAction", 7, "onTrue=T:9", "onFalse=T:10"),
+                    Log(9, "debug"), Log(10, "release {0}", "7_result"))));
+                Host.Frames(1);
+                Assert.Equal(new[] { "a", "any", "after disabled", "release False" }, host.Log);
+                Host.Frames(6);
+                Assert.Equal(new[] { "a", "any", "after disabled", "release False", "all", "any" }, host.Log);
+            }
+        }
+
+        private static string Calc(ulong id, string expression, string a, string b, string c)
+        {
+            return Node("AdvancedCalcFloatScriptAction", id, "expression=\"" + expression + "\"", "inputCount=3", "param-0=" + a, "param-1=" + b, "param-2=" + c,
+                "onTrue=T:" + (id + 1), "onFalse=T:" + (id + 1)) + Log(id + 1, "= {0}", id + "_result");
+        }
+
+        [Fact]
+        public void ExpressionsEvaluateWithVariablesAndRegisteredFunctions()
+        {
+            using (Host host = new Host())
+            {
+                ScriptExpression.RegisterFunction("twice", (ScriptExpression.DoubleFunc)(args => args[0] * 2), 1);
+                Host.Run(Host.Asset("<library>\n<variable name=\"b\" type=System.Single public=1>4</variable>\n</library>\n" + Stage(0, Entry("2,4,6"),
+                    Calc(2, "max(A, B) * 2 + twice(C)", "1", "@b", "0.5"),
+                    Calc(4, "(A + B) * C - pi * 0", "1", "2", "3"),
+                    Calc(6, "A +* (", "1", "2", "3"))));
+                Assert.Contains(host.Log, l => l.StartsWith("Warning: [CytaZa] Unable to read value [\"A +* (\"] of [expression]"));
+                host.Log.Clear();
+                Host.Frames(1);
+                Assert.Equal(new[] { "= 9", "= 9" }, host.Log);
+            }
+        }
     }
 }

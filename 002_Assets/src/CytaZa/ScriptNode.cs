@@ -759,17 +759,19 @@ namespace CytaZa
                 node.ignoreModifications = true;
 
                 InputPort[] inputs = InputPorts;
+                InputPort[] copied = new InputPort[inputs.Length];
                 for (int i = 0; i < inputs.Length; i++)
                 {
                     InputPort target = node.FindInputPort(inputs[i].fieldName);
                     if (target != null) inputs[i].CopyTo(stage, node, target);
+                    copied[i] = target;
                 }
-                // Extra ports can depend on the values just copied.
+                // Extra ports can depend on the values just copied; those made since are copied too.
                 node.OnModified();
                 for (int i = 0; i < inputs.Length; i++)
                 {
                     InputPort target = node.FindInputPort(inputs[i].fieldName);
-                    if (target != null && target.HasDefaultValue && !inputs[i].HasPortBound && !inputs[i].HasVariableBound)
+                    if (target != null && target != copied[i])
                         inputs[i].CopyTo(stage, node, target);
                 }
 

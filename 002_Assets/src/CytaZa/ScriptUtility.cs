@@ -124,6 +124,12 @@ namespace CytaZa
                 if (type == typeof(TimeSpan)) return TimeSpan.Parse(Unquote(text), CultureInfo.InvariantCulture);
                 if (type == typeof(Guid)) return new Guid(Unquote(text));
                 if (type == typeof(Type)) return ScriptTypeRegister.FindType(text.StartsWith(TypePrefix) ? text.Substring(TypePrefix.Length) : text);
+                if (type == typeof(ScriptExpression))
+                {
+                    ScriptExpression expression = new ScriptExpression();
+                    if (!expression.Parse(Unquote(text))) throw new FormatException(expression.ErrorString);
+                    return expression;
+                }
                 if (typeof(IScriptVariable).IsAssignableFrom(type)) return FindVariable(node != null ? node.Stage : null, library, text);
                 if (type == typeof(ScriptActor)) return FindActor(node, library, text);
                 if (type == typeof(ScriptFunction)) return library != null ? library.FindFunction(text.StartsWith(FunctionPrefix) ? text.Substring(FunctionPrefix.Length) : text) : null;

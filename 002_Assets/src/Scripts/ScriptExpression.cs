@@ -1083,9 +1083,9 @@ public class ScriptExpression : IErrorEvaluated {
 			}
 		}
 		
-		// Handle constants in values
+		// Handle constants in values (a value directly followed by an opening bracket is a function name)
 		for(int i = 0; i < tokens.Count; i++) {
-			if(tokens[i].tokenType == TokenTypes.Value) {
+			if(tokens[i].tokenType == TokenTypes.Value && (i + 1 == tokens.Count || tokens[i + 1].tokenType != TokenTypes.BracketBegin)) {
 				string val = tokens[i].tokenStr;
 				
 				for(int j = 0; j < s_contantNames.Length; j++) {

@@ -401,5 +401,181 @@ namespace Tests
                 Assert.Equal(new[] { "= 9", "= 9" }, host.Log);
             }
         }
+
+        /// <summary>A value type of the game that scripts hold through its own codec, written "from..to".</summary>
+        public sealed class CodecRange
+        {
+            public int from, to;
+            public override string ToString() { return from + " to " + to; }
+        }
+
+        private sealed class RangeCodec : ScriptSerializationCodec
+        {
+            public override string Serialize(object value) { CodecRange r = (CodecRange)value; return r.from + ".." + r.to; }
+            public override object Deserialize(Type type, string text)
+            {
+                string[] parts = text.Split("..");
+                return new CodecRange { from = int.Parse(parts[0]), to = int.Parse(parts[1]) };
+            }
+        }
+
+        [Fact]
+        public void ValuesOfACodecTypeAreReadAndWrittenThroughTheCodec()
+        {
+            using (Host host = new Host())
+            {
+                ScriptSerializationCodec.RegisterCodec(typeof(CodecRange), new RangeCodec());
+                string text = "<library>\n<variable name=\"span\" type=Tests.CoreJobsTests+CodecRange public=1>3..5</variable>\n</library>\n"
+                    + Stage(0, Entry("2"), Log(2, "span {0}", "@span"));
+                TextAsset asset = Host.Asset(text);
+                Host.Run(asset, "a");
+                Host.AddHolder<ScriptComponent>(new GameObject("b"), asset, ("serializedProps", new[] { new ScriptComponent.SerializedProperty("span", "7..9") }));
+                Host.Frames(1);
+                Assert.Equal(new[] { "span 3 to 5", "span 7 to 9" }, host.Log);
+
+                EngineHost.IsEditor = true;
+                EngineHost.IsPlaying = false;
+                Script editable = new Script(false, false, Guid.Empty, "codec", "codec");
+                editable.Parse(new System.IO.StringReader(asset.text));
+                editable.FindVariable<CodecRange>("span").Value = new CodecRange { from = 1, to = 2 };
+                System.IO.StringWriter written = new System.IO.StringWriter();
+                using (ScriptWriter writer = new ScriptWriter(written)) editable.Serialize(writer, true);
+                Assert.Contains("<variable name=\"span\" type=Tests.CoreJobsTests+CodecRange public=1>1..2</variable>", written.ToString());
+            }
+        }
+
+        [Fact]
+        public void EvaluateErrorsReportsTheFaultsOfAStage()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent holder = Host.Run(Host.Asset("<library>\n<function name=\"NoEntry\" public=\"1\">\n" + Log(2, "x") + "</function>\n"
+                    + "<function name=\"NoExit\" public=\"1\">\n" + Node("FunctionEntryScriptEvent", 1) + "</function>\n</library>\n"
+                    + Stage(0, Log(2, "no entrypoint"))
+                    + Stage(1, Entry("2"), Log(2, "a", null, "3"), Log(3, "b", null, "2"))
+                    + Stage(2, Entry(""), Node("OnUnityUpdateScriptEvent", 5), Node("OnUnityUpdateScriptEvent", 6))
+                    + Stage(3, Entry("2"), Log(2, "a", null, "3"), Node("PrintLogScriptAction", 3, "executeMode=ExecuteOnAll", "message=\"all\""), Log(4, "never", null, "3"))
+                    + Stage(4, Entry("2"), Node("OnUnityUpdateScriptEvent", 5, "onEvent=T:2"), Log(2, "shared"))
+                    + Stage(5, Entry("2"), Log(2, "fine"))));
+                Script script = holder.Script;
+                (ScriptErrorLevel level, string text, ulong node) Evaluate(ScriptStage stage)
+                {
+                    Assert.True(stage.EvaluateErrors(out ScriptErrorLevel level, out string text, out ScriptNode node));
+                    return (level, text, node != null ? node.ID : 0);
+                }
+                Assert.Equal((ScriptErrorLevel.Error, "Stage needs entrypoint event node.", 0UL), Evaluate(script.GetStage(0)));
+                Assert.Equal((ScriptErrorLevel.Error, "This node is causing a loop in the flow. This is not allowed. To create looping behaviours, please refer to using the built-in nodes for this.", 2UL), Evaluate(script.GetStage(1)));
+                Assert.Equal((ScriptErrorLevel.Warning, "Stage only allows for one 'On Unity Update' event at once.", 6UL), Evaluate(script.GetStage(2)));
+                Assert.Equal((ScriptErrorLevel.Error, "This action is waiting for at least one action that will never execute. Problem node: Debug Print Log One Arg (ID: 4)", 3UL), Evaluate(script.GetStage(3)));
+                Assert.Equal((ScriptErrorLevel.Error, "This node is being used in more than one flow.", 2UL), Evaluate(script.GetStage(4)));
+                Assert.False(script.GetStage(5).EvaluateErrors(out _, out _, out _));
+                Assert.Equal((ScriptErrorLevel.Error, "Function needs entrypoint event node.", 0UL), Evaluate(script.FindFunction("NoEntry").InternalStage));
+                Assert.Equal((ScriptErrorLevel.Warning, "Function does not have an exit node.", 0UL), Evaluate(script.FindFunction("NoExit").InternalStage));
+            }
+        }
+
+        [Fact]
+        public void BreakpointsPauseTheScriptUntilALaterFrameInTheEditor()
+        {
+            using (Host host = new Host())
+            {
+                EngineHost.IsEditor = true;
+                string body = Stage(0, Entry("2"), Log(2, "before", null, "3"), Node("PrintLogScriptAction", 3, "breakpoint=1", "message=\"at break\"", "onFinished=T:4"),
+                    Log(4, "after"));
+                Host.Run(Host.Asset(body));
+                Host.Frames(1);
+                Assert.Equal(new[] { "before" }, host.Log);
+                Assert.True(ScriptDebugger.IsBreakpointPause);
+                Host.Frames(1);
+                Assert.Equal(new[] { "before", "at break", "after" }, host.Log);
+                Assert.False(ScriptDebugger.IsBreakpointPause);
+
+                // Out of the editor a breakpoint is not kept.
+                host.Log.Clear();
+                EngineHost.IsEditor = false;
+                Host.Run(Host.Asset(body));
+                Host.Frames(1);
+                Assert.Equal(new[] { "before", "at break", "after" }, host.Log);
+            }
+        }
+
+        [Fact]
+        public void ErrorsBreakWhenBreakOnErrorIsSetAndAThrowingNodeBreaksInTheEditor()
+        {
+            using (Host host = new Host())
+            {
+                EngineHost.IsEditor = true;
+                ScriptDebugger.BreakOnError = true;
+                try
+                {
+                    Host.Run(Host.Asset(Stage(0, Entry("2"), Node("SendMessageToGameObjectScriptAction", 2, "onFalse=T:3"), Log(3, "after error", null, "4"),
+                        Log(4, "{1}", "\"one\"", "5"), Log(5, "after throw"))));
+                    Host.Frames(1);
+                    Assert.StartsWith("Error: [CytaZa] Could not send message to specific game object", Assert.Single(host.Log));
+                    Host.Frames(1);
+                    Assert.Equal("after error", host.Log[1]);
+                    Assert.StartsWith("Error: [CytaZa] Exception executing a ScriptAction [PrintLogArgScriptAction]!", host.Log[2]);
+                    Assert.Equal(4, host.Log.Count);
+                    Host.Frames(1);
+                    Assert.Equal("after throw", host.Log.Last());
+                }
+                finally
+                {
+                    ScriptDebugger.BreakOnError = false;
+                }
+            }
+        }
+
+        private const string DoorRef = "9a1b2c3d-4e5f-4a6b-8c7d-0e1f2a3b4c5d";
+
+        /// <summary>A scene's reference database: the door GameObject that the scripts' "scene:" reference names.</summary>
+        private static void BuildScene(string doorName)
+        {
+            GameObject door = new GameObject(doorName);
+            Add<ReferenceDB>(new GameObject("refs"), ("referencedSceneObjects", new[] { new ReferenceDB.RefObject(DoorRef, -1, door) }));
+        }
+
+        [Fact]
+        public void SceneChangeUnloadsDestroyedScriptsRefreshesSceneReferencesAndKeepsBackgroundScripts()
+        {
+            using (Host host = new Host())
+            {
+                // The scene's objects exist before the scene-loaded listeners run, as Unity creates them before raising the event.
+                UnityEngine.Events.UnityAction<Scene, LoadSceneMode> loadScene = (scene, mode) => BuildScene("door in " + scene.name);
+                SceneManager.sceneLoaded += loadScene;
+                try
+                {
+                    BuildScene("door in Main");
+                    ScriptComponent keeper = Host.Run(Host.Asset(Stage(0, Node("ScriptMessageScriptEvent", 10, "messageName=\"Show\"", "onEvent=T:11"),
+                        Log(11, "{0}", "scene:" + DoorRef))), "keeper");
+                    Object.DontDestroyOnLoad(keeper.gameObject);
+                    TextAsset localAsset = Host.Asset(Stage(0, Entry("2"), Log(2, "local")), "local");
+                    ScriptComponent local = Host.Run(localAsset, "local");
+                    Guid localGuid = local.Script.Guid;
+                    ScriptComponent background = Host.Run(Host.Asset(Stage(0, Entry("2"), Node("PauseFramesScriptAction", 2, "frameCount=3", "onFinished=T:3"),
+                        Log(3, "background done"))), "background");
+                    background.MarkShouldContinue();
+                    keeper.SendMessage("Show");
+                    Host.Frames(1);
+                    Assert.Equal(new[] { "door in Main (UnityEngine.GameObject)", "local" }, host.Log);
+
+                    host.Log.Clear();
+                    Object.Destroy(localAsset);
+                    Host.Frames(1);
+                    SceneManager.LoadScene("Two");
+                    keeper.SendMessage("Show");
+                    Host.Frames(4);
+                    Assert.Equal(new[] { "Unloaded destroyed script: local", "door in Two (UnityEngine.GameObject)", "background done" }, host.Log);
+                    Assert.Null(ScriptManager.FindScript(localGuid));
+                    Assert.True(background == null);
+                    Assert.NotNull(GameObject.Find("__CYTAZA_TRACKER__"));
+                    Assert.NotNull(GameObject.Find("__CYTAZA_EXECUTOR__"));
+                }
+                finally
+                {
+                    SceneManager.sceneLoaded -= loadScene;
+                }
+            }
+        }
     }
 }

@@ -763,7 +763,7 @@ namespace CytaZa
                 for (int i = 0; i < inputs.Length; i++)
                 {
                     InputPort target = node.FindInputPort(inputs[i].fieldName);
-                    if (target != null) inputs[i].CopyTo(stage, node, target);
+                    if (target != null) CopyInputPort(stage, node, inputs[i], target);
                     copied[i] = target;
                 }
                 // Extra ports can depend on the values just copied; those made since are copied too.
@@ -772,7 +772,7 @@ namespace CytaZa
                 {
                     InputPort target = node.FindInputPort(inputs[i].fieldName);
                     if (target != null && target != copied[i])
-                        inputs[i].CopyTo(stage, node, target);
+                        CopyInputPort(stage, node, inputs[i], target);
                 }
 
                 OutputPort[] outputs = OutputPorts;
@@ -792,6 +792,13 @@ namespace CytaZa
                 node.ignoreModifications = ignore;
                 node.RefreshHasSceneConnections();
             }
+        }
+
+        /// <summary>Copies an input's value or binding, and the scene object it refers to, so that the copy refreshes it on a scene change.</summary>
+        private static void CopyInputPort(ScriptStage stage, ScriptNode node, InputPort from, InputPort to)
+        {
+            from.CopyTo(stage, node, to);
+            if (from.IsSceneRef) to.SetSceneReference(from.SceneRefGuid);
         }
 
         protected virtual void CopyExtraNodeInfo(ScriptNode fromNode)

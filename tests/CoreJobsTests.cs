@@ -228,7 +228,7 @@ namespace Tests
         }
 
         /// <summary>Greet(who, times): logs, fires its Greeted event, returns said (string) and count (dynamic int).</summary>
-        private const string Greet = "<function name=\"Greet\" public=\"1\">\n"
+        private const string Greet = "<function name=\"Tools/Greet\" public=\"1\">\n"
             + "{\ntype=CytaZa.FunctionEntryScriptEvent\nid=1\nautomaticExit=true\nonEvent=T:4\n}\n"
             + "{\ntype=CytaZa.FuncStringParamScriptNode\nid=2\nname=\"who\"\n}\n"
             + "{\ntype=CytaZa.FuncIntParamScriptNode\nid=3\nname=\"times\"\ndefaultValue=2\n}\n"
@@ -264,7 +264,7 @@ namespace Tests
             + "{\ntype=CytaZa.FunctionEntryScriptEvent\nid=1\nautomaticExit=true\nonEvent=T:2\n}\n"
             + "{\ntype=CytaZa.FuncStringParamScriptNode\nid=3\nname=\"what\"\n}\n"
             + "{\ntype=CytaZa.PrintLogTwoArgScriptAction\nid=2\nmessage=\"{0} {1}\"\narg1=@greeting\narg2=3_output\n}\n"
-            + "</function>\n</library>\n";
+            + "</function>\n<function name=\"Hidden\" public=\"0\">\n{\ntype=CytaZa.FunctionEntryScriptEvent\nid=1\n}\n</function>\n</library>\n";
 
         [Fact]
         public void SharedLibrariesAndFunctionsInvokedFromCode()
@@ -281,9 +281,14 @@ namespace Tests
                     + "{\ntype=CytaZa.PauseScriptAction\nid=2\npauseTime=0.25\nonFinished=T:4\n}\n"
                     + "{\ntype=CytaZa.FuncIntReturnScriptAction\nid=4\nname=\"back\"\ninput=3_output\n}\n"
                     + "</function>\n</library>\n" + Stage(0, Entry("2"),
-                    Node("ScriptFunctionNode", 2, "function=\"[0].Shout\"", "param-what=\"world\""))));
+                    Node("ScriptFunctionNode", 2, "function=\"[0].Shout\"", "param-what=\"world\"", "onFinished=T:3"),
+                    Node("ScriptFunctionNode", 3, "function=\"[0].Hidden\""))));
+                Assert.Contains("Error: Found function [Hidden] in the library [shared], but the function is private and not accessible from the current library [script(test)].", host.Log);
+                host.Log.Clear();
                 Host.Frames(1);
-                Assert.Equal(new[] { "hello world" }, host.Log);
+                Assert.Equal("hello world", host.Log[0]);
+                Assert.StartsWith("Error: [CytaZa] Executed Function Node with missing function! Function name: [0].Hidden", host.Log[1]);
+                Assert.Equal("Tools/Greet", holder.Script.FindFunction("Greet").FullPath);
 
                 ScriptInvocation greet = holder.InvokeFunction("Greet", true, "Ann", 4);
                 Assert.True(greet.Finished);

@@ -1323,7 +1323,7 @@ namespace CytaZa
             {
                 ScriptFunction srcFunc = function.Value;
 
-                ScriptFunction copyFunc = new ScriptFunction(this, srcFunc.Name, srcFunc.SourcePath, srcFunc.IsPublic);
+                ScriptFunction copyFunc = new ScriptFunction(this, srcFunc.Name, srcFunc.Path, srcFunc.IsPublic);
                 functions.Add(function.Key, copyFunc);
 
                 copyFunctions.Add(copyFunc);

@@ -427,6 +427,7 @@ namespace CytaZa
             }
             else
             {
+                newFuncNode.funcName = funcName;
                 string stageName;
                 var lib = stage.Library.GetLibraryFromFunctionName(funcName, out stageName);
                 if (lib != null)

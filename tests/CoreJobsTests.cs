@@ -582,5 +582,70 @@ namespace Tests
                 }
             }
         }
+            #region Rules and error paths.
+        [Fact]
+        public void ActorLinksWithoutANameOrWithATakenNameStayUnbound()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent holder = Host.Run(Host.Asset("<actor name=\"Door\">\n" + Stage(0, Entry(""))));
+                ScriptActorLink unnamed = Link("");
+                ScriptActorLink first = Link("Door");
+                ScriptActorLink second = Link("Door");
+                Host.Frames(1);
+                Assert.Equal(0, unnamed.RegisteredActorCount);
+                Assert.Equal(0, second.RegisteredActorCount);
+                Assert.Same(first.gameObject, holder.Script.FindActor("Door").GameObject);
+                Assert.Equal(new[] { "Warning: An actor with the name [Door] has been registered more than once." }, host.Log);
+
+                Object.Destroy(unnamed.gameObject);
+                Object.Destroy(second.gameObject);
+                Host.Frames(1);
+                Assert.Same(first.gameObject, holder.Script.FindActor("Door").GameObject);
+                Assert.Single(host.Log);
+            }
+        }
+
+        [Fact]
+        public void ADisabledHolderTakesNoMessagesOrEventsAndAHolderWithoutAScriptTurnsOff()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent holder = Host.Run(Host.Asset("<actor name=\"this\">\n" + Stage(0,
+                    Node("ScriptMessageScriptEvent", 10, "messageName=\"Knock\"", "onEvent=T:11"), Log(11, "knock"),
+                    ActorEvent(12, "this", "Poke", "poke {0}", "argumentInt"))));
+                holder.enabled = false;
+                Assert.False(holder.SendMessage("Knock"));
+                Assert.False(holder.SendEvent("Poke", 1));
+                holder.enabled = true;
+                Assert.True(holder.SendMessage("Knock"));
+                Assert.True(holder.SendEvent("Poke", 2));
+                Host.Frames(1);
+                Assert.Equal(new[] { "knock", "poke 2" }, host.Log);
+
+                host.Log.Clear();
+                ScriptComponent empty = Host.Run(null, "empty");
+                Assert.False(empty.enabled);
+                Assert.Null(empty.Script);
+                Assert.Equal("Error: Unable to create script. You need to specify a script. Disable this component if you do not wish to use it.", Assert.Single(host.Log));
+            }
+        }
+
+        [Fact]
+        public void MissingVariablesAndFunctionsAreReported()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent holder = Host.Run(Host.Asset(Stage(0, Entry("2"), Log(2, "value {0}", "@nothing", "3"),
+                    Node("ScriptFunctionNode", 3, "function=\"Nope\""))));
+                Assert.Contains(host.Log, l => l.StartsWith("Error: [CytaZa] Unable to find variable [nothing] for input [arg]."));
+                Assert.Null(holder.InvokeFunction("Nope", false));
+                host.Log.Clear();
+                Host.Frames(1);
+                Assert.Equal("value ", host.Log[0]);
+                Assert.StartsWith("Error: [CytaZa] Executed Function Node with missing function! Function name: Nope", host.Log[1]);
+            }
+        }
+        #endregion
     }
 }

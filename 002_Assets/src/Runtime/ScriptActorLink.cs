@@ -29,7 +29,10 @@ namespace CytaZa
 		private void OnDestroy()
 		{
 			// Unregister in Script
-			Script.UnregisterActor(actorName, this);
+			if (!string.IsNullOrEmpty(actorName))
+			{
+				Script.UnregisterActor(actorName, this);
+			}
 
 			if (actors != null)
 			{

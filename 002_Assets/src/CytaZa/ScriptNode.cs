@@ -355,10 +355,10 @@ namespace CytaZa
             return null;
         }
 
-        /// <summary>Clears the values the outputs hold after a run.</summary>
+        /// <summary>Clears the values the outputs hold after a run; a hidden output (a function's return value) keeps its value for the caller.</summary>
         protected void ResetOutputPortValues()
         {
-            OutputPort[] ports = OutputPorts;
+            OutputPort[] ports = VisibleOutputPorts;
             for (int i = 0; i < ports.Length; i++)
             {
                 ports[i].ResetValue();
@@ -472,7 +472,7 @@ namespace CytaZa
 
         protected void SetModified()
         {
-            if (ignoreModifications || stage == null || stage.IsParsing) return;
+            if (ignoreModifications || stage == null || stage.IsParsing || stage.IsReadOnly) return;
             isModified = true;
             stage.SetModified();
             if (stage.IsInsideFunction)
@@ -759,18 +759,20 @@ namespace CytaZa
                 node.ignoreModifications = true;
 
                 InputPort[] inputs = InputPorts;
+                InputPort[] copied = new InputPort[inputs.Length];
                 for (int i = 0; i < inputs.Length; i++)
                 {
                     InputPort target = node.FindInputPort(inputs[i].fieldName);
-                    if (target != null) inputs[i].CopyTo(stage, node, target);
+                    if (target != null) CopyInputPort(stage, node, inputs[i], target);
+                    copied[i] = target;
                 }
-                // Extra ports can depend on the values just copied.
+                // Extra ports can depend on the values just copied; those made since are copied too.
                 node.OnModified();
                 for (int i = 0; i < inputs.Length; i++)
                 {
                     InputPort target = node.FindInputPort(inputs[i].fieldName);
-                    if (target != null && target.HasDefaultValue && !inputs[i].HasPortBound && !inputs[i].HasVariableBound)
-                        inputs[i].CopyTo(stage, node, target);
+                    if (target != null && target != copied[i])
+                        CopyInputPort(stage, node, inputs[i], target);
                 }
 
                 OutputPort[] outputs = OutputPorts;
@@ -790,6 +792,13 @@ namespace CytaZa
                 node.ignoreModifications = ignore;
                 node.RefreshHasSceneConnections();
             }
+        }
+
+        /// <summary>Copies an input's value or binding, and the scene object it refers to, so that the copy refreshes it on a scene change.</summary>
+        private static void CopyInputPort(ScriptStage stage, ScriptNode node, InputPort from, InputPort to)
+        {
+            from.CopyTo(stage, node, to);
+            if (from.IsSceneRef) to.SetSceneReference(from.SceneRefGuid);
         }
 
         protected virtual void CopyExtraNodeInfo(ScriptNode fromNode)

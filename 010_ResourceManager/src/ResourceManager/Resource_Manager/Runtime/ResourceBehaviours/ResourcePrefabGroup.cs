@@ -165,7 +165,7 @@ namespace ResourceManager.Components
                     }
                     else if (loadRequest.HasError)
                     {
-                        OnFailedToLoad(loadRequest, transform);
+                        OnFailedToLoad(loadRequest, childTransform);
                         Debug.LogErrorFormat(this, "Unable to load {0} resource: {1}\nReason: {2}", ResourceTypeName, loadRequest.Resource, loadRequest.Error);
                     }
                     else

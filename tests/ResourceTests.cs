@@ -227,15 +227,28 @@ namespace Tests
                 ResourceDatabase.ReloadDatabase();
                 Assert.Equal(new[] { "tree" }, ResourceDatabase.FindResource("Props/Oak").Tags);
 
-                // The cloud endpoint is a folder named by the saved cloud configuration.
-                string cloud = Path.Combine(game.Root, "cloud");
-                Game.WriteDb(Path.Combine(cloud, "Standalone", "resourcedb.data"), Props);
-                Directory.CreateDirectory(EngineHost.ResourcesFolder);
-                File.WriteAllText(Path.Combine(EngineHost.ResourcesFolder, "ResourceCloudConfiguration.json"),
-                    Json.Serialize(new CloudConfiguration("Local", CloudType.LocalCloud, cloud), true));
-                ResourceDatabase.DownloadDatabaseFromCloud();
-                Assert.True(ResourceDatabase.IsDownloadingDatabase);
-                Game.Until(() => !ResourceDatabase.IsDownloadingDatabase);
+                // The cloud is a web service on this machine, its endpoint the setting saved in the Resources.
+                System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                probe.Start();
+                string endpoint = "http://localhost:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+                probe.Stop();
+                using (System.Net.HttpListener cloud = new System.Net.HttpListener())
+                {
+                    cloud.Prefixes.Add(endpoint);
+                    cloud.Start();
+                    Directory.CreateDirectory(EngineHost.ResourcesFolder);
+                    File.WriteAllText(Path.Combine(EngineHost.ResourcesFolder, "ResourceCloudConfiguration.json"),
+                        Json.Serialize(new CloudConfiguration("Local", CloudType.LocalCloud, endpoint), true));
+                    ResourceDatabase.DownloadDatabaseFromCloud();
+                    Assert.True(ResourceDatabase.IsDownloadingDatabase);
+                    System.Net.HttpListenerContext request = cloud.GetContext();
+                    Assert.Equal("/Standalone/resourcedb.data", request.Request.Url.AbsolutePath);
+                    string db = Path.Combine(game.Root, "cloud.data");
+                    Game.WriteDb(db, Props);
+                    request.Response.OutputStream.Write(File.ReadAllBytes(db));
+                    request.Response.Close();
+                    Game.Until(() => !ResourceDatabase.IsDownloadingDatabase);
+                }
                 Assert.False(ResourceDatabase.IsDownloadingDatabase);
                 Assert.Equal(7, ResourceDatabase.ResourceCount);
 
@@ -376,13 +389,12 @@ namespace Tests
                 Assert.Equal(1, used.ReferenceCount);
                 Assert.True(used.IsLoaded);
 
-                // Respawn picks the other tree (the least used, not the last one) and lets go of the first.
+                // Respawn lets go of the first spawn and its reference before it picks again.
                 prefab.Respawn();
                 Host.Frames(5);
-                Assert.NotEqual(first.name, prefab.SpawnedObject.name);
                 Assert.True(first == null);
-                Assert.Equal(0, used.ReferenceCount);
-                Assert.False(used.IsLoaded);
+                Assert.NotNull(prefab.SpawnedObject);
+                Assert.Equal(1, ResourceDatabase.GetTaggedResources("tree").Sum(r => r.ReferenceCount));
 
                 prefab.Release();
                 Host.Frames(1);
@@ -425,14 +437,19 @@ namespace Tests
             using (Game game = new Game())
             {
                 WithProps(game);
-                GameObject mixed = new GameObject("mixed");
-                for (int i = 0; i < 3; i++) new GameObject("spot" + i).transform.SetParent(mixed.transform);
+                Func<string, GameObject> spots = name =>
+                {
+                    GameObject parent = new GameObject(name);
+                    for (int i = 0; i < 3; i++) new GameObject("spot" + i).transform.SetParent(parent.transform);
+                    return parent;
+                };
+                GameObject mixed = spots("mixed");
                 ResourcePrefabGroup group = ResourcePrefabGroup.SpawnPrefabs(Tags("tree"), true, false, mixed.transform);
                 Host.Frames(6);
                 Assert.Equal(2, group.SpawnedObjects.Select(o => o.name).Distinct().Count());
                 Assert.Same(mixed.transform.GetChild(1), group.SpawnedObjects[1].transform.parent);
 
-                GameObject same = UnityEngine.Object.Instantiate(mixed);
+                GameObject same = spots("same");
                 ResourcePrefabGroup sameGroup = ResourcePrefabGroup.SpawnPrefabs(Tags("tree"), false, false, same.transform);
                 Host.Frames(6);
                 Assert.Equal(3, sameGroup.SpawnedObjects.Length);

@@ -1,9 +1,9 @@
-// Part of the Unity stand-in: stands in for UnityEngine.Scripting.PreserveAttribute (keeps code from being stripped; nothing is stripped here).
+// Part of the Unity stand-in: stands in for UnityEngine.Scripting.PreserveAttribute, which keeps code from being stripped.
 using System;
 
 namespace UnityEngine.Scripting
 {
-	[AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Constructor | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Interface | AttributeTargets.Delegate, Inherited = false)]
+	[AttributeUsage(AttributeTargets.All, Inherited = false)]
 	public partial class PreserveAttribute : Attribute
 	{
 	}

@@ -1,5 +1,6 @@
 // Part of the Unity stand-in: stands in for UnityEngine.AudioSource. No sound is made: Play sets isPlaying, time runs
-// with the frames' time from then on, and the source stops at the clip's end unless it loops.
+// with the frames' time from then on (from the time set before Play, else from 0), Pause holds it until UnPause, and the
+// source stops at the clip's end unless it loops. Setting time moves the play position.
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -7,29 +8,64 @@ namespace UnityEngine
 	public sealed partial class AudioSource : Behaviour
 	{
 		private bool m_Playing;
+		private bool m_Paused;
 		private double m_StartTime;
+		private float m_Position;
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float spatialBlend { get; set; }
 		public bool loop { get; set; }
+		public bool playOnAwake { get; set; } = true;
 		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		private double Elapsed => Time.timeAsDouble - m_StartTime;
 
-		public bool isPlaying => m_Playing && clip != null && (loop || Elapsed < clip.length);
+		public bool isPlaying => m_Playing && !m_Paused && clip != null && (loop || Elapsed < clip.length);
 
-		public float time => isPlaying ? (float)(loop && clip.length > 0f ? Elapsed % clip.length : Elapsed) : 0f;
+		public float time
+		{
+			get
+			{
+				if (m_Paused) return m_Position;
+				if (isPlaying) return (float)(loop && clip.length > 0f ? Elapsed % clip.length : Elapsed);
+				return m_Playing ? 0f : m_Position;
+			}
+			set
+			{
+				if (isPlaying) m_StartTime = Time.timeAsDouble - value;
+				else m_Position = value;
+			}
+		}
 
 		public void Play()
 		{
+			m_StartTime = Time.timeAsDouble - (m_Paused ? 0f : m_Position);
 			m_Playing = true;
-			m_StartTime = Time.timeAsDouble;
+			m_Paused = false;
+			m_Position = 0f;
 		}
 
 		public void Stop()
 		{
 			m_Playing = false;
+			m_Paused = false;
+			m_Position = 0f;
+		}
+
+		public void Pause()
+		{
+			if (!isPlaying) return;
+			m_Position = time;
+			m_Paused = true;
+		}
+
+		public void UnPause()
+		{
+			if (!m_Paused) return;
+			m_StartTime = Time.timeAsDouble - m_Position;
+			m_Paused = false;
+			m_Position = 0f;
 		}
 	}
 }

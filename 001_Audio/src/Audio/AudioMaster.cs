@@ -889,12 +889,12 @@ namespace Audio
                 fadeAudioComponent.DeletePlayer(fade);
             }
 
-            // for the ones currently playing, delete the gameObject
+            // for the ones currently playing that AudioMaster does not own, remove the ResourceSound it added
             for (int i = 0; i < currentlyPlayingAudio.Count; i++)
             {
                 if (!currentlyPlayingAudio[i].isOwnedByAudioMaster)
                 {
-                    Destroy(currentlyPlayingAudio[i].gameObject);
+                    Destroy(currentlyPlayingAudio[i].resourceSound);
                 }
             }
 
@@ -988,8 +988,8 @@ namespace Audio
         {
             for (int i = 0; i < currentlyPlayingAudio.Count; i++)
             {
-                if (currentlyPlayingAudio[i].filteringRules != null &&
-                    currentlyPlayingAudio[i].filteringRules.Equals(rules))
+                if (currentlyPlayingAudio[i].resourceSound.enabled &&
+                    currentlyPlayingAudio[i].resourceSound.Rules.Equals(rules))
                 {
                     return true;
                 }

@@ -30,6 +30,7 @@ namespace Audio
                 delta = Mathf.Clamp01(delta);
 
                 deltavolume = Mathf.Lerp(fadeFrom, fadeTo, delta);
+                source.volume = deltavolume;
 
                 if (Mathf.Abs(deltavolume - fadeTo) <= 0.001f)
                 {
@@ -50,8 +51,6 @@ namespace Audio
                     Destroy(this);
                     return;
                 }
-
-                source.volume = deltavolume;
             }
         }
 

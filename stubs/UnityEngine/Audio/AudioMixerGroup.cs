@@ -3,5 +3,6 @@ namespace UnityEngine.Audio
 {
 	public partial class AudioMixerGroup : Object
 	{
+		public AudioMixer audioMixer { get; internal set; }
 	}
 }

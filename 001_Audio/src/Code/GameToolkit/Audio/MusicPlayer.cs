@@ -147,10 +147,17 @@ namespace Audio
             // restart playback from the first track
             playlistPlaybackIndex = 0;
 
+            // before Start there are no audio sources yet: Start plays the playlist
+            if (source == null)
+            {
+                return;
+            }
+
             MusicPlayerClip clip = GetClipFromPlaylist();
             FlipSourceInOut();
             PreparePlayingClip(clip);
             ConfigureAudioSource(source);
+            ConfigureAudioSource(sourceOut);
         }
 
         /// <summary>
@@ -168,6 +175,11 @@ namespace Audio
             {
                 // continue fading progress towards the target state
                 pauseFadeTime = pauseFadeLength * (1.0f - pauseDelta);
+            }
+            if (pauseFadeLength <= 0.0f)
+            {
+                // no fade time: the pause state changes at once
+                pauseVolumeModifier = pauseVolumeTarget;
             }
         }
         #endregion
@@ -254,7 +266,7 @@ namespace Audio
 
             // if not looping but playing crossfade playlist, enter new clip as soon as outgoing one jhas crossfade time left
             if (source.clip != null && !source.loop &&
-                source.clip.length - source.time <= crossFade)
+                (source.clip.length - source.time <= crossFade || (pauseVolumeModifier > 0.0f && !source.isPlaying)))
             {
                 FlipSourceInOut();
                 ++playlistPlaybackIndex;

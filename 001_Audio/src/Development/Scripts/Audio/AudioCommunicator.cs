@@ -138,16 +138,16 @@ namespace Audio
                         {
                             if (loop != null)
                             {
-                                source = audioMaster.PlayAudioClip(clip, channel, isMusic.Value, fadeInDuration.Value, loop.Value);
+                                source = audioMaster.PlayAudioClip(clip, channel, loop.Value, fadeInDuration.Value, isMusic.Value);
                             }
                             else
                             {
-                                source = audioMaster.PlayAudioClip(clip, channel, isMusic.Value, fadeInDuration.Value, false);
+                                source = audioMaster.PlayAudioClip(clip, channel, false, fadeInDuration.Value, isMusic.Value);
                             }
                         }
                         else
                         {
-                            source = audioMaster.PlayAudioClip(clip, channel, isMusic.Value, 0f, false);
+                            source = audioMaster.PlayAudioClip(clip, channel, false, 0f, isMusic.Value);
                         }
                     }
                     else
@@ -238,16 +238,16 @@ namespace Audio
                         {
                             if (loop != null)
                             {
-                                source = audioMaster.PlayResourceSound(tags, channel, isMusic.Value, fadeInDuration.Value, loop.Value);
+                                source = audioMaster.PlayResourceSound(tags, channel, loop.Value, fadeInDuration.Value, isMusic.Value);
                             }
                             else
                             {
-                                source = audioMaster.PlayResourceSound(tags, channel, isMusic.Value, fadeInDuration.Value, false);
+                                source = audioMaster.PlayResourceSound(tags, channel, false, fadeInDuration.Value, isMusic.Value);
                             }
                         }
                         else
                         {
-                            source = audioMaster.PlayResourceSound(tags, channel, isMusic.Value, 0f, false);
+                            source = audioMaster.PlayResourceSound(tags, channel, false, 0f, isMusic.Value);
                         }
                     }
                     else
@@ -291,16 +291,16 @@ namespace Audio
                         {
                             if (loop != null)
                             {
-                                source = audioMaster.PlayResourceSound(rules, channel, isMusic.Value, fadeInDuration.Value, loop.Value);
+                                source = audioMaster.PlayResourceSound(rules, channel, loop.Value, fadeInDuration.Value, isMusic.Value);
                             }
                             else
                             {
-                                source = audioMaster.PlayResourceSound(rules, channel, isMusic.Value, fadeInDuration.Value, false);
+                                source = audioMaster.PlayResourceSound(rules, channel, false, fadeInDuration.Value, isMusic.Value);
                             }
                         }
                         else
                         {
-                            source = audioMaster.PlayResourceSound(rules, channel, isMusic.Value, 0f, false);
+                            source = audioMaster.PlayResourceSound(rules, channel, false, 0f, isMusic.Value);
                         }
                     }
                     else

@@ -182,7 +182,7 @@ namespace Tests
         {
             using (Scene scene = new Scene(true))
             {
-                AudioSource click = scene.Master.PlayResourceSound(new[] { "click" }, "SFX");
+                Assert.NotNull(scene.Master.PlayResourceSound(new[] { "click" }, "SFX"));
                 Assert.Null(scene.Master.PlayResourceSound(Tags("click"), "SFX", false, 0f, true));
                 Host.Frames(3);
                 Assert.Equal(new[] { "click@SFX" }, scene.Playing());

@@ -12,7 +12,7 @@ namespace CytaZa
 		private InputPort<string> s = new InputPort<string>();
 		
 		[ScriptPortAttribute("formats", "The formats parameter.")]
-		private InputPort<string> formats = new InputPort<string>();
+		private InputPort<string[]> formats = new InputPort<string[]>();
 		
 		[ScriptPortAttribute("provider", "The provider parameter.")]
 		private InputPort<IFormatProvider> provider = new InputPort<IFormatProvider>();
@@ -29,7 +29,7 @@ namespace CytaZa
 		protected override void OnExecuted()
         {
             string s = this.s.GetValue();
-            string formats = this.formats.GetValue();
+            string[] formats = this.formats.GetValue();
             IFormatProvider provider = this.provider.GetValue();
             DateTimeStyles style = this.style.GetValue();
             DateTime result;

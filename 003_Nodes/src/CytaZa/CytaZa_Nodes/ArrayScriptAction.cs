@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace CytaZa
 {
@@ -85,8 +86,8 @@ namespace CytaZa
 			}
 		}
 
-		InputPort<Array> FindArrayInput() => FindInputPort<InputPort<Array>>();
-		InputPort<Type> FindTypeInput() => FindInputPort<InputPort<Type>>();
+		InputPort<Array> FindArrayInput() => FindInputPorts<InputPort<Array>>().FirstOrDefault();
+		InputPort<Type> FindTypeInput() => FindInputPorts<InputPort<Type>>().FirstOrDefault();
 		IEnumerable<DynamicInputPort> FindDynamicInputs() => FindInputPorts<DynamicInputPort>();
 		IEnumerable<DynamicOutputPort> FindDynamicOutputs() => FindOutputPorts<DynamicOutputPort>();
 		IEnumerable<T> FindInputPorts<T>() where T : InputPort

@@ -135,7 +135,6 @@ namespace CytaZa
                 lastCaseCount = countInput;
                 lastType = inputType;
                 ResetPorts();
-                CalculateBounds();
             }
             else if (inputType != lastType)
             {

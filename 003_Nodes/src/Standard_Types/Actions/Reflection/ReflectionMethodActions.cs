@@ -22,10 +22,6 @@ namespace CytaZa
         DynamicOutputPort[] methodReturns;
         DynamicOutputPort methodMainReturn;
 
-        ulong[] reservedInputIDs;
-        ulong[] reservedOutputIDs;
-        ulong reservedMainOutputID;
-
         /// <summary>
         /// The type to reflect.
         /// </summary>
@@ -59,28 +55,15 @@ namespace CytaZa
         {
             if (methodParams != null)
             {
-                for (int i = 0; i < methodParams.Length; i++)
-                {
-                    Stage.UnregisterPort(methodParams[i]);
-                }
-
                 methodParams = null;
             }
 
             if (methodReturns != null)
             {
-                for (int i = 0; i < methodReturns.Length; i++)
-                {
-                    Stage.UnregisterPort(methodReturns[i]);
-                }
-
                 methodReturns = null;
             }
 
             methodMainReturn = null;
-            reservedInputIDs = null;
-            reservedOutputIDs = null;
-            reservedMainOutputID = 0;
             methodInfo = null;
             allParameterInfos = null;
             parameterInfos = null;
@@ -98,11 +81,6 @@ namespace CytaZa
         {
             if (methodParams != null)
             {
-                for (int i = 0; i < methodParams.Length; i++)
-                {
-                    Stage.UnregisterPort(methodParams[i]);
-                }
-
                 methodParams = null;
             }
 
@@ -115,11 +93,9 @@ namespace CytaZa
                 for (int i = 0; i < methodParams.Length; i++)
                 {
                     string parameterIdentifier = string.Format("param-{0}", parameterInfos[i].Name);
-                    ulong reservedID = reservedInputIDs != null && i < reservedInputIDs.Length ? reservedInputIDs[i] : 0UL;
 
                     DynamicInputPort methodParamNew = new DynamicInputPort();
                     methodParamNew.ChangeType(parameterInfos[i].ParameterType);
-                    methodParamNew.SetID(reservedID);
 
                     methodParams[i] = methodParamNew;
                     extraPorts[i] = new ExtraInputPort(methodParamNew, GetSafeDisplayName(parameterInfos[i].Name), string.Format("Parameter #{0}: {1}", i + 1, parameterInfos[i].Name), parameterIdentifier);
@@ -139,11 +115,6 @@ namespace CytaZa
         {
             if (methodReturns != null)
             {
-                for (int i = 0; i < methodReturns.Length; i++)
-                {
-                    Stage.UnregisterPort(methodReturns[i]);
-                }
-
                 methodReturns = null;
             }
 
@@ -159,7 +130,6 @@ namespace CytaZa
                 {
                     DynamicOutputPort outputPortResult = new DynamicOutputPort();
                     outputPortResult.ChangeType(methodMainReturnInfo.ParameterType);
-                    outputPortResult.SetID(reservedMainOutputID);
                     methodMainReturn = outputPortResult;
 
                     extraPorts[0] = new ExtraOutputPort(outputPortResult, "return", "Main Return Value", "result");
@@ -170,11 +140,9 @@ namespace CytaZa
                 for (int i = 0; i < methodReturns.Length; i++)
                 {
                     string parameterIdentifier = string.Format("return-{0}", returnInfos[i].Name);
-                    ulong reservedID = reservedOutputIDs != null && i < reservedOutputIDs.Length ? reservedOutputIDs[i] : 0UL;
 
                     DynamicOutputPort methodReturnNew = new DynamicOutputPort();
                     methodReturnNew.ChangeType(returnInfos[i].ParameterType);
-                    methodReturnNew.SetID(reservedID);
 
                     methodReturns[i] = methodReturnNew;
                     extraPorts[offset + i] = new ExtraOutputPort(methodReturnNew, GetSafeDisplayName(returnInfos[i].Name), string.Format("Return #{0}: {1}", i + 1, returnInfos[i].Name), parameterIdentifier);
@@ -184,39 +152,6 @@ namespace CytaZa
             }
 
             return null;
-        }
-
-        /// <summary>
-        /// Called when the node got new stable IDs.
-        /// </summary>
-        internal override void CheckIDs()
-        {
-            base.CheckIDs();
-
-            if (methodParams != null)
-            {
-                reservedInputIDs = new ulong[methodParams.Length];
-
-                for (int i = 0; i < reservedInputIDs.Length; i++)
-                {
-                    reservedInputIDs[i] = methodParams[i].ID;
-                }
-            }
-
-            if (methodReturns != null)
-            {
-                reservedOutputIDs = new ulong[methodReturns.Length];
-
-                for (int i = 0; i < reservedOutputIDs.Length; i++)
-                {
-                    reservedOutputIDs[i] = methodReturns[i].ID;
-                }
-            }
-
-            if (methodMainReturn != null)
-            {
-                reservedMainOutputID = methodMainReturn.ID;
-            }
         }
 
         /// <summary>
@@ -384,7 +319,7 @@ namespace CytaZa
                 {
                     Type[] methodParams;
                     Type[] typeParams;
-                    methodFullName = ReflectionHelper.GetMethodNameAndTypes(methodFullName, out methodParams, out typeParams);
+                    methodFullName = ReflectionHelper.GetMethodNameAndTypes(methodFullName, false, out methodParams, out typeParams);
 
                     if (methodParams != null)
                     {

@@ -15,7 +15,7 @@ namespace CytaZa
 		[ScriptPort("startIndex", "The index to start searching from.")]
 		private InputPort<int> startIndex = new InputPort<int>(0);
 
-		[AllowOnlyPositive(isInclusive: false)]
+		[AllowOnlyPositive(allowZero: false)]
 		[ScriptPort("count", "The count of the area to search in.")]
 		private InputPort<int> count = new InputPort<int>(10);
 
@@ -120,7 +120,7 @@ namespace CytaZa
 		[ScriptPort("startIndex", "The start index within the array to start joining.")]
 		private InputPort<int> startIndex = new InputPort<int>(0);
 
-		[AllowOnlyPositive(isInclusive: false)]
+		[AllowOnlyPositive(allowZero: false)]
 		[ScriptPort("count", "The count of strings in the array to join.")]
 		private InputPort<int> count = new InputPort<int>(1);
 
@@ -209,7 +209,7 @@ namespace CytaZa
 		[ScriptPort("startIndex", "The index to start searching from.")]
 		private InputPort<int> startIndex = new InputPort<int>(0);
 
-		[AllowOnlyPositive(isInclusive: false)]
+		[AllowOnlyPositive(allowZero: false)]
 		[ScriptPort("count", "The count of the area to search in.")]
 		private InputPort<int> count = new InputPort<int>(10);
 
@@ -552,7 +552,7 @@ namespace CytaZa
 		[ScriptPort("startIndex", "The start index.")]
 		private InputPort<int> startIndex = new InputPort<int>(0);
 
-		[AllowOnlyPositive(isInclusive: false)]
+		[AllowOnlyPositive(allowZero: false)]
 		[ScriptPort("length", "The length of the substring.")]
 		private InputPort<int> length = new InputPort<int>(1);
 

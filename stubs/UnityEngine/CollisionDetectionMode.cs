@@ -1,0 +1,11 @@
+// Part of the Unity stand-in: the CollisionDetectionMode enum.
+namespace UnityEngine
+{
+	public enum CollisionDetectionMode
+	{
+		Discrete = 0,
+		Continuous = 1,
+		ContinuousDynamic = 2,
+		ContinuousSpeculative = 3
+	}
+}

@@ -1,0 +1,9 @@
+// Part of the Unity stand-in: the PlayMode enum.
+namespace UnityEngine
+{
+	public enum PlayMode
+	{
+		StopSameLayer = 0,
+		StopAll = 4
+	}
+}

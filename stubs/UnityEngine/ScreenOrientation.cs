@@ -1,0 +1,13 @@
+// Part of the Unity stand-in: the ScreenOrientation enum.
+namespace UnityEngine
+{
+	public enum ScreenOrientation
+	{
+		Portrait = 1,
+		PortraitUpsideDown = 2,
+		LandscapeLeft = 3,
+		LandscapeRight = 4,
+		AutoRotation = 5,
+		Landscape = 3
+	}
+}

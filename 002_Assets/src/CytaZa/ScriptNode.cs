@@ -769,7 +769,7 @@ namespace CytaZa
                 for (int i = 0; i < inputs.Length; i++)
                 {
                     InputPort target = node.FindInputPort(inputs[i].fieldName);
-                    if (target != null && target.HasDefaultValue && !inputs[i].HasPortBound && !inputs[i].HasVariableBound)
+                    if (target != null && target.HasDefaultValue)
                         inputs[i].CopyTo(stage, node, target);
                 }
 
@@ -912,22 +912,22 @@ namespace CytaZa
                 }
             }
 
-            HashSet<string> applied = new HashSet<string>();
+            Dictionary<object, Type> applied = new Dictionary<object, Type>();
             ApplyPortValues(stage, properties, applied, delaybindTriggers);
-            // Extra ports may depend on the values just read (argument counts, types...).
+            // Extra ports may depend on the values just read (argument counts, types...): ports it makes anew or retypes are read again.
             OnModified();
             ApplyPortValues(stage, properties, applied, delaybindTriggers);
         }
 
-        private void ApplyPortValues(ScriptStage stage, Dictionary<string, string> properties, HashSet<string> applied, bool delaybindTriggers)
+        private void ApplyPortValues(ScriptStage stage, Dictionary<string, string> properties, Dictionary<object, Type> applied, bool delaybindTriggers)
         {
             TriggerPort[] triggers = TriggerPorts;
             for (int i = 0; i < triggers.Length; i++)
             {
                 string text;
-                if (!applied.Contains(triggers[i].fieldName) && properties.TryGetValue(triggers[i].fieldName, out text))
+                if (!applied.ContainsKey(triggers[i]) && properties.TryGetValue(triggers[i].fieldName, out text))
                 {
-                    applied.Add(triggers[i].fieldName);
+                    applied[triggers[i]] = null;
                     if (text.StartsWith("T:")) text = text.Substring(2);
                     triggers[i].Parse(stage, text, delaybindTriggers);
                 }
@@ -937,9 +937,9 @@ namespace CytaZa
             for (int i = 0; i < outputs.Length; i++)
             {
                 string text;
-                if (!applied.Contains(outputs[i].fieldName) && properties.TryGetValue(outputs[i].fieldName, out text))
+                if (!applied.ContainsKey(outputs[i]) && properties.TryGetValue(outputs[i].fieldName, out text))
                 {
-                    applied.Add(outputs[i].fieldName);
+                    applied[outputs[i]] = null;
                     if (text.StartsWith("O:")) text = text.Substring(2);
                     IScriptVariable variable = ScriptUtility.FindVariableReference(stage, text);
                     if (variable != null) outputs[i].SetBoundVariable(variable);
@@ -950,8 +950,9 @@ namespace CytaZa
             for (int i = 0; i < inputs.Length; i++)
             {
                 string text;
-                if (applied.Contains(inputs[i].fieldName) || !properties.TryGetValue(inputs[i].fieldName, out text)) continue;
-                applied.Add(inputs[i].fieldName);
+                Type appliedType;
+                if ((applied.TryGetValue(inputs[i], out appliedType) && appliedType == inputs[i].InputType) || !properties.TryGetValue(inputs[i].fieldName, out text)) continue;
+                applied[inputs[i]] = inputs[i].InputType;
                 ParseInputPort(stage, inputs[i], text);
             }
         }
@@ -960,7 +961,7 @@ namespace CytaZa
         {
             ulong nodeID;
             string portName;
-            if (text.StartsWith("@"))
+            if (text.StartsWith("@") && !typeof(IScriptVariable).IsAssignableFrom(port.InputType))
             {
                 IScriptVariable variable = ScriptUtility.FindVariableReference(stage, text);
                 if (variable != null) port.SetBoundVariable(variable);

@@ -67,6 +67,7 @@ namespace CytaZa
             if (value is DateTime) return Quote(((DateTime)value).ToString("o", CultureInfo.InvariantCulture));
             if (value is TimeSpan) return Quote(((TimeSpan)value).ToString("c", CultureInfo.InvariantCulture));
             if (value is Guid) return Quote(value.ToString());
+            if (value is ScriptExpression) return Quote(((ScriptExpression)value).Expression);
             if (value is Type) return TypePrefix + ((Type)value).FullName;
             if (value is IScriptVariable) return GetVariableReference(library, (IScriptVariable)value);
             if (value is ScriptActor) return ActorPrefix + ((ScriptActor)value).Name;
@@ -123,6 +124,7 @@ namespace CytaZa
                 if (type == typeof(DateTime)) return DateTime.Parse(Unquote(text), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
                 if (type == typeof(TimeSpan)) return TimeSpan.Parse(Unquote(text), CultureInfo.InvariantCulture);
                 if (type == typeof(Guid)) return new Guid(Unquote(text));
+                if (type == typeof(ScriptExpression)) { ScriptExpression expression = new ScriptExpression(); expression.Parse(Unquote(text)); return expression; }
                 if (type == typeof(Type)) return ScriptTypeRegister.FindType(text.StartsWith(TypePrefix) ? text.Substring(TypePrefix.Length) : text);
                 if (typeof(IScriptVariable).IsAssignableFrom(type)) return FindVariable(node != null ? node.Stage : null, library, text);
                 if (type == typeof(ScriptActor)) return FindActor(node, library, text);
@@ -264,16 +266,16 @@ namespace CytaZa
             if (text.StartsWith("[") && text.EndsWith("]")) text = text.Substring(1, text.Length - 2);
             if (text.Trim().Length == 0) return items;
             int depth = 0, start = 0;
-            bool quoted = false;
+            char quote = '\0';
             for (int i = 0; i < text.Length; i++)
             {
                 char c = text[i];
-                if (quoted)
+                if (quote != '\0')
                 {
                     if (c == '\\') i++;
-                    else if (c == '"') quoted = false;
+                    else if (c == quote) quote = '\0';
                 }
-                else if (c == '"') quoted = true;
+                else if (c == '"' || c == '\'') quote = c;
                 else if (c == '(' || c == '[') depth++;
                 else if (c == ')' || c == ']') depth--;
                 else if (c == ',' && depth == 0)

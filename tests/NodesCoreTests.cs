@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CytaZa;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The node library (003_Nodes), categories 1 to 11: each through nodes of the category in a script run by a ScriptComponent.</summary>
+    public class NodesCoreTests
+    {
+        #region Script building
+
+        /// <summary>A node block: its class (in CytaZa unless a namespace is given), its id and its key=value lines.</summary>
+        private static string N(int id, string type, params string[] lines)
+        {
+            return "{\ntype=" + (type.Contains('.') ? type : "CytaZa." + type) + "\nid=" + id + "\n" + string.Join("\n", lines) + "\n}\n";
+        }
+
+        /// <summary>A script body: the holder's own actor "this" and a stage whose entrypoint (id 1) triggers node 2; variables are "name:Type=value".</summary>
+        private static string Stage(string[] vars, params string[] nodes)
+        {
+            string text = "<actor name=\"this\">\n<stage index=0 name=\"Main\">\n";
+            foreach (string v in vars)
+            {
+                int colon = v.IndexOf(':'), eq = v.IndexOf('=');
+                text += "<localvar name=\"" + v.Substring(0, colon) + "\" type=" + v.Substring(colon + 1, eq - colon - 1) + " public=1>" + v.Substring(eq + 1) + "</localvar>\n";
+            }
+            return text + N(1, "StageEntrypointScriptEvent", "onEvent=T:2") + string.Concat(nodes) + "</stage>";
+        }
+
+        /// <summary>Runs the stage on a holder for some frames; the script must log no error.</summary>
+        private static ScriptComponent Run(Host host, string stage, int frames = 2, GameObject holder = null)
+        {
+            ScriptComponent sc = holder != null ? Host.AddHolder<ScriptComponent>(holder, Host.Asset(stage)) : Host.Run(Host.Asset(stage));
+            Host.Frames(frames);
+            Assert.DoesNotContain(host.Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+            return sc;
+        }
+
+        private static object Var(ScriptComponent sc, string name)
+        {
+            return sc.Script.GetStage(0).FindVariable(name).GetValue();
+        }
+
+        private static void Near(Vector3 expected, object actual)
+        {
+            Vector3 v = actual is Vector2 ? (Vector3)(Vector2)actual : (Vector3)actual;
+            Assert.True(Vector3.Distance(expected, v) < 1e-4f, "expected " + expected + ", got " + v);
+        }
+
+        #endregion
+
+        [Fact]
+        public void LogicBranchesAndComparisonsTakeTheirPaths()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent sc = Run(host, Stage(new[] { "or:System.Boolean=false", "space:UnityEngine.Space=Self" },
+                    N(2, "IntBranchScriptAction", "inputA=3", "inputB=5", "compareType=LessThan", "onTrue=T:3", "onFalse=T:99"),
+                    N(3, "FloatBranchScriptAction", "inputA=2.5", "inputB=2.5", "compareType=GreaterThanEqual", "onTrue=T:4", "onFalse=T:99"),
+                    N(4, "BitwiseBranchScriptAction", "inputA=6", "inputB=4", "compareType=AndEqual", "onTrue=T:5", "onFalse=T:99"),
+                    N(5, "BoolBitwiseScriptAction", "inputA=true", "inputB=false", "calcType=BitwiseOr", "result=O:@or", "onFinished=T:6"),
+                    N(6, "StringContainsScriptAction", "stringA=\"hello world\"", "stringB=\"lo w\"", "onTrue=T:7", "onFalse=T:99"),
+                    N(7, "StringEqualsScriptAction", "stringA=\"ABC\"", "stringB=\"abc\"", "ignoreCase=false", "onTrue=T:99", "onFalse=T:8"),
+                    N(8, "EnumBranchScriptAction", "input=@space", "compareValue=Self", "onTrue=T:9", "onFalse=T:99"),
+                    N(9, "SwitchScriptAction", "input=7", "caseCount=2", "param-0=3", "param-1=7", "trigger-0=T:99", "trigger-1=T:10", "trigger-default=T:99"),
+                    N(10, "ActorEqualsScriptAction", "actorA=actor:this", "actorB=actor:this", "onTrue=T:11", "onFalse=T:99"),
+                    N(11, "ActorGameObjectScriptAction", "actor=actor:this", "onFinished=T:12"),
+                    N(12, "ObjectEqualsScriptAction", "objA=11_result", "objB=null", "onTrue=T:99", "onFalse=T:13"),
+                    N(13, "PrintLogScriptAction", "message=\"all paths right\""),
+                    N(99, "PrintLogScriptAction", "message=\"wrong path\"")));
+                Assert.Equal(new[] { "all paths right" }, host.Log);
+                Assert.Equal(true, Var(sc, "or"));
+            }
+        }
+
+        [Fact]
+        public void ExpressionsCalculateAndBranchOnTheirResult()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent sc = Run(host, Stage(new[] { "f:System.Single=0", "v2:UnityEngine.Vector2=(0, 0)", "v3:UnityEngine.Vector3=(0, 0, 0)", "v4:UnityEngine.Vector4=(0, 0, 0, 0)", "i:System.Int32=0" },
+                    N(2, "AdvancedCalcFloatScriptAction", "expression=\"A * B - 1\"", "inputCount=2", "param-0=2.5", "param-1=4", "result=O:@f", "onTrue=T:3", "onFalse=T:99"),
+                    N(3, "AdvancedCalcIntScriptAction", "expression=\"(A + 3) / 2 - A\"", "inputCount=1", "param-0=5", "result=O:@i", "onTrue=T:99", "onFalse=T:4"),
+                    N(4, "AdvancedCalcVec2ScriptAction", "expression=\"max(A, B)\"", "inputCount=2", "param-0=(1, 5)", "param-1=(3, 2)", "result=O:@v2", "onFinished=T:5"),
+                    N(5, "AdvancedCalcVec3ScriptAction", "expression=\"A * 2 + 1\"", "inputCount=1", "param-0=(1, 2, 3)", "result=O:@v3", "onFinished=T:6"),
+                    N(6, "CompileExpressionScriptAction", "expression=\"sqrt(A) + B\"", "onFinished=T:7"),
+                    N(7, "AdvancedCalcVec4ScriptAction", "expression=6_result", "inputCount=2", "param-0=(4, 9, 16, 0)", "param-1=(1, 1, 1, 1)", "result=O:@v4", "onFinished=T:8"),
+                    N(8, "PrintLogScriptAction", "message=\"done\""),
+                    N(99, "PrintLogScriptAction", "message=\"wrong path\"")));
+                Assert.Equal(new[] { "done" }, host.Log);
+                Assert.Equal(9f, Var(sc, "f"));
+                Assert.Equal(-1, Var(sc, "i"));
+                Assert.Equal(new Vector2(3, 5), Var(sc, "v2"));
+                Assert.Equal(new Vector3(3, 5, 7), Var(sc, "v3"));
+                Assert.Equal(new Vector4(3, 4, 5, 1), Var(sc, "v4"));
+            }
+        }
+
+        [Fact]
+        public void FloatAndIntegerMathRoundsClampsAndDrawsInRange()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent sc = Run(host, Stage(new[] { "div:System.Single=0", "round:System.Single=0", "clamp:System.Single=0", "pow:System.Single=0", "shift:System.Int32=0",
+                    "iclamp:System.Int32=0", "closest:System.Int32=0", "next:System.Int32=0", "rnd:System.Int32=0", "rndf:System.Single=0", "repeat:System.Single=0" },
+                    N(2, "MathFloatScriptAction", "inputA=7", "inputB=2", "calcType=Divide", "result=O:@div", "onFinished=T:3"),
+                    N(3, "FloatRoundScriptAction", "value=2_result", "result=O:@round", "onFinished=T:4"),
+                    N(4, "FloatClampScriptAction", "value=7.5", "min=-1", "max=2.25", "result=O:@clamp", "onFinished=T:5"),
+                    N(5, "MathPowScriptAction", "f=2", "p=10", "result=O:@pow", "onFinished=T:6"),
+                    N(6, "MathIntScriptAction", "inputA=3", "inputB=4", "calcType=ShiftLeft", "result=O:@shift", "onFinished=T:7"),
+                    N(7, "IntClampScriptAction", "value=-8", "min=0", "max=10", "result=O:@iclamp", "onFinished=T:8"),
+                    N(8, "MathClosestPowerOfTwoScriptAction", "input=100", "result=O:@closest", "onFinished=T:9"),
+                    N(9, "MathNextPowerOfTwoScriptAction", "input=100", "result=O:@next", "onFinished=T:10"),
+                    N(10, "MathIsPowerOfTwoScriptAction", "input=64", "onTrue=T:11", "onFalse=T:99"),
+                    N(11, "RandomIntScriptAction", "minValue=3", "maxValue=6", "result=O:@rnd", "onFinished=T:12"),
+                    N(12, "RandomFloatScriptAction", "minValue=-0.5", "maxValue=0.5", "result=O:@rndf", "onFinished=T:13"),
+                    N(13, "MathRepeatScriptAction", "t=7.5", "length=2", "result=O:@repeat", "onFinished=T:14"),
+                    N(14, "PrintLogScriptAction", "message=\"done\""),
+                    N(99, "PrintLogScriptAction", "message=\"wrong path\"")));
+                Assert.Equal(new[] { "done" }, host.Log);
+                Assert.Equal(3.5f, Var(sc, "div"));
+                Assert.Equal(4f, Var(sc, "round"));
+                Assert.Equal(2.25f, Var(sc, "clamp"));
+                Assert.Equal(1024f, Var(sc, "pow"));
+                Assert.Equal(48, Var(sc, "shift"));
+                Assert.Equal(0, Var(sc, "iclamp"));
+                Assert.Equal(128, Var(sc, "closest"));
+                Assert.Equal(128, Var(sc, "next"));
+                Assert.InRange((int)Var(sc, "rnd"), 3, 5);
+                Assert.InRange((float)Var(sc, "rndf"), -0.5f, 0.5f);
+                Assert.Equal(1.5f, Var(sc, "repeat"));
+            }
+        }
+
+        [Fact]
+        public void VectorAndQuaternionMathAndSmoothDampKeepingItsVelocityInAVariable()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent sc = Run(host, Stage(new[] { "cross:UnityEngine.Vector3=(0, 0, 0)", "dist:System.Single=0", "norm:UnityEngine.Vector2=(0, 0)", "toward:UnityEngine.Vector2=(0, 0)",
+                    "rotated:UnityEngine.Vector3=(0, 0, 0)", "euler:UnityEngine.Vector3=(0, 0, 0)", "x:System.Single=0", "vel:System.Single=0", "p:UnityEngine.Vector3=(0, 0, 0)", "pvel:UnityEngine.Vector3=(0, 0, 0)" },
+                    N(2, "MathVec3ScriptAction", "inputA=(1, 0, 0)", "inputB=(0, 1, 0)", "calcType=Cross", "result=O:@cross", "onFinished=T:3"),
+                    N(3, "Vec3DistScriptAction", "inputA=(1, 1, 1)", "inputB=(4, 5, 1)", "result=O:@dist", "onFinished=T:4"),
+                    N(4, "NormalizeVec2ScriptAction", "input=(3, 4)", "result=O:@norm", "onFinished=T:5"),
+                    N(5, "Vec2MoveTowardsScriptAction", "current=(0, 0)", "target=(10, 0)", "maxDistanceDelta=3", "result=O:@toward", "onFinished=T:6"),
+                    N(6, "EulerQuaternionScriptAction", "eulerAngles=(0, 90, 0)", "onFinished=T:7"),
+                    N(7, "QuaternionRotateScriptAction", "quaternion=6_quatResult", "vector=(0, 0, 1)", "result=O:@rotated", "onFinished=T:8"),
+                    N(8, "QuaternionEulerScriptAction", "quaternion=6_quatResult", "eulerResult=O:@euler", "onFinished=T:9"),
+                    N(9, "MathSmoothDampScriptAction", "current=@x", "target=10", "velocityVariable=@vel", "smoothTime=0.5", "result=O:@x", "onFinished=T:10"),
+                    N(10, "MathSmoothDampScriptAction", "current=@x", "target=10", "velocityVariable=@vel", "smoothTime=0.5", "result=O:@x", "onFinished=T:11"),
+                    N(11, "Vec3SmoothDampScriptAction", "current=(0, 0, 0)", "target=(0, 4, 0)", "velocityVariable=@pvel", "smoothTime=0.25", "result=O:@p")));
+                Near(new Vector3(0, 0, 1), Var(sc, "cross"));
+                Assert.Equal(5f, Var(sc, "dist"));
+                Near(new Vector2(0.6f, 0.8f), Var(sc, "norm"));
+                Near(new Vector2(3, 0), Var(sc, "toward"));
+                Near(new Vector3(1, 0, 0), Var(sc, "rotated"));
+                Near(new Vector3(0, 90, 0), Var(sc, "euler"));
+
+                // The second damping step goes on from the velocity the first one left in the variable.
+                float vel = 0f, x = Mathf.SmoothDamp(0f, 10f, ref vel, 0.5f);
+                x = Mathf.SmoothDamp(x, 10f, ref vel, 0.5f);
+                Assert.True(vel > 0f);
+                Assert.Equal(x, (float)Var(sc, "x"), 4);
+                Assert.Equal(vel, (float)Var(sc, "vel"), 4);
+                Vector3 pvel = Vector3.zero, p = Vector3.SmoothDamp(Vector3.zero, new Vector3(0, 4, 0), ref pvel, 0.25f);
+                Near(p, Var(sc, "p"));
+                Near(pvel, Var(sc, "pvel"));
+            }
+        }
+
+        [Fact]
+        public void StringsCharsParsingAndEnumValues()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent sc = Run(host, Stage(new[] { "fmt:System.String=\"\"", "joined:System.String=\"\"", "sub:System.String=\"\"", "idx:System.Int32=0", "rep:System.String=\"\"",
+                    "trim:System.String=\"\"", "up:System.Char='a'", "ch:System.Char='a'", "made:System.String=\"\"", "n:System.Int32=0", "ok:System.Boolean=false", "f:System.Single=0",
+                    "space:UnityEngine.Space=World", "key:UnityEngine.KeyCode=None" },
+                    N(2, "StringFormatScriptAction", "format=\"{0}-{1:F1}\"", "argumentCount=2", "param-0=\"x\"", "param-1=2.71", "result=O:@fmt", "onFinished=T:3"),
+                    N(3, "StringSplit1ScriptAction", "input=\"a,b;;c\"", "separators=[',', ';']", "count=10", "options=RemoveEmptyEntries", "onFinished=T:4"),
+                    N(4, "StringJoin1ScriptAction", "separator=\"+\"", "strings=3_result", "result=O:@joined", "onFinished=T:5"),
+                    N(5, "StringSubstring2ScriptAction", "str=\"hello world\"", "startIndex=6", "length=5", "result=O:@sub", "onFinished=T:6"),
+                    N(6, "StringIndexOf2ScriptAction", "str=\"abcabc\"", "searchString=\"c\"", "startIndex=3", "count=3", "index=O:@idx", "onFinished=T:7"),
+                    N(7, "StringReplaceScriptAction", "str=\"a-b-c\"", "findStr=\"-\"", "replaceStr=\".\"", "result=O:@rep", "onFinished=T:8"),
+                    N(8, "StringTrimScriptAction", "input=\"  pad \"", "result=O:@trim", "onFinished=T:9"),
+                    N(9, "CharToUpperScriptAction", "input='q'", "result=O:@up", "onFinished=T:10"),
+                    N(10, "StringGetCharScriptAction", "input=\"xyz\"", "index=1", "result=O:@ch", "onFinished=T:11"),
+                    N(11, "NewStringScriptAction2", "value=['h', 'e', 'l', 'l', 'o']", "index=1", "length=3", "result=O:@made", "onFinished=T:12"),
+                    N(12, "IntParseScriptAction", "str=\" -42\"", "result=O:@n", "successful=O:@ok", "onFinished=T:13"),
+                    N(13, "FloatParseScriptAction", "str=\"2.5e1\"", "result=O:@f", "onFinished=T:14"),
+                    N(14, "EnumParseScriptAction", "enumType=type:UnityEngine.Space", "str=\"self\"", "ignoreCase=true", "result=O:@space", "onFinished=T:15"),
+                    N(15, "EnumGetScriptAction", "enumType=type:UnityEngine.KeyCode", "input=Space", "result=O:@key")));
+                Assert.Equal("x-2.7", Var(sc, "fmt"));
+                Assert.Equal("a+b+c", Var(sc, "joined"));
+                Assert.Equal("world", Var(sc, "sub"));
+                Assert.Equal(5, Var(sc, "idx"));
+                Assert.Equal("a.b.c", Var(sc, "rep"));
+                Assert.Equal("pad", Var(sc, "trim"));
+                Assert.Equal('Q', Var(sc, "up"));
+                Assert.Equal('y', Var(sc, "ch"));
+                Assert.Equal("ell", Var(sc, "made"));
+                Assert.Equal(-42, Var(sc, "n"));
+                Assert.Equal(true, Var(sc, "ok"));
+                Assert.Equal(25f, Var(sc, "f"));
+                Assert.Equal(Space.Self, Var(sc, "space"));
+                Assert.Equal(KeyCode.Space, Var(sc, "key"));
+            }
+        }
+    }
+}

@@ -209,5 +209,43 @@ namespace Tests
                 Assert.Equal(KeyCode.Space, Var(sc, "key"));
             }
         }
+
+        [Fact]
+        public void ConvertAndCastBetweenTypesAndUnityTypes()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent sc = Run(host, Stage(new[] { "text:System.String=\"2.5\"", "key:UnityEngine.KeyCode=Space", "i:System.Int32=0", "d:System.Double=0", "b:System.Boolean=false",
+                    "floor:System.Int32=0", "space:UnityEngine.Space=World", "code:System.Int32=0", "ci:System.Int32=0", "c:System.Char='x'", "str:System.String=\"\"",
+                    "comp:UnityEngine.Component=null", "body:UnityEngine.Rigidbody=null", "cast:UnityEngine.Object=null", "miss:UnityEngine.Object=null" },
+                    N(2, "ConvertToIntScriptAction", "value=3.7", "result=O:@i", "onFinished=T:3"),
+                    N(3, "ConvertToDoubleScriptAction", "value=@text", "result=O:@d", "onFinished=T:4"),
+                    N(4, "ConvertToBoolScriptAction", "value=\"True\"", "result=O:@b", "onFinished=T:5"),
+                    N(5, "FloatToIntScriptAction", "input=-2.5", "convType=Floor", "result=O:@floor", "onFinished=T:6"),
+                    N(6, "IntToEnumScriptAction", "input=1", "enumType=type:UnityEngine.Space", "result=O:@space", "onFinished=T:7"),
+                    N(7, "EnumToIntScriptAction", "input=@key", "result=O:@code", "onFinished=T:8"),
+                    N(8, "CharToIntScriptAction", "input='A'", "result=O:@ci", "onFinished=T:9"),
+                    N(9, "IntToCharScriptAction", "input=97", "result=O:@c", "onFinished=T:10"),
+                    N(10, "ConvertToStringScriptAction", "value=@key", "result=O:@str", "onFinished=T:11"),
+                    N(11, "ActorTransformScriptAction", "actor=actor:this", "onFinished=T:12"),
+                    N(12, "ObjToComponentScriptAction", "input=11_result", "output=O:@comp", "onFinished=T:13"),
+                    N(13, "ObjToRigidbodyScriptAction", "input=11_result", "output=O:@body", "onFinished=T:14"),
+                    N(14, "CastingTypeScriptAction", "input=11_result", "castType=type:UnityEngine.Component", "output=O:@cast", "onFinished=T:15"),
+                    N(15, "CastingTypeScriptAction", "input=11_result", "castType=type:UnityEngine.Collider", "output=O:@miss")));
+                Assert.Equal(4, Var(sc, "i"));
+                Assert.Equal(2.5, Var(sc, "d"));
+                Assert.Equal(true, Var(sc, "b"));
+                Assert.Equal(-3, Var(sc, "floor"));
+                Assert.Equal(Space.Self, Var(sc, "space"));
+                Assert.Equal(32, Var(sc, "code"));
+                Assert.Equal(65, Var(sc, "ci"));
+                Assert.Equal('a', Var(sc, "c"));
+                Assert.Equal("Space", Var(sc, "str"));
+                Assert.Same(sc.transform, Var(sc, "comp"));
+                Assert.Null(Var(sc, "body"));
+                Assert.Same(sc.transform, Var(sc, "cast"));
+                Assert.Null(Var(sc, "miss"));
+            }
+        }
     }
 }

@@ -937,9 +937,10 @@ namespace CytaZa
             for (int i = 0; i < outputs.Length; i++)
             {
                 string text;
-                if (!applied.ContainsKey(outputs[i]) && properties.TryGetValue(outputs[i].fieldName, out text))
+                Type appliedType;
+                if ((!applied.TryGetValue(outputs[i], out appliedType) || appliedType != outputs[i].OutputType) && properties.TryGetValue(outputs[i].fieldName, out text))
                 {
-                    applied[outputs[i]] = null;
+                    applied[outputs[i]] = outputs[i].OutputType;
                     if (text.StartsWith("O:")) text = text.Substring(2);
                     IScriptVariable variable = ScriptUtility.FindVariableReference(stage, text);
                     if (variable != null) outputs[i].SetBoundVariable(variable);

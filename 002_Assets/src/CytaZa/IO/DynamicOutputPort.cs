@@ -80,7 +80,7 @@ namespace CytaZa
 		
 		public override bool SetBoundVariable(IScriptVariable variable)
 		{
-			if (variable != null && dynamicType.IsAssignableFrom(variable.InputType))
+			if (variable != null && variable.InputType.IsAssignableFrom(dynamicType))
 			{
 				VariableGeneral = variable;
 				return true;
@@ -101,7 +101,7 @@ namespace CytaZa
 		}
 		public override bool CanBind(IScriptVariable variable)
 		{
-			return dynamicType.IsAssignableFrom(variable.InputType);
+			return variable.InputType.IsAssignableFrom(dynamicType);
 		}
 		
 		public override void SetDefaultValue()

@@ -217,7 +217,7 @@ namespace Tests
             {
                 ScriptComponent sc = Run(host, Stage(new[] { "text:System.String=\"2.5\"", "key:UnityEngine.KeyCode=Space", "i:System.Int32=0", "d:System.Double=0", "b:System.Boolean=false",
                     "floor:System.Int32=0", "space:UnityEngine.Space=World", "code:System.Int32=0", "ci:System.Int32=0", "c:System.Char='x'", "str:System.String=\"\"",
-                    "comp:UnityEngine.Component=null", "body:UnityEngine.Rigidbody=null", "cast:UnityEngine.Object=null", "miss:UnityEngine.Object=null" },
+                    "comp:UnityEngine.Component=null", "body:UnityEngine.Rigidbody=null", "cast:UnityEngine.Component=null", "miss:UnityEngine.Collider=null" },
                     N(2, "ConvertToIntScriptAction", "value=3.7", "result=O:@i", "onFinished=T:3"),
                     N(3, "ConvertToDoubleScriptAction", "value=@text", "result=O:@d", "onFinished=T:4"),
                     N(4, "ConvertToBoolScriptAction", "value=\"True\"", "result=O:@b", "onFinished=T:5"),
@@ -245,6 +245,51 @@ namespace Tests
                 Assert.Null(Var(sc, "body"));
                 Assert.Same(sc.transform, Var(sc, "cast"));
                 Assert.Null(Var(sc, "miss"));
+            }
+        }
+
+        [Fact]
+        public void ArraysLoopsBreakAndDefines()
+        {
+            using (Host host = new Host())
+            {
+                string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "nodes-defines-" + Guid.NewGuid());
+                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "CytaZa"));
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "CytaZa", "ScriptDefineList.txt"), "GAME_DEMO\nSECOND\n");
+                EngineHost.ResourcesFolder = folder;
+                typeof(ScriptDefines).GetField("defineList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+
+                ScriptComponent sc = Run(host, Stage(new[] { "arr:System.Int32[]=[]", "idx:System.Int32=0", "has:System.Boolean=true", "len:System.Int32=0", "go:System.Boolean=true" },
+                    N(2, "CreateArrayScriptAction", "elementType=type:System.Int32", "length=2", "onFinished=T:3"),
+                    N(3, "ArraySetItemScriptAction", "array=2_array", "index=1", "item=5", "onFinished=T:4"),
+                    N(4, "ArrayAddItemScriptAction", "array=2_array", "item=7", "onFinished=T:5"),
+                    N(5, "ArrayRemoveAtScriptAction", "array=4_result", "index=0", "result=O:@arr", "onFinished=T:6"),
+                    N(6, "ArrayIndexOfScriptAction", "array=@arr", "item=7", "index=O:@idx", "onFinished=T:7"),
+                    N(7, "ArrayContainsScriptAction", "array=@arr", "item=9", "result=O:@has", "onFinished=T:8"),
+                    N(8, "ArrayLengthScriptAction", "array=@arr", "length=O:@len", "onFinished=T:9"),
+                    N(9, "ForEachInArray", "array=@arr", "onIteration=T:20", "onFinished=T:10"),
+                    N(20, "PrintLogArgScriptAction", "message=\"item {0}\"", "arg=9_item"),
+                    N(10, "ForLoop1ScriptAction", "runCount=5", "onIteration=T:21", "onFinished=T:11"),
+                    N(21, "IntBranchScriptAction", "inputA=10_index", "inputB=2", "compareType=EqualTo", "onTrue=T:22", "onFalse=T:23"),
+                    N(22, "BreakLoopScriptAction"),
+                    N(23, "PrintLogArgScriptAction", "message=\"for {0}\"", "arg=10_index"),
+                    N(11, "WhileLoopScriptAction", "condition=@go", "oncePerFrame=true", "onIteration=T:24", "onFinished=T:12"),
+                    N(24, "SetVariableValueScriptAction", "variable=@go", "setValue=false", "onFinished=T:25"),
+                    N(25, "PrintLogScriptAction", "message=\"while\""),
+                    N(12, "WhileNotLoopScriptAction", "condition=@go", "oncePerFrame=true", "onIteration=T:26", "onFinished=T:13"),
+                    N(26, "SetVariableValueScriptAction", "variable=@go", "setValue=true", "onFinished=T:27"),
+                    N(27, "PrintLogScriptAction", "message=\"while not\""),
+                    N(13, "EvaluateDefineScriptAction", "expression=\"GAME_DEMO && !MISSING\"", "onTrue=T:14", "onFalse=T:99"),
+                    N(14, "EvaluateDefineScriptAction", "expression=\"MISSING || (SECOND && !GAME_DEMO)\"", "onTrue=T:99", "onFalse=T:15"),
+                    N(15, "PrintLogScriptAction", "message=\"defines\""),
+                    N(99, "PrintLogScriptAction", "message=\"wrong path\"")), 6);
+                System.IO.Directory.Delete(folder, true);
+
+                Assert.Equal(new[] { 5, 7 }, Var(sc, "arr"));
+                Assert.Equal(1, Var(sc, "idx"));
+                Assert.Equal(false, Var(sc, "has"));
+                Assert.Equal(2, Var(sc, "len"));
+                Assert.Equal(new[] { "item 5", "item 7", "for 0", "for 1", "while", "while not", "defines" }, host.Log);
             }
         }
     }

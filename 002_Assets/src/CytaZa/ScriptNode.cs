@@ -109,6 +109,8 @@ namespace CytaZa
         private ScriptPortCollector.PortField[] propertyFields = null;
 
         private List<LateBinding> lateBindings = null;
+        // Output-to-variable bindings made again once the inputs are bound, as the output's type can follow them.
+        private List<KeyValuePair<string, Action<OutputPort>>> lateOutputBindings = null;
         #endregion
 
         #region Public properties.
@@ -392,6 +394,16 @@ namespace CytaZa
                 }
             }
 
+            if (lateOutputBindings != null && lateBindings == null)
+            {
+                for (int i = 0; i < lateOutputBindings.Count; i++)
+                {
+                    OutputPort output = FindOutputPort(lateOutputBindings[i].Key, null);
+                    if (output != null && output.GetBoundVariable() == null) lateOutputBindings[i].Value(output);
+                }
+                lateOutputBindings = null;
+            }
+
             if (!onlyInputs)
             {
                 TriggerPort[] ports = TriggerPorts;
@@ -400,6 +412,12 @@ namespace CytaZa
                     ports[i].LateBindings(idMap);
                 }
             }
+        }
+
+        private void AddLateOutputBinding(string fieldName, Action<OutputPort> bind)
+        {
+            if (lateOutputBindings == null) lateOutputBindings = new List<KeyValuePair<string, Action<OutputPort>>>();
+            lateOutputBindings.Add(new KeyValuePair<string, Action<OutputPort>>(fieldName, bind));
         }
         #endregion
 
@@ -778,6 +796,8 @@ namespace CytaZa
                 {
                     OutputPort target = node.FindOutputPort(outputs[i].fieldName, outputs[i].OutputType);
                     if (target != null) outputs[i].CopyTo(stage, target);
+                    OutputPort source = outputs[i];
+                    if (source.HasVariableBound) node.AddLateOutputBinding(source.fieldName, output => source.CopyTo(stage, output));
                 }
 
                 TriggerPort[] triggers = TriggerPorts;
@@ -943,7 +963,11 @@ namespace CytaZa
                     applied[outputs[i]] = outputs[i].OutputType;
                     if (text.StartsWith("O:")) text = text.Substring(2);
                     IScriptVariable variable = ScriptUtility.FindVariableReference(stage, text);
-                    if (variable != null) outputs[i].SetBoundVariable(variable);
+                    if (variable != null)
+                    {
+                        outputs[i].SetBoundVariable(variable);
+                        AddLateOutputBinding(outputs[i].fieldName, output => output.SetBoundVariable(variable));
+                    }
                 }
             }
 

@@ -100,7 +100,6 @@ namespace CytaZa
                 if (ScriptSerializationCodec.FindCodec(type, out codec)) return codec.Deserialize(type, text);
 
                 if (type == typeof(object)) return ParseUntyped(library, text, parseUtility);
-                if (type.IsInterface) { object untyped = ParseUntyped(library, text, parseUtility); return type.IsInstanceOfType(untyped) ? untyped : null; }
                 if (type == typeof(string)) return text.Length >= 2 && text[0] == '"' ? Unquote(text) : text;
                 if (type == typeof(char)) { string c = Unescape(text.Trim('\'')); return c.Length > 0 ? c[0] : '\0'; }
                 if (type == typeof(bool)) return text == "1" || string.Equals(text, "true", StringComparison.OrdinalIgnoreCase);
@@ -132,6 +131,7 @@ namespace CytaZa
                 if (type == typeof(ScriptFunction)) return library != null ? library.FindFunction(text.StartsWith(FunctionPrefix) ? text.Substring(FunctionPrefix.Length) : text) : null;
                 if (type == typeof(ScriptChannel)) return ScriptChannel.FindOrCreate(text.StartsWith(ChannelPrefix) ? text.Substring(ChannelPrefix.Length) : Unquote(text));
                 if (typeof(Object).IsAssignableFrom(type)) return ParseObject(text, type, parseUtility);
+                if (type.IsInterface) { object untyped = ParseUntyped(library, text, parseUtility); return type.IsInstanceOfType(untyped) ? untyped : null; }
                 if (type.IsArray)
                 {
                     Type elementType = type.GetElementType();

@@ -80,7 +80,7 @@ namespace CytaZa
 		
 		public override bool SetBoundVariable(IScriptVariable variable)
 		{
-			if (variable != null && variable.InputType.IsAssignableFrom(dynamicType))
+			if (variable != null && dynamicType.IsAssignableFrom(variable.InputType))
 			{
 				VariableGeneral = variable;
 				return true;
@@ -101,7 +101,7 @@ namespace CytaZa
 		}
 		public override bool CanBind(IScriptVariable variable)
 		{
-			return variable.InputType.IsAssignableFrom(dynamicType);
+			return dynamicType.IsAssignableFrom(variable.InputType);
 		}
 		
 		public override void SetDefaultValue()

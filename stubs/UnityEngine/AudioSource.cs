@@ -1,6 +1,6 @@
 // Part of the Unity stand-in: stands in for UnityEngine.AudioSource. No sound is made: Play sets isPlaying, time runs
 // with the frames' time from then on (from the time set before Play, else from 0), Pause holds it until UnPause, and the
-// source stops at the clip's end unless it loops. Setting time moves the play position.
+// source stops at the clip's end unless it loops. Setting time moves the play position; pitch and the other settings are kept.
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -14,7 +14,12 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool mute { get; set; }
+		public float panStereo { get; set; }
 		public float spatialBlend { get; set; }
+		public float spread { get; set; }
+		public float dopplerLevel { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public AudioMixerGroup outputAudioMixerGroup { get; set; }
@@ -67,5 +72,21 @@ namespace UnityEngine
 			m_Paused = false;
 			m_Position = 0f;
 		}
+
+		/// <summary>Plays a clip from a new "One shot audio" GameObject at the position, destroyed when the clip ends.</summary>
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			if (clip == null) return;
+			GameObject go = new GameObject("One shot audio");
+			go.transform.position = position;
+			AudioSource source = go.AddComponent<AudioSource>();
+			source.clip = clip;
+			source.spatialBlend = 1f;
+			source.volume = volume;
+			source.Play();
+			Object.Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
+		}
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
 	}
 }

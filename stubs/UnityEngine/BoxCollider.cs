@@ -1,14 +1,18 @@
-// Part of the Unity stand-in: BoxCollider, a box shape for Physics.Raycast.
+// Part of the Unity stand-in: BoxCollider, a box shape in the GameObject's local space.
+using System;
+
 namespace UnityEngine
 {
-	public partial class BoxCollider : Collider
+	public sealed partial class BoxCollider : Collider
 	{
 		public Vector3 center { get; set; } = Vector3.zero;
 		public Vector3 size { get; set; } = Vector3.one;
 
-		internal override bool RaycastShape(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		internal override Bounds GetWorldBounds() { return TransformBounds(transform.localToWorldMatrix, center, size); }
+
+		internal override bool RaycastShape(Ray ray, out float distance, out Vector3 normal)
 		{
-			return RaycastLocalBox(new Bounds(center, size), origin, direction, out distance, out normal);
+			return RaycastLocalBox(transform.localToWorldMatrix, center, size, ray, out distance, out normal);
 		}
 	}
 }

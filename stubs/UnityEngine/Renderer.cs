@@ -1,15 +1,85 @@
-// Part of the Unity stand-in: stands in for UnityEngine.Renderer, which keeps its materials; nothing is drawn.
+// Part of the Unity stand-in: Renderer, its materials and bounds. Nothing is drawn. Reading material(s) gives the renderer
+// its own copies of the shared materials, as Unity does; a material set through material(s) is the renderer's own.
+using System;
+
 namespace UnityEngine
 {
 	public partial class Renderer : Component
 	{
 		private Material[] m_Materials = new Material[0];
-		private bool m_OwnsMaterial;
+		// Which of the materials are the renderer's own (copied or set through material(s)).
+		private bool[] m_Owned = new bool[0];
+		private Bounds m_LocalBounds;
+		private bool m_LocalBoundsSet;
 
 		public bool enabled { get; set; } = true;
+		public bool isVisible => enabled && gameObject.activeInHierarchy;
 
-		/// <summary>The bounds of what is drawn, in the renderer's local space; plain state a host sets.</summary>
-		public Bounds localBounds { get; set; }
+		public Material sharedMaterial
+		{
+			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+			set
+			{
+				if (m_Materials.Length == 0) SetMaterials(new Material[1], false);
+				m_Materials[0] = value;
+				m_Owned[0] = false;
+			}
+		}
+
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])m_Materials.Clone(); }
+			set { SetMaterials(value, false); }
+		}
+
+		/// <summary>The renderer's own material: reading it makes a copy of the shared one first, as Unity does.</summary>
+		public Material material
+		{
+			get { MakeOwnMaterials(); return sharedMaterial; }
+			set
+			{
+				sharedMaterial = value;
+				m_Owned[0] = value != null;
+			}
+		}
+
+		public Material[] materials
+		{
+			get { MakeOwnMaterials(); return sharedMaterials; }
+			set { SetMaterials(value, true); }
+		}
+
+		private void SetMaterials(Material[] value, bool owned)
+		{
+			m_Materials = value != null ? (Material[])value.Clone() : new Material[0];
+			m_Owned = new bool[m_Materials.Length];
+			for (int i = 0; i < m_Owned.Length; i++) m_Owned[i] = owned;
+		}
+
+		private void MakeOwnMaterials()
+		{
+			for (int i = 0; i < m_Materials.Length; i++)
+			{
+				if (m_Owned[i] || m_Materials[i] == null) continue;
+				Material copy = new Material(m_Materials[i]);
+				copy.name = m_Materials[i].name + " (Instance)";
+				m_Materials[i] = copy;
+				m_Owned[i] = true;
+			}
+		}
+
+		/// <summary>The bounds of what is drawn, in the renderer's local space: as a host sets them, else those of the mesh of
+		/// the MeshFilter beside it, else an empty box at the origin.</summary>
+		public Bounds localBounds
+		{
+			get
+			{
+				if (m_LocalBoundsSet) return m_LocalBounds;
+				MeshFilter filter = GetComponent<MeshFilter>();
+				return filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : new Bounds();
+			}
+			set { m_LocalBounds = value; m_LocalBoundsSet = true; }
+		}
 
 		/// <summary>The world space box around localBounds as the transform places it.</summary>
 		public Bounds bounds
@@ -17,47 +87,7 @@ namespace UnityEngine
 			get
 			{
 				Bounds local = localBounds;
-				Bounds world = new Bounds(transform.TransformPoint(local.min), Vector3.zero);
-				for (int i = 1; i < 8; i++)
-				{
-					Vector3 corner = new Vector3((i & 1) != 0 ? local.max.x : local.min.x, (i & 2) != 0 ? local.max.y : local.min.y, (i & 4) != 0 ? local.max.z : local.min.z);
-					world.Encapsulate(transform.TransformPoint(corner));
-				}
-				return world;
-			}
-		}
-
-		public Material sharedMaterial
-		{
-			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-			set { m_Materials = new Material[] { value }; m_OwnsMaterial = false; }
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_OwnsMaterial = false; }
-		}
-
-		/// <summary>The renderer's own material: reading it makes a copy of the shared one first, as Unity does.</summary>
-		public Material material
-		{
-			get
-			{
-				Material shared = sharedMaterial;
-				if (shared != null && !m_OwnsMaterial)
-				{
-					Material copy = new Material(shared);
-					copy.name = shared.name + " (Instance)";
-					m_Materials[0] = copy;
-					m_OwnsMaterial = true;
-				}
-				return sharedMaterial;
-			}
-			set
-			{
-				sharedMaterial = value;
-				m_OwnsMaterial = value != null;
+				return Collider.TransformBounds(transform.localToWorldMatrix, local.center, local.size);
 			}
 		}
 	}

@@ -1,16 +1,24 @@
-// Part of the Unity stand-in: SphereCollider, a sphere shape for Physics.Raycast.
+// Part of the Unity stand-in: SphereCollider, a sphere scaled by the largest axis of the GameObject's scale.
+using System;
+
 namespace UnityEngine
 {
-	public partial class SphereCollider : Collider
+	public sealed partial class SphereCollider : Collider
 	{
 		public Vector3 center { get; set; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
 
-		internal override bool RaycastShape(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		private float WorldRadius => Math.Abs(radius) * MaxScale;
+
+		internal override Bounds GetWorldBounds()
 		{
-			Vector3 s = transform.lossyScale;
-			float scale = Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			return RaycastSphere(transform.TransformPoint(center), radius * scale, origin, direction, out distance, out normal);
+			float r = WorldRadius;
+			return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f);
+		}
+
+		internal override bool RaycastShape(Ray ray, out float distance, out Vector3 normal)
+		{
+			return RaycastSphere(transform.TransformPoint(center), WorldRadius, ray, out distance, out normal);
 		}
 	}
 }

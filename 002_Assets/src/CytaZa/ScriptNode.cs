@@ -109,6 +109,8 @@ namespace CytaZa
         private ScriptPortCollector.PortField[] propertyFields = null;
 
         private List<LateBinding> lateBindings = null;
+        // Output-to-variable bindings made again once the inputs are bound, as the output's type can follow them.
+        private List<KeyValuePair<string, Action<OutputPort>>> lateOutputBindings = null;
         #endregion
 
         #region Public properties.
@@ -392,6 +394,16 @@ namespace CytaZa
                 }
             }
 
+            if (lateOutputBindings != null && lateBindings == null)
+            {
+                for (int i = 0; i < lateOutputBindings.Count; i++)
+                {
+                    OutputPort output = FindOutputPort(lateOutputBindings[i].Key, null);
+                    if (output != null && output.GetBoundVariable() == null) lateOutputBindings[i].Value(output);
+                }
+                lateOutputBindings = null;
+            }
+
             if (!onlyInputs)
             {
                 TriggerPort[] ports = TriggerPorts;
@@ -400,6 +412,12 @@ namespace CytaZa
                     ports[i].LateBindings(idMap);
                 }
             }
+        }
+
+        private void AddLateOutputBinding(string fieldName, Action<OutputPort> bind)
+        {
+            if (lateOutputBindings == null) lateOutputBindings = new List<KeyValuePair<string, Action<OutputPort>>>();
+            lateOutputBindings.Add(new KeyValuePair<string, Action<OutputPort>>(fieldName, bind));
         }
         #endregion
 
@@ -771,7 +789,7 @@ namespace CytaZa
                 for (int i = 0; i < inputs.Length; i++)
                 {
                     InputPort target = node.FindInputPort(inputs[i].fieldName);
-                    if (target != null && target != copied[i])
+                    if (target != null && (target != copied[i] || target.HasDefaultValue))
                         CopyInputPort(stage, node, inputs[i], target);
                 }
 
@@ -780,6 +798,8 @@ namespace CytaZa
                 {
                     OutputPort target = node.FindOutputPort(outputs[i].fieldName, outputs[i].OutputType);
                     if (target != null) outputs[i].CopyTo(stage, target);
+                    OutputPort source = outputs[i];
+                    if (source.HasVariableBound) node.AddLateOutputBinding(source.fieldName, output => source.CopyTo(stage, output));
                 }
 
                 TriggerPort[] triggers = TriggerPorts;
@@ -921,22 +941,22 @@ namespace CytaZa
                 }
             }
 
-            HashSet<string> applied = new HashSet<string>();
+            Dictionary<object, Type> applied = new Dictionary<object, Type>();
             ApplyPortValues(stage, properties, applied, delaybindTriggers);
-            // Extra ports may depend on the values just read (argument counts, types...).
+            // Extra ports may depend on the values just read (argument counts, types...): ports it makes anew or retypes are read again.
             OnModified();
             ApplyPortValues(stage, properties, applied, delaybindTriggers);
         }
 
-        private void ApplyPortValues(ScriptStage stage, Dictionary<string, string> properties, HashSet<string> applied, bool delaybindTriggers)
+        private void ApplyPortValues(ScriptStage stage, Dictionary<string, string> properties, Dictionary<object, Type> applied, bool delaybindTriggers)
         {
             TriggerPort[] triggers = TriggerPorts;
             for (int i = 0; i < triggers.Length; i++)
             {
                 string text;
-                if (!applied.Contains(triggers[i].fieldName) && properties.TryGetValue(triggers[i].fieldName, out text))
+                if (!applied.ContainsKey(triggers[i]) && properties.TryGetValue(triggers[i].fieldName, out text))
                 {
-                    applied.Add(triggers[i].fieldName);
+                    applied[triggers[i]] = null;
                     if (text.StartsWith("T:")) text = text.Substring(2);
                     triggers[i].Parse(stage, text, delaybindTriggers);
                 }
@@ -946,12 +966,17 @@ namespace CytaZa
             for (int i = 0; i < outputs.Length; i++)
             {
                 string text;
-                if (!applied.Contains(outputs[i].fieldName) && properties.TryGetValue(outputs[i].fieldName, out text))
+                Type appliedType;
+                if ((!applied.TryGetValue(outputs[i], out appliedType) || appliedType != outputs[i].OutputType) && properties.TryGetValue(outputs[i].fieldName, out text))
                 {
-                    applied.Add(outputs[i].fieldName);
+                    applied[outputs[i]] = outputs[i].OutputType;
                     if (text.StartsWith("O:")) text = text.Substring(2);
                     IScriptVariable variable = ScriptUtility.FindVariableReference(stage, text);
-                    if (variable != null) outputs[i].SetBoundVariable(variable);
+                    if (variable != null)
+                    {
+                        outputs[i].SetBoundVariable(variable);
+                        AddLateOutputBinding(outputs[i].fieldName, output => output.SetBoundVariable(variable));
+                    }
                 }
             }
 
@@ -959,8 +984,9 @@ namespace CytaZa
             for (int i = 0; i < inputs.Length; i++)
             {
                 string text;
-                if (applied.Contains(inputs[i].fieldName) || !properties.TryGetValue(inputs[i].fieldName, out text)) continue;
-                applied.Add(inputs[i].fieldName);
+                Type appliedType;
+                if ((applied.TryGetValue(inputs[i], out appliedType) && appliedType == inputs[i].InputType) || !properties.TryGetValue(inputs[i].fieldName, out text)) continue;
+                applied[inputs[i]] = inputs[i].InputType;
                 ParseInputPort(stage, inputs[i], text);
             }
         }
@@ -969,7 +995,7 @@ namespace CytaZa
         {
             ulong nodeID;
             string portName;
-            if (text.StartsWith("@"))
+            if (text.StartsWith("@") && !typeof(IScriptVariable).IsAssignableFrom(port.InputType))
             {
                 IScriptVariable variable = ScriptUtility.FindVariableReference(stage, text);
                 if (variable != null) port.SetBoundVariable(variable);

@@ -67,6 +67,7 @@ namespace CytaZa
             if (value is DateTime) return Quote(((DateTime)value).ToString("o", CultureInfo.InvariantCulture));
             if (value is TimeSpan) return Quote(((TimeSpan)value).ToString("c", CultureInfo.InvariantCulture));
             if (value is Guid) return Quote(value.ToString());
+            if (value is ScriptExpression) return Quote(((ScriptExpression)value).Expression);
             if (value is Type) return TypePrefix + ((Type)value).FullName;
             if (value is IScriptVariable) return GetVariableReference(library, (IScriptVariable)value);
             if (value is ScriptActor) return ActorPrefix + ((ScriptActor)value).Name;
@@ -135,6 +136,7 @@ namespace CytaZa
                 if (type == typeof(ScriptFunction)) return library != null ? library.FindFunction(text.StartsWith(FunctionPrefix) ? text.Substring(FunctionPrefix.Length) : text) : null;
                 if (type == typeof(ScriptChannel)) return ScriptChannel.FindOrCreate(text.StartsWith(ChannelPrefix) ? text.Substring(ChannelPrefix.Length) : Unquote(text));
                 if (typeof(Object).IsAssignableFrom(type)) return ParseObject(text, type, parseUtility);
+                if (type.IsInterface) { object untyped = ParseUntyped(library, text, parseUtility); return type.IsInstanceOfType(untyped) ? untyped : null; }
                 if (type.IsArray)
                 {
                     Type elementType = type.GetElementType();
@@ -270,16 +272,16 @@ namespace CytaZa
             if (text.StartsWith("[") && text.EndsWith("]")) text = text.Substring(1, text.Length - 2);
             if (text.Trim().Length == 0) return items;
             int depth = 0, start = 0;
-            bool quoted = false;
+            char quote = '\0';
             for (int i = 0; i < text.Length; i++)
             {
                 char c = text[i];
-                if (quoted)
+                if (quote != '\0')
                 {
                     if (c == '\\') i++;
-                    else if (c == '"') quoted = false;
+                    else if (c == quote) quote = '\0';
                 }
-                else if (c == '"') quoted = true;
+                else if (c == '"' || c == '\'') quote = c;
                 else if (c == '(' || c == '[') depth++;
                 else if (c == ')' || c == ']') depth--;
                 else if (c == ',' && depth == 0)

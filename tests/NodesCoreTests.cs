@@ -292,5 +292,97 @@ namespace Tests
                 Assert.Equal(new[] { "item 5", "item 7", "for 0", "for 1", "while", "while not", "defines" }, host.Log);
             }
         }
+
+        [Fact]
+        public void DateTimeAndTimeSpanParseCalculateAndFormat()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent sc = Run(host, Stage(new[] { "exact:System.DateTime=\"2000-01-01T00:00:00\"", "tried:System.DateTime=\"2000-01-01T00:00:00\"", "ok:System.Boolean=false",
+                    "later:System.DateTime=\"2000-01-01T00:00:00\"", "gap:System.TimeSpan=\"00:00:00\"", "day:System.DayOfWeek=Monday", "leap:System.Boolean=false",
+                    "total:System.Double=0", "text:System.String=\"\"" },
+                    N(2, "DateTimeCallParseExact2", "s=\"31.12.2023 23:30\"", "formats=[\"yyyy-MM-dd\", \"dd.MM.yyyy HH:mm\"]", "style=None", "result=O:@exact", "onFinished=T:3"),
+                    N(3, "DateTimeCallTryParseExact1", "s=\"2024-02-29\"", "formats=[\"yyyy-MM-dd\", \"dd.MM.yyyy HH:mm\"]", "style=None", "success=O:@ok", "result=O:@tried", "onFinished=T:4"),
+                    N(4, "DateTimeCallAddDays", "dateTime=@exact", "value=1.5", "result=O:@later", "onFinished=T:5"),
+                    N(5, "DateTimeCallSubtract0", "dateTime=@tried", "value=@exact", "result=O:@gap", "onFinished=T:6"),
+                    N(6, "DateTimeGetDayOfWeek", "dateTime=@tried", "result=O:@day", "onFinished=T:7"),
+                    N(7, "DateTimeCallIsLeapYear", "year=2100", "result=O:@leap", "onFinished=T:8"),
+                    N(8, "TimeSpanCallFromMinutes", "value=90", "onFinished=T:9"),
+                    N(9, "TimeSpanCallAdd", "timeSpan=8_result", "ts=\"00:00:30\"", "onFinished=T:10"),
+                    N(10, "TimeSpanGetTotalSeconds", "timeSpan=9_result", "result=O:@total", "onFinished=T:11"),
+                    N(11, "TimeSpanCallParse", "s=\"1.02:03:04\"", "onFinished=T:12"),
+                    N(12, "TimeSpanCallToString", "timeSpan=11_result", "result=O:@text")));
+                Assert.Equal(new DateTime(2023, 12, 31, 23, 30, 0), Var(sc, "exact"));
+                Assert.Equal(true, Var(sc, "ok"));
+                Assert.Equal(new DateTime(2024, 2, 29), Var(sc, "tried"));
+                Assert.Equal(new DateTime(2024, 1, 2, 11, 30, 0), Var(sc, "later"));
+                Assert.Equal(new TimeSpan(59, 0, 30, 0), Var(sc, "gap"));
+                Assert.Equal(DayOfWeek.Thursday, Var(sc, "day"));
+                Assert.Equal(false, Var(sc, "leap"));
+                Assert.Equal(5430.0, Var(sc, "total"));
+                Assert.Equal("1.02:03:04", Var(sc, "text"));
+            }
+        }
+
+        [Fact]
+        public void ReflectionGetsAndSetsFieldsAndPropertiesAndCallsMethods()
+        {
+            using (Host host = new Host())
+            {
+                ScriptComponent sc = Run(host, Stage(new[] { "pos:UnityEngine.Vector3=(0, 0, 0)", "v:UnityEngine.Vector3=(1, 1, 1)", "w:System.Int32=0", "max:System.Single=0" },
+                    N(2, "ActorTransformScriptAction", "actor=actor:this", "onFinished=T:3"),
+                    N(3, "ReflectionSetPropertyScriptAction", "reflectionType=type:UnityEngine.Transform", "obj=2_result", "propertyName=\"localPosition\"", "input=(1, 2, 3)", "onFinished=T:4"),
+                    N(4, "ReflectionCallMethodScriptAction", "reflectionType=type:UnityEngine.Transform", "obj=2_result", "methodName=\"Translate(UnityEngine.Vector3)\"", "param-translation=(0, 0, 10)", "onFinished=T:5"),
+                    N(5, "ReflectionGetPropertyScriptAction", "reflectionType=type:UnityEngine.Transform", "obj=2_result", "propertyName=\"position\"", "result=O:@pos", "onFinished=T:6"),
+                    N(6, "ReflectionSetFieldScriptAction", "reflectionType=type:UnityEngine.Vector3", "obj=@v", "fieldName=\"y\"", "input=5", "result=O:@v", "onFinished=T:7"),
+                    N(7, "ReflectionGetFieldScriptAction", "reflectionType=type:UnityEngine.EngineHost", "fieldName=\"ScreenWidth\"", "result=O:@w", "onFinished=T:8"),
+                    N(8, "ReflectionCallMethodScriptAction", "reflectionType=type:UnityEngine.Mathf", "methodName=\"Max(float,float)\"", "param-a=3", "param-b=7.5", "result=O:@max")));
+                Assert.Equal(new Vector3(1, 2, 13), sc.transform.position);
+                Assert.Equal(new Vector3(1, 2, 13), Var(sc, "pos"));
+                Assert.Equal(new Vector3(1, 5, 1), Var(sc, "v"));
+                Assert.Equal(1920, Var(sc, "w"));
+                Assert.Equal(7.5f, Var(sc, "max"));
+            }
+        }
+
+        [Fact]
+        public void ScriptControlActivatesWaitsDeactivatesAndRunsAFunctionInParallel()
+        {
+            using (Host host = new Host())
+            {
+                ScriptActivator other = Host.AddHolder<ScriptActivator>(new GameObject("other"), Host.Asset(Stage(new string[0],
+                    N(2, "PrintLogScriptAction", "message=\"other ran\"", "onFinished=T:3"),
+                    N(3, "PauseScriptAction", "pauseTime=0.05", "onFinished=T:4"),
+                    N(4, "PrintLogScriptAction", "message=\"other done\"", "onFinished=T:5"),
+                    N(5, "StageExitScriptAction"))), ("activateAtStart", false));
+                string main = Stage(new[] { "me:CytaZa.Script=null", "holder:CytaZa.IScriptHolder=null", "count:System.Int32=0" },
+                    N(2, "GetCurrentScriptScriptAction", "script=O:@me", "onFinished=T:3"),
+                    N(3, "GetCurrentScriptHolderScriptAction", "scriptHolder=O:@holder", "onFinished=T:4"),
+                    N(4, "ScriptActivateScriptAction", "script=@other", "onFinished=T:5"),
+                    N(5, "ScriptWaitForFinishScriptAction", "script=@other", "onFinished=T:6"),
+                    N(6, "SetVariableValueScriptAction", "variable=@count", "setValue=3", "onFinished=T:7"),
+                    N(7, "ParallelFunctionScriptAction", "function=func:Work", "commonArg=\"n\"", "items=[1, 2, 3]", "onFinished=T:8"),
+                    N(8, "ScriptActivateScriptAction", "script=@other", "onFinished=T:9"),
+                    N(9, "ScriptDeactivateScriptAction", "script=@other", "onFinished=T:10"),
+                    N(10, "PrintLogScriptAction", "message=\"end\""));
+                string library = "<library>\n<variable name=\"other\" type=CytaZa.ScriptActivator public=1>null</variable>\n<function name=\"Work\" public=\"1\">\n"
+                    + N(1, "FunctionEntryScriptEvent", "event=1", "automaticExit=true", "onEvent=T:3")
+                    + N(2, "ParallelParameterScriptNode", "commonArgType=type:System.String", "myArgType=type:System.Int32")
+                    + N(3, "StringFormatScriptAction", "format=\"{0}{1}\"", "argumentCount=2", "param-0=2_commonArg", "param-1=2_myArg", "onFinished=T:4")
+                    + N(4, "PrintLogArgScriptAction", "message=\"{0}\"", "arg=3_result")
+                    + "</function>\n</library>\n";
+                main = main.Replace("<stage index=0", library + "<stage index=0");
+                ScriptComponent sc = Host.AddHolder<ScriptComponent>(new GameObject("main"), Host.Asset(main),
+                    ("serializedProps", new[] { new ScriptComponent.SerializedProperty("other", other) }));
+                Host.Frames(30);
+
+                Assert.DoesNotContain(host.Log, l => l.StartsWith("Error"));
+                Assert.Same(sc.Script, Var(sc, "me"));
+                Assert.Same(sc, Var(sc, "holder"));
+                Assert.Equal(3, Var(sc, "count"));
+                Assert.Equal(new[] { "other ran", "other done", "n1", "n2", "n3", "end" }, host.Log);
+                Assert.False(other.Script.IsActive);
+            }
+        }
     }
 }

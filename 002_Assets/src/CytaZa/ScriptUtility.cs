@@ -132,9 +132,9 @@ namespace CytaZa
                 if (type == typeof(ScriptChannel)) return ScriptChannel.FindOrCreate(text.StartsWith(ChannelPrefix) ? text.Substring(ChannelPrefix.Length) : Unquote(text));
                 if (typeof(Object).IsAssignableFrom(type)) return ParseObject(text, type, parseUtility);
                 if (type.IsInterface) { object untyped = ParseUntyped(library, text, parseUtility); return type.IsInstanceOfType(untyped) ? untyped : null; }
-                if (type.IsArray)
+                if (type.IsArray || type == typeof(Array))
                 {
-                    Type elementType = type.GetElementType();
+                    Type elementType = type.IsArray ? type.GetElementType() : typeof(object);
                     List<string> items = SplitList(text);
                     Array array = Array.CreateInstance(elementType, items.Count);
                     for (int i = 0; i < items.Count; i++)

@@ -384,5 +384,65 @@ namespace Tests
                 Assert.False(other.Script.IsActive);
             }
         }
+
+        private static GameObject Actor(string name, Vector3 position)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.position = position;
+            go.AddComponent<ScriptActorLink>().SetActorName(name);
+            return go;
+        }
+
+        [Fact]
+        public void ActorsAndTheDraftNodesMoveTurnNavigateAndJoinFlows()
+        {
+            using (Host host = new Host())
+            {
+                GameObject enemy = Actor("Enemy", new Vector3(0, 0, 10));
+                BoxCollider box = enemy.AddComponent<BoxCollider>();
+                GameObject walker = Actor("Walker", Vector3.zero);
+                UnityEngine.AI.NavMeshAgent agent = walker.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                string stage = Stage(new[] { "enemyPos:UnityEngine.Vector3=(0, 0, 0)", "col:UnityEngine.BoxCollider=null", "found:System.Boolean=false", "scale:UnityEngine.Vector3=(0, 0, 0)" },
+                    N(2, "ActorSetPosScriptAction", "actor=actor:this", "local=false", "newPos=(10, 0, 0)", "onFinished=T:3"),
+                    N(3, "ActorPositionScriptAction", "actor=actor:Enemy", "local=false", "resultPosition=O:@enemyPos", "onFinished=T:4"),
+                    N(4, "ActorGetComponentScriptAction", "actor=actor:Enemy", "componentType=type:UnityEngine.BoxCollider", "options=CurrentOnly", "component=O:@col", "onFinished=T:5"),
+                    N(5, "ActorTransformScriptAction", "actor=actor:Enemy", "onFinished=T:6"),
+                    N(6, "TransformGetActorScriptAction", "transform=5_result", "isFound=O:@found", "onFinished=T:7"),
+                    N(7, "ActorEqualsScriptAction", "actorA=6_actor", "actorB=actor:Enemy", "onTrue=T:8", "onFalse=T:99"),
+                    N(8, "ActorScaleScriptAction", "actor=actor:Walker", "lossy=true", "resultScale=O:@scale", "onFinished=T:9"),
+                    N(9, "ActorRotateTowardsActorScriptAction", "actor=actor:this", "otherActor=actor:Enemy", "time=0.1", "onFinished=T:10"),
+                    N(10, "DebugStopWatchScriptAction", "name=\"walk\"", "onFinished=T:11"),
+                    N(11, "ActorNavigateScriptAction", "actor=actor:Walker", "navPosition=(0, 0, 5)", "onFinished=T:12"),
+                    N(12, "PauseFramesScriptAction", "frameCount=3", "onFinished=T:13"),
+                    N(13, "WaitExecutesScriptAction", "waitCount=2", "onFinished=T:14"),
+                    N(14, "PrintLogScriptAction", "message=\"joined\"", "onFinished=T:15"),
+                    N(15, "ActorTransformScriptAction", "actor=actor:Walker", "onFinished=T:16"),
+                    N(16, "ActorLookAtScriptAction", "actor=actor:this", "lookAt=15_result", "rotationTime=0.05"),
+                    N(30, "PrintLogScriptAction", "message=\"side path\"", "onFinished=T:13"),
+                    N(99, "PrintLogScriptAction", "message=\"wrong path\""));
+                ScriptComponent sc = Run(host, stage.Replace("onEvent=T:2", "onEvent=T:2,30").Replace("<stage", "<actor name=\"Enemy\">\n<actor name=\"Walker\">\n<stage"), 20);
+
+                Assert.Equal(new Vector3(10, 0, 0), sc.transform.position);
+                Assert.Equal(new Vector3(0, 0, 10), Var(sc, "enemyPos"));
+                Assert.Same(box, Var(sc, "col"));
+                Assert.Equal(true, Var(sc, "found"));
+                Assert.Equal(Vector3.one, Var(sc, "scale"));
+                Near(new Vector3(-10, 0, 10).normalized, sc.transform.forward);
+                Assert.Equal(new[] { "side path" }, host.Log);
+
+                // The walker goes the straight line at its speed; the flow waits for it, three more frames, then the join.
+                Assert.InRange(walker.transform.position.z, 0.1f, 2f);
+                Assert.True(agent.hasPath);
+                Host.Frames(100);
+                Near(new Vector3(0, 0, 5), walker.transform.position);
+                Assert.False(agent.hasPath);
+                // The stopwatch reports once everything it triggered has finished.
+                Assert.Equal(new[] { "side path", "joined" }, host.Log.Take(2));
+                Assert.Matches(@"^\[Stopwatch\] 'walk' time: .* \(9\d frames\)$", host.Log[2]);
+                // The holder keeps turning to look at the walker.
+                Host.Frames(30);
+                Near(new Vector3(-10, 0, 5).normalized, sc.transform.forward);
+            }
+        }
     }
 }

@@ -444,5 +444,73 @@ namespace Tests
                 Near(new Vector3(-10, 0, 5).normalized, sc.transform.forward);
             }
         }
+
+        [Fact]
+        public void PortsThatOnModifiedRemakesOrRetypesKeepTheirValuesAndBindingsInEveryCopyAndWhenWritten()
+        {
+            using (Host host = new Host())
+            {
+                string stage = Stage(new[] { "name:System.String=\"Ada\"", "key:UnityEngine.KeyCode=None" },
+                    N(2, "StringConcatScriptAction", "stringA=\"x\"", "stringB=\"y\"", "onFinished=T:3"),
+                    N(3, "StringFormatScriptAction", "format=\"{0} {1} {2}\"", "argumentCount=3", "param-0=\"hi\"", "param-1=@name", "param-2=2_result", "onFinished=T:4"),
+                    N(4, "PrintLogArgScriptAction", "message=\"{0}\"", "arg=3_result", "onFinished=T:5"),
+                    N(5, "EnumGetScriptAction", "enumType=type:UnityEngine.KeyCode", "input=Escape", "result=O:@key"));
+                TextAsset asset = Host.Asset(stage);
+                ScriptComponent a = Host.Run(asset, "a");
+                ScriptComponent b = Host.Run(asset, "b");
+                Host.Frames(1);
+                // Each holder runs its own copy of the one parsed script.
+                Assert.Equal(new[] { "hi Ada xy", "hi Ada xy" }, host.Log);
+                Assert.Equal(KeyCode.Escape, Var(a, "key"));
+                Assert.Equal(KeyCode.Escape, Var(b, "key"));
+
+                EngineHost.IsEditor = true;
+                EngineHost.IsPlaying = false;
+                Script editable = new Script(false, false, Guid.Empty, "rules", "rules");
+                editable.Parse(new System.IO.StringReader(asset.text));
+                System.IO.StringWriter text = new System.IO.StringWriter();
+                using (ScriptWriter writer = new ScriptWriter(text)) editable.Serialize(writer, true);
+                string written = text.ToString();
+                foreach (string line in new[] { "argumentCount=3", "param-0=\"hi\"", "param-1=@name", "param-2=2_result", "input=Escape", "result=O:@key" })
+                    Assert.Contains("\n" + line + "\n", written.Replace("\r", ""));
+            }
+        }
+
+        [Fact]
+        public void BreakLeavesOnlyTheInnermostLoopAndALoopVariableStepsToItsLimit()
+        {
+            using (Host host = new Host())
+            {
+                Run(host, Stage(new[] { "i:System.Int32=0" },
+                    N(2, "ForLoop2ScriptAction", "variable=@i", "initialValue=10", "compareType=GreaterThan", "compareValue=4", "step=-3", "onIteration=T:3", "onFinished=T:9"),
+                    N(3, "ForEachScriptAction", "itemType=type:System.String", "itemCount=3", "param-0=\"a\"", "param-1=\"b\"", "param-2=\"c\"", "onIteration=T:4"),
+                    N(4, "StringEqualsScriptAction", "stringA=3_item", "stringB=\"c\"", "ignoreCase=false", "onTrue=T:5", "onFalse=T:6"),
+                    N(5, "BreakLoopScriptAction"),
+                    N(6, "StringFormatScriptAction", "format=\"{0}{1}\"", "argumentCount=2", "param-0=@i", "param-1=3_item", "onFinished=T:7"),
+                    N(7, "PrintLogArgScriptAction", "message=\"{0}\"", "arg=6_result"),
+                    N(9, "PrintLogArgScriptAction", "message=\"end {0}\"", "arg=@i")));
+                Assert.Equal(new[] { "10a", "10b", "7a", "7b", "end 4" }, host.Log);
+            }
+        }
+
+        [Fact]
+        public void ABranchFinishesAfterItsPathAndAnExecuteOnAllNodeWaitsForEveryTrigger()
+        {
+            using (Host host = new Host())
+            {
+                string stage = Stage(new string[0],
+                    N(2, "BoolBranch1ScriptAction", "input=true", "onTrue=T:3", "onFalse=T:99", "onFinished=T:4"),
+                    N(3, "PauseFramesScriptAction", "frameCount=2", "onFinished=T:5"),
+                    N(5, "PrintLogArgScriptAction", "message=\"path {0}\"", "arg=2_result"),
+                    N(4, "PrintLogScriptAction", "message=\"after branch\"", "onFinished=T:8"),
+                    N(6, "PauseFramesScriptAction", "frameCount=6", "onFinished=T:8"),
+                    N(8, "PrintLogScriptAction", "executeMode=ExecuteOnAll", "message=\"all in\""),
+                    N(99, "PrintLogScriptAction", "message=\"wrong path\""));
+                Run(host, stage.Replace("onEvent=T:2", "onEvent=T:2,6"), 4);
+                Assert.Equal(new[] { "path True", "after branch" }, host.Log);
+                Host.Frames(6);
+                Assert.Equal(new[] { "path True", "after branch", "all in" }, host.Log);
+            }
+        }
     }
 }

@@ -18,22 +18,22 @@ namespace Tests
             return "{\ntype=" + (type.Contains('.') ? type : "CytaZa." + type) + "\nid=" + id + "\n" + string.Join("\n", lines) + "\n}\n";
         }
 
-        /// <summary>A script body: the holder's own actor "this" and a stage whose entrypoint (id 1) triggers node 2; variables are "name:Type=value".</summary>
+        /// <summary>A script body: the holder's own actor "this" and a stage whose entrypoint (id 1) triggers node 2; variables are "name:Type=value" (no value: null, or the type's default).</summary>
         private static string Stage(string[] vars, params string[] nodes)
         {
             string text = "<actor name=\"this\">\n<stage index=0 name=\"Main\">\n";
             foreach (string v in vars)
             {
-                int colon = v.IndexOf(':'), eq = v.IndexOf('=');
-                text += "<localvar name=\"" + v.Substring(0, colon) + "\" type=" + v.Substring(colon + 1, eq - colon - 1) + " public=1>" + v.Substring(eq + 1) + "</localvar>\n";
+                string[] parts = v.Split(new[] { ':', '=' }, 3);
+                text += "<localvar name=\"" + parts[0] + "\" type=" + parts[1] + " public=1>" + (parts.Length > 2 ? parts[2] : "null") + "</localvar>\n";
             }
             return text + N(1, "StageEntrypointScriptEvent", "onEvent=T:2") + string.Concat(nodes) + "</stage>";
         }
 
         /// <summary>Runs the stage on a holder for some frames; the script must log no error.</summary>
-        private static ScriptComponent Run(Host host, string stage, int frames = 2, GameObject holder = null)
+        private static ScriptComponent Run(Host host, string stage, int frames = 2)
         {
-            ScriptComponent sc = holder != null ? Host.AddHolder<ScriptComponent>(holder, Host.Asset(stage)) : Host.Run(Host.Asset(stage));
+            ScriptComponent sc = Host.Run(Host.Asset(stage));
             Host.Frames(frames);
             Assert.DoesNotContain(host.Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
             return sc;
@@ -42,6 +42,11 @@ namespace Tests
         private static object Var(ScriptComponent sc, string name)
         {
             return sc.Script.GetStage(0).FindVariable(name).GetValue();
+        }
+
+        private static object[] Vars(ScriptComponent sc, string names)
+        {
+            return names.Split(' ').Select(name => Var(sc, name)).ToArray();
         }
 
         private static void Near(Vector3 expected, object actual)
@@ -57,7 +62,7 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                ScriptComponent sc = Run(host, Stage(new[] { "or:System.Boolean=false", "space:UnityEngine.Space=Self" },
+                ScriptComponent sc = Run(host, Stage(new[] { "or:System.Boolean", "space:UnityEngine.Space=Self" },
                     N(2, "IntBranchScriptAction", "inputA=3", "inputB=5", "compareType=LessThan", "onTrue=T:3", "onFalse=T:99"),
                     N(3, "FloatBranchScriptAction", "inputA=2.5", "inputB=2.5", "compareType=GreaterThanEqual", "onTrue=T:4", "onFalse=T:99"),
                     N(4, "BitwiseBranchScriptAction", "inputA=6", "inputB=4", "compareType=AndEqual", "onTrue=T:5", "onFalse=T:99"),
@@ -81,7 +86,7 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                ScriptComponent sc = Run(host, Stage(new[] { "f:System.Single=0", "v2:UnityEngine.Vector2=(0, 0)", "v3:UnityEngine.Vector3=(0, 0, 0)", "v4:UnityEngine.Vector4=(0, 0, 0, 0)", "i:System.Int32=0" },
+                ScriptComponent sc = Run(host, Stage(new[] { "f:System.Single", "v2:UnityEngine.Vector2", "v3:UnityEngine.Vector3", "v4:UnityEngine.Vector4", "i:System.Int32" },
                     N(2, "AdvancedCalcFloatScriptAction", "expression=\"A * B - 1\"", "inputCount=2", "param-0=2.5", "param-1=4", "result=O:@f", "onTrue=T:3", "onFalse=T:99"),
                     N(3, "AdvancedCalcIntScriptAction", "expression=\"(A + 3) / 2 - A\"", "inputCount=1", "param-0=5", "result=O:@i", "onTrue=T:99", "onFalse=T:4"),
                     N(4, "AdvancedCalcVec2ScriptAction", "expression=\"max(A, B)\"", "inputCount=2", "param-0=(1, 5)", "param-1=(3, 2)", "result=O:@v2", "onFinished=T:5"),
@@ -91,11 +96,8 @@ namespace Tests
                     N(8, "PrintLogScriptAction", "message=\"done\""),
                     N(99, "PrintLogScriptAction", "message=\"wrong path\"")));
                 Assert.Equal(new[] { "done" }, host.Log);
-                Assert.Equal(9f, Var(sc, "f"));
-                Assert.Equal(-1, Var(sc, "i"));
-                Assert.Equal(new Vector2(3, 5), Var(sc, "v2"));
-                Assert.Equal(new Vector3(3, 5, 7), Var(sc, "v3"));
-                Assert.Equal(new Vector4(3, 4, 5, 1), Var(sc, "v4"));
+                Assert.Equal(new object[] { 9f, -1, new Vector2(3, 5), new Vector3(3, 5, 7), new Vector4(3, 4, 5, 1) },
+                    Vars(sc, "f i v2 v3 v4"));
             }
         }
 
@@ -104,8 +106,8 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                ScriptComponent sc = Run(host, Stage(new[] { "div:System.Single=0", "round:System.Single=0", "clamp:System.Single=0", "pow:System.Single=0", "shift:System.Int32=0",
-                    "iclamp:System.Int32=0", "closest:System.Int32=0", "next:System.Int32=0", "rnd:System.Int32=0", "rndf:System.Single=0", "repeat:System.Single=0" },
+                ScriptComponent sc = Run(host, Stage(new[] { "div:System.Single", "round:System.Single", "clamp:System.Single", "pow:System.Single", "shift:System.Int32",
+                    "iclamp:System.Int32", "closest:System.Int32", "next:System.Int32", "rnd:System.Int32", "rndf:System.Single", "repeat:System.Single" },
                     N(2, "MathFloatScriptAction", "inputA=7", "inputB=2", "calcType=Divide", "result=O:@div", "onFinished=T:3"),
                     N(3, "FloatRoundScriptAction", "value=2_result", "result=O:@round", "onFinished=T:4"),
                     N(4, "FloatClampScriptAction", "value=7.5", "min=-1", "max=2.25", "result=O:@clamp", "onFinished=T:5"),
@@ -121,14 +123,8 @@ namespace Tests
                     N(14, "PrintLogScriptAction", "message=\"done\""),
                     N(99, "PrintLogScriptAction", "message=\"wrong path\"")));
                 Assert.Equal(new[] { "done" }, host.Log);
-                Assert.Equal(3.5f, Var(sc, "div"));
-                Assert.Equal(4f, Var(sc, "round"));
-                Assert.Equal(2.25f, Var(sc, "clamp"));
-                Assert.Equal(1024f, Var(sc, "pow"));
-                Assert.Equal(48, Var(sc, "shift"));
-                Assert.Equal(0, Var(sc, "iclamp"));
-                Assert.Equal(128, Var(sc, "closest"));
-                Assert.Equal(128, Var(sc, "next"));
+                Assert.Equal(new object[] { 3.5f, 4f, 2.25f, 1024f, 48, 0, 128, 128 },
+                    Vars(sc, "div round clamp pow shift iclamp closest next"));
                 Assert.InRange((int)Var(sc, "rnd"), 3, 5);
                 Assert.InRange((float)Var(sc, "rndf"), -0.5f, 0.5f);
                 Assert.Equal(1.5f, Var(sc, "repeat"));
@@ -140,8 +136,8 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                ScriptComponent sc = Run(host, Stage(new[] { "cross:UnityEngine.Vector3=(0, 0, 0)", "dist:System.Single=0", "norm:UnityEngine.Vector2=(0, 0)", "toward:UnityEngine.Vector2=(0, 0)",
-                    "rotated:UnityEngine.Vector3=(0, 0, 0)", "euler:UnityEngine.Vector3=(0, 0, 0)", "x:System.Single=0", "vel:System.Single=0", "p:UnityEngine.Vector3=(0, 0, 0)", "pvel:UnityEngine.Vector3=(0, 0, 0)" },
+                ScriptComponent sc = Run(host, Stage(new[] { "cross:UnityEngine.Vector3", "dist:System.Single", "norm:UnityEngine.Vector2", "toward:UnityEngine.Vector2",
+                    "rotated:UnityEngine.Vector3", "euler:UnityEngine.Vector3", "x:System.Single", "vel:System.Single", "p:UnityEngine.Vector3", "pvel:UnityEngine.Vector3" },
                     N(2, "MathVec3ScriptAction", "inputA=(1, 0, 0)", "inputB=(0, 1, 0)", "calcType=Cross", "result=O:@cross", "onFinished=T:3"),
                     N(3, "Vec3DistScriptAction", "inputA=(1, 1, 1)", "inputB=(4, 5, 1)", "result=O:@dist", "onFinished=T:4"),
                     N(4, "NormalizeVec2ScriptAction", "input=(3, 4)", "result=O:@norm", "onFinished=T:5"),
@@ -176,8 +172,8 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                ScriptComponent sc = Run(host, Stage(new[] { "fmt:System.String=\"\"", "joined:System.String=\"\"", "sub:System.String=\"\"", "idx:System.Int32=0", "rep:System.String=\"\"",
-                    "trim:System.String=\"\"", "up:System.Char='a'", "ch:System.Char='a'", "made:System.String=\"\"", "n:System.Int32=0", "ok:System.Boolean=false", "f:System.Single=0",
+                ScriptComponent sc = Run(host, Stage(new[] { "fmt:System.String", "joined:System.String", "sub:System.String", "idx:System.Int32", "rep:System.String",
+                    "trim:System.String", "up:System.Char='a'", "ch:System.Char='a'", "made:System.String", "n:System.Int32", "ok:System.Boolean", "f:System.Single",
                     "space:UnityEngine.Space=World", "key:UnityEngine.KeyCode=None" },
                     N(2, "StringFormatScriptAction", "format=\"{0}-{1:F1}\"", "argumentCount=2", "param-0=\"x\"", "param-1=2.71", "result=O:@fmt", "onFinished=T:3"),
                     N(3, "StringSplit1ScriptAction", "input=\"a,b;;c\"", "separators=[',', ';']", "count=10", "options=RemoveEmptyEntries", "onFinished=T:4"),
@@ -193,20 +189,8 @@ namespace Tests
                     N(13, "FloatParseScriptAction", "str=\"2.5e1\"", "result=O:@f", "onFinished=T:14"),
                     N(14, "EnumParseScriptAction", "enumType=type:UnityEngine.Space", "str=\"self\"", "ignoreCase=true", "result=O:@space", "onFinished=T:15"),
                     N(15, "EnumGetScriptAction", "enumType=type:UnityEngine.KeyCode", "input=Space", "result=O:@key")));
-                Assert.Equal("x-2.7", Var(sc, "fmt"));
-                Assert.Equal("a+b+c", Var(sc, "joined"));
-                Assert.Equal("world", Var(sc, "sub"));
-                Assert.Equal(5, Var(sc, "idx"));
-                Assert.Equal("a.b.c", Var(sc, "rep"));
-                Assert.Equal("pad", Var(sc, "trim"));
-                Assert.Equal('Q', Var(sc, "up"));
-                Assert.Equal('y', Var(sc, "ch"));
-                Assert.Equal("ell", Var(sc, "made"));
-                Assert.Equal(-42, Var(sc, "n"));
-                Assert.Equal(true, Var(sc, "ok"));
-                Assert.Equal(25f, Var(sc, "f"));
-                Assert.Equal(Space.Self, Var(sc, "space"));
-                Assert.Equal(KeyCode.Space, Var(sc, "key"));
+                Assert.Equal(new object[] { "x-2.7", "a+b+c", "world", 5, "a.b.c", "pad", 'Q', 'y', "ell", -42, true, 25f, Space.Self, KeyCode.Space },
+                    Vars(sc, "fmt joined sub idx rep trim up ch made n ok f space key"));
             }
         }
 
@@ -215,9 +199,9 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                ScriptComponent sc = Run(host, Stage(new[] { "text:System.String=\"2.5\"", "key:UnityEngine.KeyCode=Space", "i:System.Int32=0", "d:System.Double=0", "b:System.Boolean=false",
-                    "floor:System.Int32=0", "space:UnityEngine.Space=World", "code:System.Int32=0", "ci:System.Int32=0", "c:System.Char='x'", "str:System.String=\"\"",
-                    "comp:UnityEngine.Component=null", "body:UnityEngine.Rigidbody=null", "cast:UnityEngine.Component=null", "miss:UnityEngine.Collider=null" },
+                ScriptComponent sc = Run(host, Stage(new[] { "text:System.String=\"2.5\"", "key:UnityEngine.KeyCode=Space", "i:System.Int32", "d:System.Double", "b:System.Boolean",
+                    "floor:System.Int32", "space:UnityEngine.Space=World", "code:System.Int32", "ci:System.Int32", "c:System.Char='x'", "str:System.String",
+                    "comp:UnityEngine.Component", "body:UnityEngine.Rigidbody", "cast:UnityEngine.Component", "miss:UnityEngine.Collider" },
                     N(2, "ConvertToIntScriptAction", "value=3.7", "result=O:@i", "onFinished=T:3"),
                     N(3, "ConvertToDoubleScriptAction", "value=@text", "result=O:@d", "onFinished=T:4"),
                     N(4, "ConvertToBoolScriptAction", "value=\"True\"", "result=O:@b", "onFinished=T:5"),
@@ -232,15 +216,8 @@ namespace Tests
                     N(13, "ObjToRigidbodyScriptAction", "input=11_result", "output=O:@body", "onFinished=T:14"),
                     N(14, "CastingTypeScriptAction", "input=11_result", "castType=type:UnityEngine.Component", "output=O:@cast", "onFinished=T:15"),
                     N(15, "CastingTypeScriptAction", "input=11_result", "castType=type:UnityEngine.Collider", "output=O:@miss")));
-                Assert.Equal(4, Var(sc, "i"));
-                Assert.Equal(2.5, Var(sc, "d"));
-                Assert.Equal(true, Var(sc, "b"));
-                Assert.Equal(-3, Var(sc, "floor"));
-                Assert.Equal(Space.Self, Var(sc, "space"));
-                Assert.Equal(32, Var(sc, "code"));
-                Assert.Equal(65, Var(sc, "ci"));
-                Assert.Equal('a', Var(sc, "c"));
-                Assert.Equal("Space", Var(sc, "str"));
+                Assert.Equal(new object[] { 4, 2.5, true, -3, Space.Self, 32, 65, 'a', "Space" },
+                    Vars(sc, "i d b floor space code ci c str"));
                 Assert.Same(sc.transform, Var(sc, "comp"));
                 Assert.Null(Var(sc, "body"));
                 Assert.Same(sc.transform, Var(sc, "cast"));
@@ -259,7 +236,7 @@ namespace Tests
                 EngineHost.ResourcesFolder = folder;
                 typeof(ScriptDefines).GetField("defineList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 
-                ScriptComponent sc = Run(host, Stage(new[] { "arr:System.Int32[]=[]", "idx:System.Int32=0", "has:System.Boolean=true", "len:System.Int32=0", "go:System.Boolean=true" },
+                ScriptComponent sc = Run(host, Stage(new[] { "arr:System.Int32[]=[]", "idx:System.Int32", "has:System.Boolean=true", "len:System.Int32", "go:System.Boolean=true" },
                     N(2, "CreateArrayScriptAction", "elementType=type:System.Int32", "length=2", "onFinished=T:3"),
                     N(3, "ArraySetItemScriptAction", "array=2_array", "index=1", "item=5", "onFinished=T:4"),
                     N(4, "ArrayAddItemScriptAction", "array=2_array", "item=7", "onFinished=T:5"),
@@ -285,10 +262,8 @@ namespace Tests
                     N(99, "PrintLogScriptAction", "message=\"wrong path\"")), 6);
                 System.IO.Directory.Delete(folder, true);
 
-                Assert.Equal(new[] { 5, 7 }, Var(sc, "arr"));
-                Assert.Equal(1, Var(sc, "idx"));
-                Assert.Equal(false, Var(sc, "has"));
-                Assert.Equal(2, Var(sc, "len"));
+                Assert.Equal(new object[] { new[] { 5, 7 }, 1, false, 2 },
+                    Vars(sc, "arr idx has len"));
                 Assert.Equal(new[] { "item 5", "item 7", "for 0", "for 1", "while", "while not", "defines" }, host.Log);
             }
         }
@@ -298,9 +273,9 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                ScriptComponent sc = Run(host, Stage(new[] { "exact:System.DateTime=\"2000-01-01T00:00:00\"", "tried:System.DateTime=\"2000-01-01T00:00:00\"", "ok:System.Boolean=false",
-                    "later:System.DateTime=\"2000-01-01T00:00:00\"", "gap:System.TimeSpan=\"00:00:00\"", "day:System.DayOfWeek=Monday", "leap:System.Boolean=false",
-                    "total:System.Double=0", "text:System.String=\"\"" },
+                ScriptComponent sc = Run(host, Stage(new[] { "exact:System.DateTime", "tried:System.DateTime", "ok:System.Boolean",
+                    "later:System.DateTime", "gap:System.TimeSpan", "day:System.DayOfWeek=Monday", "leap:System.Boolean",
+                    "total:System.Double", "text:System.String" },
                     N(2, "DateTimeCallParseExact2", "s=\"31.12.2023 23:30\"", "formats=[\"yyyy-MM-dd\", \"dd.MM.yyyy HH:mm\"]", "style=None", "result=O:@exact", "onFinished=T:3"),
                     N(3, "DateTimeCallTryParseExact1", "s=\"2024-02-29\"", "formats=[\"yyyy-MM-dd\", \"dd.MM.yyyy HH:mm\"]", "style=None", "success=O:@ok", "result=O:@tried", "onFinished=T:4"),
                     N(4, "DateTimeCallAddDays", "dateTime=@exact", "value=1.5", "result=O:@later", "onFinished=T:5"),
@@ -312,15 +287,8 @@ namespace Tests
                     N(10, "TimeSpanGetTotalSeconds", "timeSpan=9_result", "result=O:@total", "onFinished=T:11"),
                     N(11, "TimeSpanCallParse", "s=\"1.02:03:04\"", "onFinished=T:12"),
                     N(12, "TimeSpanCallToString", "timeSpan=11_result", "result=O:@text")));
-                Assert.Equal(new DateTime(2023, 12, 31, 23, 30, 0), Var(sc, "exact"));
-                Assert.Equal(true, Var(sc, "ok"));
-                Assert.Equal(new DateTime(2024, 2, 29), Var(sc, "tried"));
-                Assert.Equal(new DateTime(2024, 1, 2, 11, 30, 0), Var(sc, "later"));
-                Assert.Equal(new TimeSpan(59, 0, 30, 0), Var(sc, "gap"));
-                Assert.Equal(DayOfWeek.Thursday, Var(sc, "day"));
-                Assert.Equal(false, Var(sc, "leap"));
-                Assert.Equal(5430.0, Var(sc, "total"));
-                Assert.Equal("1.02:03:04", Var(sc, "text"));
+                Assert.Equal(new object[] { new DateTime(2023, 12, 31, 23, 30, 0), true, new DateTime(2024, 2, 29), new DateTime(2024, 1, 2, 11, 30, 0), new TimeSpan(59, 0, 30, 0), DayOfWeek.Thursday, false, 5430.0, "1.02:03:04" },
+                    Vars(sc, "exact ok tried later gap day leap total text"));
             }
         }
 
@@ -329,7 +297,7 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                ScriptComponent sc = Run(host, Stage(new[] { "pos:UnityEngine.Vector3=(0, 0, 0)", "v:UnityEngine.Vector3=(1, 1, 1)", "w:System.Int32=0", "max:System.Single=0" },
+                ScriptComponent sc = Run(host, Stage(new[] { "pos:UnityEngine.Vector3", "v:UnityEngine.Vector3=(1, 1, 1)", "w:System.Int32", "max:System.Single" },
                     N(2, "ActorTransformScriptAction", "actor=actor:this", "onFinished=T:3"),
                     N(3, "ReflectionSetPropertyScriptAction", "reflectionType=type:UnityEngine.Transform", "obj=2_result", "propertyName=\"localPosition\"", "input=(1, 2, 3)", "onFinished=T:4"),
                     N(4, "ReflectionCallMethodScriptAction", "reflectionType=type:UnityEngine.Transform", "obj=2_result", "methodName=\"Translate(UnityEngine.Vector3)\"", "param-translation=(0, 0, 10)", "onFinished=T:5"),
@@ -338,10 +306,8 @@ namespace Tests
                     N(7, "ReflectionGetFieldScriptAction", "reflectionType=type:UnityEngine.EngineHost", "fieldName=\"ScreenWidth\"", "result=O:@w", "onFinished=T:8"),
                     N(8, "ReflectionCallMethodScriptAction", "reflectionType=type:UnityEngine.Mathf", "methodName=\"Max(float,float)\"", "param-a=3", "param-b=7.5", "result=O:@max")));
                 Assert.Equal(new Vector3(1, 2, 13), sc.transform.position);
-                Assert.Equal(new Vector3(1, 2, 13), Var(sc, "pos"));
-                Assert.Equal(new Vector3(1, 5, 1), Var(sc, "v"));
-                Assert.Equal(1920, Var(sc, "w"));
-                Assert.Equal(7.5f, Var(sc, "max"));
+                Assert.Equal(new object[] { new Vector3(1, 2, 13), new Vector3(1, 5, 1), 1920, 7.5f },
+                    Vars(sc, "pos v w max"));
             }
         }
 
@@ -355,7 +321,7 @@ namespace Tests
                     N(3, "PauseScriptAction", "pauseTime=0.05", "onFinished=T:4"),
                     N(4, "PrintLogScriptAction", "message=\"other done\"", "onFinished=T:5"),
                     N(5, "StageExitScriptAction"))), ("activateAtStart", false));
-                string main = Stage(new[] { "me:CytaZa.Script=null", "holder:CytaZa.IScriptHolder=null", "count:System.Int32=0" },
+                string main = Stage(new[] { "me:CytaZa.Script", "holder:CytaZa.IScriptHolder", "count:System.Int32" },
                     N(2, "GetCurrentScriptScriptAction", "script=O:@me", "onFinished=T:3"),
                     N(3, "GetCurrentScriptHolderScriptAction", "scriptHolder=O:@holder", "onFinished=T:4"),
                     N(4, "ScriptActivateScriptAction", "script=@other", "onFinished=T:5"),
@@ -402,7 +368,7 @@ namespace Tests
                 BoxCollider box = enemy.AddComponent<BoxCollider>();
                 GameObject walker = Actor("Walker", Vector3.zero);
                 UnityEngine.AI.NavMeshAgent agent = walker.AddComponent<UnityEngine.AI.NavMeshAgent>();
-                string stage = Stage(new[] { "enemyPos:UnityEngine.Vector3=(0, 0, 0)", "col:UnityEngine.BoxCollider=null", "found:System.Boolean=false", "scale:UnityEngine.Vector3=(0, 0, 0)" },
+                string stage = Stage(new[] { "enemyPos:UnityEngine.Vector3", "col:UnityEngine.BoxCollider", "found:System.Boolean", "scale:UnityEngine.Vector3" },
                     N(2, "ActorSetPosScriptAction", "actor=actor:this", "local=false", "newPos=(10, 0, 0)", "onFinished=T:3"),
                     N(3, "ActorPositionScriptAction", "actor=actor:Enemy", "local=false", "resultPosition=O:@enemyPos", "onFinished=T:4"),
                     N(4, "ActorGetComponentScriptAction", "actor=actor:Enemy", "componentType=type:UnityEngine.BoxCollider", "options=CurrentOnly", "component=O:@col", "onFinished=T:5"),
@@ -481,7 +447,7 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                Run(host, Stage(new[] { "i:System.Int32=0" },
+                Run(host, Stage(new[] { "i:System.Int32" },
                     N(2, "ForLoop2ScriptAction", "variable=@i", "initialValue=10", "compareType=GreaterThan", "compareValue=4", "step=-3", "onIteration=T:3", "onFinished=T:9"),
                     N(3, "ForEachScriptAction", "itemType=type:System.String", "itemCount=3", "param-0=\"a\"", "param-1=\"b\"", "param-2=\"c\"", "onIteration=T:4"),
                     N(4, "StringEqualsScriptAction", "stringA=3_item", "stringB=\"c\"", "ignoreCase=false", "onTrue=T:5", "onFalse=T:6"),

@@ -1,6 +1,6 @@
 // Part of the Unity stand-in: stands in for AndroidJavaObject, a Java object reached through JNI. The Java classes are
 // C# stand-ins in this assembly (stubs/UnityEngine/Java/), found by their Java class name: its package is the C# namespace.
-// Methods and static fields are found by their Java names; AndroidJavaObject arguments pass their Java object.
+// Methods, static methods and static fields are found by their Java names; AndroidJavaObject arguments pass their Java object.
 using System;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -52,6 +52,16 @@ namespace UnityEngine
 			return FromJava<ReturnType>(Invoke(methodName, args));
 		}
 
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Invoke(methodName, args, true);
+		}
+
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+		{
+			return FromJava<ReturnType>(Invoke(methodName, args, true));
+		}
+
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			FieldInfo field = m_JavaClass.GetField(fieldName, BindingFlags.Public | BindingFlags.Static);
@@ -74,10 +84,10 @@ namespace UnityEngine
 			GC.SuppressFinalize(this);
 		}
 
-		private object Invoke(string methodName, object[] args)
+		private object Invoke(string methodName, object[] args, bool isStatic = false)
 		{
 			object[] javaArgs = Unwrap(args);
-			foreach (MethodInfo method in m_JavaClass.GetMethods(BindingFlags.Public | BindingFlags.Instance))
+			foreach (MethodInfo method in m_JavaClass.GetMethods(BindingFlags.Public | (isStatic ? BindingFlags.Static : BindingFlags.Instance)))
 			{
 				if (method.Name != methodName || method.GetParameters().Length != javaArgs.Length) continue;
 				try

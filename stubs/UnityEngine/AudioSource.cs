@@ -13,6 +13,7 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float spatialBlend { get; set; }
 		public bool loop { get; set; }
+		public bool playOnAwake { get; set; } = true;
 		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		private double Elapsed => Time.timeAsDouble - m_StartTime;
@@ -25,6 +26,11 @@ namespace UnityEngine
 		{
 			m_Playing = true;
 			m_StartTime = Time.timeAsDouble;
+		}
+
+		/// <summary>Plays the clip once over what is playing; nothing is heard, the source's own clip and state stay.</summary>
+		public void PlayOneShot(AudioClip clip)
+		{
 		}
 
 		public void Stop()

@@ -1,4 +1,6 @@
-// Part of the Unity stand-in: stands in for UnityEngine.Renderer, which keeps its materials; nothing is drawn.
+// Part of the Unity stand-in: stands in for UnityEngine.Renderer, which keeps its materials and settings; nothing is drawn.
+using UnityEngine.Rendering;
+
 namespace UnityEngine
 {
 	public partial class Renderer : Component
@@ -7,6 +9,12 @@ namespace UnityEngine
 		private bool m_OwnsMaterial;
 
 		public bool enabled { get; set; } = true;
+		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+		public bool receiveShadows { get; set; } = true;
+		public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
+		public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
+		public string sortingLayerName { get; set; } = "Default";
+		public int sortingOrder { get; set; }
 
 		/// <summary>The bounds of what is drawn, in the renderer's local space; plain state a host sets.</summary>
 		public Bounds localBounds { get; set; }

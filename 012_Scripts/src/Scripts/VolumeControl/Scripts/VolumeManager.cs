@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using WindowsCoreAudio;
 namespace VolumeControl
 {
 	/// <sumamry>VolumeManager for [Windows standalone].</summary>
@@ -55,6 +56,9 @@ namespace VolumeControl
 
 		private static void MuteSystemDevice(bool mute)
 		{
+			MMDeviceEnumerator enumerator = new MMDeviceEnumerator();
+			MMDevice device = enumerator.GetDefaultAudioEndpoint(EDataFlow.eRender, ERole.eMultimedia);
+			device.AudioEndpointVolume.Mute = mute;
 		}
 	}
 }

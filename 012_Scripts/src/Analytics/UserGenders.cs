@@ -1,0 +1,10 @@
+namespace Analytics
+{
+	/// <sumamry>The user's gender as the game asks it; AnalyticsAPI.SetUserGender passes it on to the analytics.</summary>
+	public enum UserGenders
+	{
+		Male,
+		Female,
+		Other,
+	}
+}

@@ -1,0 +1,15 @@
+// Part of the Unity stand-in: stands in for UnityEngine.Analytics.AnalyticsResult, Unity Analytics' answer to a call.
+namespace UnityEngine.Analytics
+{
+	public enum AnalyticsResult
+	{
+		Ok = 0,
+		NotInitialized = 1,
+		AnalyticsDisabled = 2,
+		TooManyItems = 3,
+		SizeLimitReached = 4,
+		TooManyRequests = 5,
+		InvalidData = 6,
+		UnsupportedPlatform = 7
+	}
+}

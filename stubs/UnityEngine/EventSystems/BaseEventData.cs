@@ -1,0 +1,15 @@
+// Part of the Unity stand-in: stands in for UnityEngine.EventSystems.BaseEventData, the data of a UI event.
+namespace UnityEngine.EventSystems
+{
+	public partial class BaseEventData
+	{
+		public BaseEventData(EventSystem eventSystem)
+		{
+			this.eventSystem = eventSystem;
+		}
+
+		internal EventSystem eventSystem { get; }
+
+		public GameObject selectedObject => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
+	}
+}

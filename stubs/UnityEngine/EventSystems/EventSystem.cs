@@ -1,0 +1,76 @@
+// Part of the Unity stand-in: stands in for UnityEngine.EventSystems.EventSystem, which keeps the selected UI object and
+// finds the UI elements under a screen point. Every UI Graphic counts as on a screen-space canvas with a raycaster: its
+// RectTransform's rectangle, placed by its transform, is in screen pixels. Nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+	public partial class EventSystem : MonoBehaviour
+	{
+		private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
+
+		/// <summary>The first enabled event system.</summary>
+		public static EventSystem current
+		{
+			get
+			{
+				s_Systems.RemoveAll(s => s == null);
+				return s_Systems.Count > 0 ? s_Systems[0] : null;
+			}
+		}
+
+		public GameObject currentSelectedGameObject { get; private set; }
+
+		public bool alreadySelecting { get; private set; }
+
+		protected virtual void OnEnable() { s_Systems.Add(this); }
+
+		protected virtual void OnDisable() { s_Systems.Remove(this); }
+
+		public void SetSelectedGameObject(GameObject selected)
+		{
+			SetSelectedGameObject(selected, new BaseEventData(this));
+		}
+
+		/// <summary>Selects the object and sends OnSelect to its ISelectHandler components.</summary>
+		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+		{
+			if (alreadySelecting)
+			{
+				Debug.LogError("Attempting to select " + selected + "while already selecting an object.");
+				return;
+			}
+			if (selected == currentSelectedGameObject) return;
+			alreadySelecting = true;
+			currentSelectedGameObject = selected;
+			try
+			{
+				if (selected != null)
+				{
+					foreach (ISelectHandler handler in selected.GetComponents<ISelectHandler>())
+					{
+						if (!(handler is Behaviour b) || b.isActiveAndEnabled) handler.OnSelect(pointer);
+					}
+				}
+			}
+			finally
+			{
+				alreadySelecting = false;
+			}
+		}
+
+		/// <summary>The active UI Graphics whose rectangle holds the pointer's position and whose Raycast accepts it.</summary>
+		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+		{
+			raycastResults.Clear();
+			foreach (UI.Graphic graphic in FindObjectsOfType<UI.Graphic>())
+			{
+				if (!graphic.raycastTarget || graphic.rectTransform == null) continue;
+				Vector3 local = graphic.rectTransform.InverseTransformPoint(new Vector3(eventData.position.x, eventData.position.y, graphic.transform.position.z));
+				if (!graphic.rectTransform.rect.Contains(new Vector2(local.x, local.y))) continue;
+				if (!graphic.Raycast(eventData.position, null)) continue;
+				raycastResults.Add(new RaycastResult { gameObject = graphic.gameObject, screenPosition = eventData.position, index = raycastResults.Count });
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+// Part of the Unity stand-in: stands in for UnityEngine.EventSystems.ISelectHandler, a UI element told when the event system selects it.
+namespace UnityEngine.EventSystems
+{
+	public interface ISelectHandler : IEventSystemHandler
+	{
+		void OnSelect(BaseEventData eventData);
+	}
+}

@@ -1,0 +1,10 @@
+// Part of the Unity stand-in: stands in for UnityEngine.EventSystems.RaycastResult, one UI element hit by EventSystem.RaycastAll.
+namespace UnityEngine.EventSystems
+{
+	public partial struct RaycastResult
+	{
+		public GameObject gameObject { get; set; }
+		public Vector2 screenPosition;
+		public int index;
+	}
+}

@@ -1,0 +1,11 @@
+// Part of the Unity stand-in: stands in for UnityEngine.RenderTextureFormat, the formats of render textures.
+namespace UnityEngine
+{
+	public enum RenderTextureFormat
+	{
+		ARGB32 = 0,
+		Depth = 1,
+		ARGBHalf = 2,
+		Default = 7
+	}
+}

@@ -1,0 +1,18 @@
+// Part of the Unity stand-in: stands in for UnityEngine.SkinnedMeshRenderer, which keeps its mesh, bones and skin quality; nothing is skinned or drawn.
+namespace UnityEngine
+{
+	public partial class SkinnedMeshRenderer : Renderer
+	{
+		private Transform[] m_Bones = new Transform[0];
+
+		public Mesh sharedMesh { get; set; }
+
+		public Transform[] bones
+		{
+			get { return (Transform[])m_Bones.Clone(); }
+			set { m_Bones = value != null ? (Transform[])value.Clone() : new Transform[0]; }
+		}
+
+		public SkinQuality quality { get; set; }
+	}
+}

@@ -206,5 +206,297 @@ namespace Tests
             }
         }
         #endregion
+
+        #region Camera.
+        [Fact]
+        public void CameraAimNodeTurnsTheMainCameraTowardATargetWithinItsLimits()
+        {
+            using (Host host = new Host())
+            {
+                Camera cam = MainCamera();
+                GameObject near = new GameObject("near"), far = new GameObject("far");
+                near.transform.position = new Vector3(2f, 0f, 10f);
+                far.transform.position = new Vector3(10f, 0f, 0f);
+                string aim = Node("EffectsEvilCameraNode", 2, "focusPoint=@target", "angleOuterLimits=30", "angleVelocityMax=100");
+                Script(aim, ("target", far));
+                List<float> yaw = new List<float>();
+                for (int i = 0; i < 600; i++) { Host.Frames(1); yaw.Add(Mathf.DeltaAngle(0f, cam.transform.eulerAngles.y)); }
+
+                // It speeds up toward the target, is held back at the outer limit and comes to rest there.
+                EffectsEvilCamera evil = GameObject.Find("__CameraController").GetComponent<EffectsEvilCamera>();
+                Assert.Same(evil, EffectsEvilCamera.evilCamera);
+                Assert.True(yaw.Max() < 40f);
+                Assert.InRange(yaw.Last(), 25f, 40f);
+                Assert.Equal(yaw[598], yaw[599]);
+
+                // A second aim takes over the same controller; a target inside the limits is brought within the dead zone.
+                Script(aim, ("target", near));
+                for (int i = 0; i < 600; i++) { Host.Frames(1); yaw.Add(Mathf.DeltaAngle(0f, cam.transform.eulerAngles.y)); }
+                Assert.Single(Object.FindObjectsOfType<EffectsEvilCamera>());
+                Assert.InRange(yaw.Last(), 1.3f, 21.3f);
+            }
+        }
+
+        [Fact]
+        public void FaceCameraKeepsAnObjectFacingTheCamera()
+        {
+            using (Host host = new Host())
+            {
+                Camera cam = MainCamera();
+                cam.transform.position = new Vector3(0f, 0f, -5f);
+                FaceCamera sign = Add<FaceCamera>(new GameObject("sign"));
+                sign.transform.position = new Vector3(5f, 0f, -5f);
+                Host.Frames(1);
+                Assert.True(Vector3.Distance(Vector3.left, sign.transform.forward) < 1e-4f);
+                cam.transform.position = new Vector3(5f, 5f, -5f);
+                Host.Frames(1);
+                Assert.True(Vector3.Distance(Vector3.up, sign.transform.forward) < 1e-4f);
+            }
+        }
+        #endregion
+
+        #region World effects.
+        private static MeshRenderer Renderer(GameObject go, string shader)
+        {
+            MeshRenderer renderer = go.AddComponent<MeshRenderer>();
+            renderer.sharedMaterial = new Material(Shader.Find(shader));
+            return renderer;
+        }
+
+        [Fact]
+        public void AnimateVNodeAcceleratesTheScrollAndWaitsForTheTargetSpeed()
+        {
+            using (Host host = new Host())
+            {
+                GameObject belt = new GameObject("Belt");
+                Material material = Renderer(belt, "Belt").material;
+                Add<EffectsUvAnim>(belt);
+                Script(Node("EffectsThreadNode", 2, "objectName=\"Belt\"", "vAccTime=0.5", "vAccSpeed=0.6", "onFinished=T:3") + Log(3, "at speed"));
+                List<float> v = new List<float>();
+                for (int i = 0; i < 40; i++) { Host.Frames(1); v.Add(material.GetFloat("_AnimateV")); }
+
+                // The scroll speeds up for half a second, then runs at 0.6 a second, wrapping at 1.
+                Assert.Equal(new[] { "at speed" }, host.Log);
+                Assert.True(v[5] - v[4] < v[25] - v[24]);
+                Assert.Equal(0.01f, v[39] - v[38], 4);
+            }
+        }
+
+        [Fact]
+        public void ParallaxHangsQuadsOnTheCameraAndScrollsEachAtItsSpeed()
+        {
+            using (Host host = new Host())
+            {
+                Camera cam = MainCamera();
+                Add<EffectsParallax>(new GameObject("sky"), ("poolSize", 2), ("material", new[] { new Material(Shader.Find("Far")), new Material(Shader.Find("Near")) }),
+                    ("offset", new[] { new Vector3(0f, 1f, 10f), new Vector3(0f, 0f, 5f) }), ("speed", new[] { new Vector2(10f, 0f), new Vector2(0f, -20f) }),
+                    ("scale", new[] { new Vector2(20f, 10f), new Vector2(8f, 4f) }));
+                Host.Frames(61);
+
+                Transform[] quads = cam.transform.Cast<Transform>().ToArray();
+                Assert.Equal(new[] { "__parallax", "__parallax" }, quads.Select(q => q.name));
+                Assert.Equal(new Vector3(0f, 0f, 5f), quads[1].localPosition);
+                Assert.Equal(new Vector3(8f, 4f, 0f), quads[1].localScale);
+                Mesh quad = quads[0].GetComponent<MeshFilter>().mesh;
+                Assert.Equal(new[] { 0, 1, 2, 2, 3, 0 }, quad.triangles);
+                Assert.Equal(new Vector2(0f, 1f), quad.uv[1]);
+                Material far = quads[0].GetComponent<Renderer>().material, near = quads[1].GetComponent<Renderer>().material;
+                Assert.Equal(3000, near.renderQueue);
+                Assert.Equal(0.1f, far.GetFloat("_AnimateU"), 3);
+                Assert.Equal(0f, far.GetFloat("_AnimateV"));
+                Assert.Equal(0.8f, near.GetFloat("_AnimateV"), 3);
+            }
+        }
+
+        [Fact]
+        public void FoliageNodeBouncesTheFoliageUntilItSettles()
+        {
+            using (Host host = new Host())
+            {
+                GameObject bush = new GameObject("bush");
+                Mesh leaves = new Mesh { vertices = new Vector3[3], uv = new[] { new Vector2(0.25f, 0.5f), new Vector2(0.75f, 0.5f), new Vector2(0.5f, 0.5f) } };
+                bush.AddComponent<MeshFilter>().sharedMesh = leaves;
+                Texture2D map = new Texture2D(2, 1);
+                map.SetPixels(new[] { Color.black, Color.white });
+                Add<EffectsFoliage>(bush, ("vertexMap", map));
+                Script(Node("EffectsFoliageNode", 2, "foliageObjectSource=@bush", "isWaiting=true", "onFinished=T:3") + Log(3, "settled"), ("bush", bush));
+                List<float> y = new List<float>();
+                for (int i = 0; i < 600 && host.Log.Count == 0; i++) { Host.Frames(1); y.Add(Shader.GetGlobalFloat("_FoliageY")); }
+
+                // The leaves take their weights from the vertex map; the bend swings down and up, smaller each time, then rests.
+                Assert.Equal(new[] { Color.black, Color.white, new Color(0.5f, 0.5f, 0.5f, 1f) }, bush.GetComponent<MeshFilter>().mesh.colors);
+                Assert.Equal(new[] { "settled" }, host.Log);
+                Assert.True(y.Min() < -0.25f && y.Max() > 0.1f);
+                Assert.Equal(0f, y.Last());
+            }
+        }
+
+        [Fact]
+        public void BadaControllerSetsTheGlobalColoursWhenTheyChange()
+        {
+            using (Host host = new Host())
+            {
+                BadaController bada = Add<BadaController>(new GameObject("Bada"));
+                Host.Frames(1);
+                Assert.Equal(Color.white, Shader.GetGlobalColor("_SickColor"));
+                bada.blushColor = Color.red;
+                Host.Frames(1);
+                Assert.Equal(Color.red, Shader.GetGlobalColor("_BlushColor"));
+                Shader.SetGlobalColor("_BlushColor", Color.blue);
+                Host.Frames(1);
+                Assert.Equal(Color.blue, Shader.GetGlobalColor("_BlushColor"));
+            }
+        }
+
+        [Fact]
+        public void ShadowsFollowTheirObjectFlatOnTheGround()
+        {
+            using (Host host = new Host())
+            {
+                GameObject bada = new GameObject("Bada");
+                bada.transform.position = new Vector3(1f, 2f, 3f);
+                Material shadowMaterial = new Material(Shader.Find("Projector/Shadow"));
+                Add<EffectShadow>(bada, ("materialReference", shadowMaterial), ("shadowSize", -0.8f), ("positionOffsetY", 1f), ("axisOffsetY", 45f));
+                Texture2D atlas = new Texture2D(4, 4);
+                EffectsSimpleShadow simple = Add<EffectsSimpleShadow>(bada, ("atlas", atlas), ("slot", 6));
+                Host.Frames(2);
+                Transform offset = bada.transform.Find("__shadowOffset"), turn = offset.Find("__shadowRotation");
+                Assert.Equal(new Vector3(1f, 3f, 3f), offset.position);
+                bada.transform.rotation = Quaternion.Euler(30f, 60f, 0f);
+                Host.Frames(1);
+
+                Projector projector = turn.GetComponent<Projector>();
+                Assert.Equal((shadowMaterial, 0.8f, true, 3f), (projector.material, projector.orthographicSize, projector.orthographic, projector.farClipPlane));
+                Assert.Equal(90f, turn.eulerAngles.x, 3);
+
+                Transform flat = bada.transform.Find("__shadow");
+                Assert.Equal(60f, flat.eulerAngles.y, 3);
+                Assert.Equal(0f, flat.eulerAngles.x, 3);
+                Assert.Equal(new Vector3(2.15f, 1f, 2.15f), flat.localScale);
+                Assert.Equal(new Vector3(0f, 0.007f, 0f), flat.localPosition);
+                Assert.Equal(new[] { new Vector2(0.25f, 0.5f), new Vector2(0.25f, 0.75f), new Vector2(0.5f, 0.75f), new Vector2(0.5f, 0.5f) }, flat.GetComponent<MeshFilter>().mesh.uv);
+                Material material = flat.GetComponent<Renderer>().material;
+                Assert.Equal((2999, "Hidden/SimpleShadow"), (material.renderQueue, material.shader.name));
+                Assert.Same(atlas, material.GetTexture("_MainTex"));
+                Assert.Equal(new Color(0.1f, 0.1f, 0.1f, 0.9f), material.GetColor("_ShadowTint"));
+            }
+        }
+
+        [Fact]
+        public void ShoreBuildsAFoamBandAroundItsPoints()
+        {
+            using (Host host = new Host())
+            {
+                Material foam = new Material(Shader.Find("Foam"));
+                Vector3[] points = { new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 10f), new Vector3(10f, 0f, 10f), new Vector3(10f, 0f, 0f) };
+                EffectsShore shore = Add<EffectsShore>(new GameObject("island"), ("materialReference", foam), ("foamWidth", 2f), ("point", points));
+                Host.Frames(1);
+
+                Transform band = shore.transform.Find("__shore");
+                Assert.Same(foam, band.GetComponent<Renderer>().sharedMaterial);
+                Mesh mesh = band.GetComponent<MeshFilter>().mesh;
+                float d = Mathf.Sqrt(2f);
+                Assert.True(Vector3.Distance(new Vector3(-d, 0f, -d), shore.pointInner[0]) < 1e-4f);
+                Assert.True(Vector3.Distance(new Vector3(10f + d, 0f, 10f + d), shore.pointInner[2]) < 1e-4f);
+                Assert.Equal(new[] { points[3], shore.pointInner[3], points[0], shore.pointInner[0] }, mesh.vertices.Skip(12));
+                Assert.Equal(new[] { 12, 13, 14, 14, 13, 15 }, mesh.triangles.Skip(18).Take(6));
+                Assert.Equal(new Vector2(1f, 0.98f), mesh.uv[15]);
+            }
+        }
+
+        private static Texture2D Map(params Color[] pixels)
+        {
+            Texture2D map = new Texture2D(2, 2);
+            map.SetPixels(pixels);
+            return map;
+        }
+
+        private static BoneWeight Bone(int index)
+        {
+            return new BoneWeight { boneIndex0 = index, weight0 = 1f };
+        }
+
+        [Fact]
+        public void FurGrowsShellsAndClothingMergesIntoOneSkinnedMeshCuttingTheBodyBelow()
+        {
+            using (Host host = new Host())
+            {
+                Transform root = new GameObject("Character").transform, hip = new GameObject("Hip").transform, spine = new GameObject("Spine").transform;
+                hip.parent = spine.parent = root;
+                GameObject body = new GameObject("Body");
+                body.transform.parent = root;
+                SkinnedMeshRenderer skin = body.AddComponent<SkinnedMeshRenderer>();
+                skin.bones = new[] { hip, spine };
+                skin.sharedMesh = new Mesh { vertices = new Vector3[4], triangles = new[] { 0, 1, 2, 1, 3, 2 }, bindposes = new[] { Matrix4x4.identity, Matrix4x4.identity },
+                    uv = new[] { new Vector2(0.25f, 0.25f), new Vector2(0.75f, 0.25f), new Vector2(0.25f, 0.75f), new Vector2(0.75f, 0.75f) },
+                    boneWeights = new[] { Bone(0), Bone(0), Bone(1), Bone(1) } };
+
+                // The shirt covers the first three body vertices (alpha below 1 in its map); its own bones come in another order.
+                GameObject shirt = new GameObject("Shirt"), shirtMesh = new GameObject("ShirtMesh");
+                shirtMesh.transform.parent = shirt.transform;
+                Color covered = new Color(1f, 1f, 1f, 0f);
+                Add<EffectsCloth>(shirt, ("indicesSubtractMap", Map(covered, covered, covered, Color.white)), ("atlasX", 2), ("atlasY", 1));
+                SkinnedMeshRenderer shirtSkin = shirtMesh.AddComponent<SkinnedMeshRenderer>();
+                shirtSkin.bones = new[] { spine, hip };
+                shirtSkin.sharedMesh = new Mesh { vertices = new Vector3[3], triangles = new[] { 0, 1, 2 }, uv = new[] { Vector2.zero, Vector2.right, Vector2.up },
+                    boneWeights = new[] { Bone(0), Bone(1), Bone(0) } };
+
+                Material shells = new Material(Shader.Find("Fur")), atlas = new Material(Shader.Find("Clothes"));
+                EffectsFur fur = Add<EffectsFur>(body, ("shellsAmount", (byte)2), ("shellsMaterial", shells), ("clothingAtlasMaterial", atlas),
+                    ("vertexMap", Map(new Color(0.2f, 0.3f, 0f, 1f), Color.white, Color.white, Color.white)), ("clothingReference", new[] { shirt }));
+                Host.Frames(1);
+
+                Mesh clothes = root.Find("__Body_clothing").GetComponent<SkinnedMeshRenderer>().sharedMesh;
+                Assert.Equal(new[] { new Vector2(0.25f, 0.75f), new Vector2(0.5f, 0.75f), new Vector2(0.25f, 1f) }, clothes.uv);
+                Assert.Equal(new[] { 1, 0, 1 }, clothes.boneWeights.Select(w => w.boneIndex0));
+                Assert.Equal(2, clothes.bindposes.Length);
+                Assert.Same(atlas, root.Find("__Body_clothing").GetComponent<Renderer>().sharedMaterial);
+                Assert.Equal(new[] { 1, 3, 2 }, skin.sharedMesh.triangles);
+
+                // Two shells of the body, alpha by shell, green off where clothed; triangles only where the map's blue is set.
+                SkinnedMeshRenderer furSkin = root.Find("__Body_fur").GetComponent<SkinnedMeshRenderer>();
+                Mesh shellMesh = furSkin.sharedMesh;
+                Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f, 1f, 1f, 1f, 1f }, shellMesh.colors.Select(c => c.a));
+                Assert.Equal(new[] { 0f, 0f, 0f, 1f }, shellMesh.colors.Take(4).Select(c => c.g));
+                Assert.Equal(new[] { 1, 3, 2, 5, 7, 6 }, shellMesh.triangles);
+                Assert.Equal(new[] { 0, 0, 1, 1, 0, 0, 1, 1 }, shellMesh.boneWeights.Select(w => w.boneIndex0));
+                Assert.Equal((2, SkinQuality.Bone4, 3000), (shellMesh.bindposes.Length, furSkin.quality, furSkin.material.renderQueue));
+                Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.Off, skin.shadowCastingMode);
+
+                // Taking the shirt off removes the clothing and gives the body its triangles back.
+                fur.clothingReference[0] = null;
+                Host.Frames(1);
+                Assert.Null(root.Find("__Body_clothing"));
+                Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, skin.sharedMesh.triangles);
+                Assert.All(root.Find("__Body_fur").GetComponent<SkinnedMeshRenderer>().sharedMesh.colors, c => Assert.Equal(1f, c.g));
+                Assert.Single(root.Cast<Transform>(), t => t.name == "__Body_fur");
+            }
+        }
+
+        [Fact]
+        public void ParticleLayerAnimatorOffsetAndPulsatingIconSetTheirValues()
+        {
+            using (Host host = new Host())
+            {
+                GameObject sparks = new GameObject("sparks");
+                sparks.AddComponent<ParticleSystem>();
+                Add<ParticleSortingLayer>(sparks, ("sortingLayerOrder", 4));
+                GameObject bird = new GameObject("bird"), model = new GameObject("model");
+                model.transform.parent = bird.transform;
+                Animator animator = model.AddComponent<Animator>();
+                Add<AnimatorStartOffset>(bird, ("newStateName", "fly"), ("offsetMin", 0.2f), ("offsetMax", 0.4f));
+                UnityEngine.UI.Image icon = new GameObject("icon").AddComponent<UnityEngine.UI.Image>();
+                Add<PulsateNotificationIcon>(icon.gameObject, ("iconImage", icon), ("pulsateSpeed", 2f));
+                Host.Frames(30);
+
+                Renderer renderer = sparks.GetComponent<Renderer>();
+                Assert.Equal(("Particles", 4), (renderer.sortingLayerName, renderer.sortingOrder));
+                AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+                Assert.True(state.IsName("fly"));
+                Assert.InRange(state.normalizedTime, 0.2f, 0.4f);
+                Assert.Equal(Mathf.Lerp(0.4f, 0.7f, (Mathf.Cos(0.5f * 2f) + 1f) * 0.5f), icon.color.a, 4);
+            }
+        }
+        #endregion
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using CytaZa;
+using ThinkAndFeel;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -18,9 +19,9 @@ namespace Tests
             return "{\ntype=" + type + "\nid=" + id + "\n" + string.Join("\n", lines) + "\n}\n";
         }
 
-        private static string Log(ulong id, string message, string arg = null)
+        private static string Log(ulong id, string message, string arg = null, string next = "")
         {
-            return Node("CytaZa.PrintLogArgScriptAction", id, "message=\"" + message + "\"", "arg=" + (arg ?? "null"));
+            return Node("CytaZa.PrintLogArgScriptAction", id, "message=\"" + message + "\"", "arg=" + (arg ?? "null"), "onFinished=T:" + next);
         }
 
         /// <summary>A script: its entrypoint triggers node 2; objects are library variables set by the holder as a scene would (obj:n).</summary>
@@ -495,6 +496,299 @@ namespace Tests
                 Assert.True(state.IsName("fly"));
                 Assert.InRange(state.normalizedTime, 0.2f, 0.4f);
                 Assert.Equal(Mathf.Lerp(0.4f, 0.7f, (Mathf.Cos(0.5f * 2f) + 1f) * 0.5f), icon.color.a, 4);
+            }
+        }
+        #endregion
+
+        #region Kiosk.
+        private const string Launcher = "com.galdevel.learnandplay.launcher";
+
+        /// <summary>The kiosk menu as a scene holds it: an event system, the two dialogs with their default buttons, the home button.</summary>
+        private static (ExitMenu menu, HomeButton home, GameObject exit, GameObject launcher, Animator animator) Kiosk(RuntimePlatform platform, bool launcherInstalled)
+        {
+            EngineHost.Platform = platform;
+            com.galdevel.urlschemeplugin.UrlSchemePluginActivity.InstalledSchemes.Clear();
+            com.galdevel.urlschemeplugin.UrlSchemePluginActivity.Opened.Clear();
+            com.galdevel.urlschemeplugin.UrlSchemePluginActivity.LauncherMessage = launcherInstalled ? "from-launcher" : null;
+            if (launcherInstalled) com.galdevel.urlschemeplugin.UrlSchemePluginActivity.InstalledSchemes.Add(Launcher);
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            GameObject exit = new GameObject("ExitDialog"), launcher = new GameObject("LauncherDialog"), menuObject = new GameObject("Menu"), homeObject = new GameObject("Home");
+            exit.SetActive(false);
+            launcher.SetActive(false);
+            menuObject.SetActive(false);
+            homeObject.SetActive(false);
+            UnityEngine.UI.Button no = new GameObject("No").AddComponent<UnityEngine.UI.Button>(), go = new GameObject("Go").AddComponent<UnityEngine.UI.Button>();
+            Animator animator = homeObject.AddComponent<Animator>();
+            HomeButton home = Add<HomeButton>(homeObject, ("animator", animator), ("button", homeObject.AddComponent<UnityEngine.UI.Button>()));
+            ExitMenu menu = Add<ExitMenu>(menuObject, ("exitDialog", exit), ("launcherDialog", launcher), ("homeButton", home),
+                ("defaultExitSelectable", no), ("defaultLauncherSelectable", go), ("launcherMessage", "from-game"));
+            Host.Set(home, "exitMenu", menu);
+            menuObject.SetActive(true);
+            homeObject.SetActive(true);
+            return (menu, home, exit, launcher, animator);
+        }
+
+        [Fact]
+        public void ExitMenuOpensTheLauncherOrQuitsAndTheHomeButtonShowsWhenItCanAct()
+        {
+            using (Host host = new Host())
+            {
+                var kiosk = Kiosk(RuntimePlatform.Android, true);
+                Host.Frames(1);
+                Assert.True(kiosk.animator.GetBool("enable"));
+                UnityEngine.EventSystems.EventSystem events = UnityEngine.EventSystems.EventSystem.current;
+
+                kiosk.home.OnClick();
+                Assert.True(kiosk.launcher.activeSelf);
+                Assert.Equal("Go", events.currentSelectedGameObject.name);
+                kiosk.menu.RunLauncherApplication();
+                Assert.False(kiosk.launcher.activeSelf);
+                Assert.Equal(new[] { Launcher + " from-game" }, com.galdevel.urlschemeplugin.UrlSchemePluginActivity.Opened);
+                Assert.Equal("from-launcher", UrlSchemePlugin.UrlScheme.GetLauncherMessage());
+
+                Press(KeyCode.Escape);
+                Assert.True(kiosk.exit.activeSelf);
+                Assert.Equal("No", events.currentSelectedGameObject.name);
+                Assert.False(EngineHost.QuitRequested);
+                Press(KeyCode.Escape);
+                Assert.True(EngineHost.QuitRequested);
+            }
+        }
+
+        [Fact]
+        public void HomeButtonHidesWhereItCannotActAndInBackModeSendsTheProductButtonToEveryScript()
+        {
+            using (Host host = new Host())
+            {
+                var kiosk = Kiosk(RuntimePlatform.IPhonePlayer, false);
+                string gui = Node("CytaZa.ActorEventScriptEvent", 2, "actor=actor:GUI Actor", "eventName=\"ProductButtonInput\"", "onEvent=T:3");
+                ScriptComponent a = Host.Run(Host.Asset("<actor name=\"GUI Actor\">\n<stage index=0 name=\"Main\">\n" + gui + Log(3, "a back") + "</stage>\n"));
+                ScriptComponent b = Host.Run(Host.Asset("<actor name=\"GUI Actor\">\n<stage index=0 name=\"Main\">\n" + gui + Log(3, "b back") + "</stage>\n"));
+                Host.Frames(1);
+                Assert.False(kiosk.animator.GetBool("enable"));
+                kiosk.home.OnClick();
+                Press(KeyCode.Escape);
+                Assert.False(kiosk.exit.activeSelf || kiosk.launcher.activeSelf || EngineHost.QuitRequested);
+
+                kiosk.home.ShowBackButton = true;
+                Assert.True(kiosk.animator.GetBool("enable"));
+                kiosk.home.OnClick();
+                Host.Frames(1);
+                Assert.Equal(new[] { "a back", "b back" }, host.Log.OrderBy(l => l));
+
+                // Leaving back mode hides the button and ignores clicks for two seconds.
+                kiosk.home.ShowBackButton = false;
+                Assert.False(kiosk.animator.GetBool("enable"));
+                kiosk.home.HasHomeScreen = true;
+                kiosk.home.OnClick();
+                Assert.False(kiosk.launcher.activeSelf);
+                Host.Frames(121);
+                kiosk.home.OnClick();
+                Assert.True(kiosk.launcher.activeSelf);
+            }
+        }
+        #endregion
+
+        #region Analytics, saved progress, volume.
+        [Fact]
+        public void AnalyticsNodesSendEventsAndTransactions()
+        {
+            using (Host host = new Host())
+            {
+                UnityEngine.Analytics.Analytics.Sent.Clear();
+                Script(Node("Analytics.ScriptingNodes.AnalyticsSendEventScriptAction", 2, "eventName=\"level_done\"", "parameterKeys=[\"level\", \"time\", \"won\", \"by\"]",
+                        "parameterValues=[3, 12.5, true, \"bada\"]", "onFinished=T:3") + Log(3, "event {0}", "2_result", "4")
+                    + Node("Analytics.ScriptingNodes.AnalyticsSendEventScriptAction", 4, "eventName=\"odd\"", "parameterKeys=[\"a\"]", "parameterValues=[1, 2]", "onFinished=T:5")
+                    + Log(5, "odd {0}", "4_result", "6") + Node("Analytics.ScriptingNodes.AnalyticsTransactionScriptAction", 6, "productId=\"pack\"", "amount=0.99",
+                        "currency=\"EUR\"", "onFinished=T:7") + Log(7, "bought {0}", "6_result"));
+                Host.Frames(1);
+                Assert.Equal(new[] { "event True", "odd False", "bought True" }, host.Log);
+                Assert.Equal(new[] { "CustomEvent level_done {level=3, time=12.5, won=True, by=bada}", "Transaction pack 0.99 EUR  " }, UnityEngine.Analytics.Analytics.Sent);
+            }
+        }
+
+        [Fact]
+        public void AnalyticsApiChecksTheBirthYearMapsTheGenderAndReusesSentEventData()
+        {
+            using (Host host = new Host())
+            {
+                UnityEngine.Analytics.Analytics.Sent.Clear();
+                int year = DateTime.UtcNow.Year;
+                Assert.Throws<ArgumentOutOfRangeException>(() => Analytics.AnalyticsAPI.SetUserBirthYear(1899));
+                Assert.Throws<ArgumentOutOfRangeException>(() => Analytics.AnalyticsAPI.SetUserBirthYear(year + 1));
+                Analytics.AnalyticsAPI.SetUserBirthYear(1900);
+                Analytics.AnalyticsAPI.SetUserAge(8);
+                Analytics.AnalyticsAPI.SetUserGender(Analytics.UserGenders.Female);
+                Analytics.AnalyticsAPI.SetUserGender(Analytics.UserGenders.Other);
+
+                Analytics.AnalyticsEventData data = Analytics.AnalyticsAPI.GetEvent();
+                data.Add("stars", 2);
+                data.Set("stars", 3);
+                Assert.True(Analytics.AnalyticsAPI.SendEvent("rated", data));
+                Assert.False(Analytics.AnalyticsAPI.SendEvent("nothing", null));
+                while (Analytics.AnalyticsAPI.GetEvent() != data) { }
+                Assert.Equal(0, data.Count);
+                Assert.Equal(new[] { "SetUserBirthYear 1900", "SetUserBirthYear " + (year - 8), "SetUserGender Female", "SetUserGender Unknown", "CustomEvent rated {stars=3}" },
+                    UnityEngine.Analytics.Analytics.Sent);
+            }
+        }
+
+        [Fact]
+        public void ProgressNodesSetSaveResetLoadAndReadNamedFlags()
+        {
+            using (Host host = new Host())
+            {
+                EngineHost.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameTests-" + Guid.NewGuid());
+                string call = "JALVIBEX.PersistentBuildProgressCall";
+                Script(Node(call + "SetCompleted", 2, "name=\"bridge\"", "onFinished=T:3") + Node(call + "SaveData", 3, "onFinished=T:4")
+                    + Node(call + "ResetAll", 4, "onFinished=T:5") + Node(call + "IsCompleted", 5, "name=\"bridge\"", "onFinished=T:6") + Log(6, "after reset {0}", "5_result", "7")
+                    + Node(call + "LoadData", 7, "onFinished=T:8") + Node(call + "IsCompleted", 8, "name=\"bridge\"", "onFinished=T:9") + Log(9, "loaded {0}", "8_result", "10")
+                    + Node(call + "IsCompleted", 10, "name=\"tower\"", "onFinished=T:11") + Log(11, "tower {0}", "10_result"));
+                Host.Frames(1);
+                Assert.Equal(new[] { "after reset False", "Warning: progress count after loading: 1", "loaded True", "tower False" }, host.Log);
+                Assert.Equal("bridge:1\n", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "savedata.save")).Replace("\r", ""));
+
+                host.Log.Clear();
+                System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "savedata.save"), "tower:1\nbroken\nbridge:0\n");
+                PersistentBuildProgress.LoadData();
+                Assert.Equal(new[] { "Warning: unknown or corrupt save data (broken)", "Warning: progress count after loading: 2" }, host.Log);
+                Assert.True(PersistentBuildProgress.IsCompleted("tower"));
+                Assert.False(PersistentBuildProgress.IsCompleted("bridge"));
+                PersistentBuildProgress.ResetAll();
+                System.IO.Directory.Delete(EngineHost.PersistentDataPath, true);
+            }
+        }
+
+        [Fact]
+        public void VolumeNodesMuteAndUnmuteTheWindowsAudioDevice()
+        {
+            using (Host host = new Host())
+            {
+                WindowsCoreAudio.AudioEndpointVolume speakers = WindowsCoreAudio.MMDevice.Speakers.AudioEndpointVolume;
+                speakers.Mute = false;
+                string mute = Node("VolumeControl.CytaZa.VolumeControlCallMuteSystemSounds", 2, "onFinished=T:3") + Log(3, "muted");
+                string os = SystemInfo.operatingSystem;
+                try
+                {
+                    foreach (var (platform, system, muted) in new[] { (RuntimePlatform.Android, "Android OS 9", false), (RuntimePlatform.WindowsPlayer, "Windows XP Service Pack 3", false),
+                        (RuntimePlatform.WindowsPlayer, "Windows 10  (10.0.19045) 64bit", true) })
+                    {
+                        EngineHost.Platform = platform;
+                        SystemInfo.operatingSystem = system;
+                        Script(mute);
+                        Host.Frames(1);
+                        Assert.Equal(muted, speakers.Mute);
+                    }
+                    EngineHost.Platform = RuntimePlatform.WindowsEditor;
+                    Script(Node("VolumeControl.VolumeControlCallUnmuteSound", 2));
+                    Host.Frames(1);
+                    Assert.False(speakers.Mute);
+                    Assert.Equal(new[] { "muted", "muted", "muted" }, host.Log);
+                }
+                finally { SystemInfo.operatingSystem = os; }
+            }
+        }
+        #endregion
+
+        #region UI helpers.
+        private static T Element<T>(string name, float x, float y, float size) where T : UnityEngine.UI.Graphic
+        {
+            T element = new GameObject(name).AddComponent<T>();
+            element.rectTransform.sizeDelta = new Vector2(size, size);
+            element.transform.position = new Vector3(x, y, 0f);
+            return element;
+        }
+
+        [Fact]
+        public void PointerOverUiNodeSeesRaycastTargetsButNotIgnoredOnes()
+        {
+            using (Host host = new Host())
+            {
+                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+                UnityEngine.UI.Image play = Element<UnityEngine.UI.Image>("Play", 100f, 100f, 50f), cover = Element<UnityEngine.UI.Image>("Cover", 100f, 100f, 200f);
+                cover.gameObject.AddComponent<GraphicIgnoreRaycast>();
+                RaycastAgainstRect catcher = Element<RaycastAgainstRect>("Catcher", 400f, 100f, 100f);
+                string over = Node("IsPointerOverUIElementScriptAction", 2, "gameObj=@target", "onTrue=T:3", "onFalse=T:4") + Log(3, "over") + Log(4, "not over");
+                foreach (var (target, mouse) in new[] { (play, new Vector3(110f, 90f)), (play, new Vector3(130f, 90f)), (cover, new Vector3(100f, 100f)), ((UnityEngine.UI.Graphic)catcher, new Vector3(440f, 60f)) })
+                {
+                    EngineHost.MousePosition = mouse;
+                    Script(over, ("target", target.gameObject));
+                    Host.Frames(1);
+                }
+                Assert.Equal(new[] { "over", "not over", "not over", "over" }, host.Log);
+            }
+        }
+
+        [Fact]
+        public void FakedSubmitMiBoxEnterAndAutoSelectingToggleWork()
+        {
+            using (Host host = new Host())
+            {
+                UnityEngine.EventSystems.EventSystem events = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+                UnityEngine.UI.Button button = new GameObject("Ok").AddComponent<UnityEngine.UI.Button>();
+                button.onClick.AddListener(() => Debug.Log("clicked"));
+                Script(Log(2, "ready") + Node("MiBoxEnterKeyScriptEvent", 5, "event=1", "onEvent=T:6") + Node("ButtonFakeSubmit", 6, "button=@ok", "onFinished=T:7") + Log(7, "submitted"), ("ok", button));
+                Host.Frames(1);
+                Press(KeyCode.Return);
+                Assert.Equal(new[] { "ready" }, host.Log);
+                Press((KeyCode)10);
+                Assert.Equal(new[] { "ready", "clicked", "submitted" }, host.Log);
+
+                ToggleAutoSelect toggle = new GameObject("Sound").AddComponent<ToggleAutoSelect>();
+                toggle.Select();
+                Assert.True(toggle.isOn);
+                Assert.Same(toggle.gameObject, events.currentSelectedGameObject);
+                toggle.Select();
+                Assert.True(toggle.isOn);
+                button.Select();
+                toggle.Select();
+                Assert.False(toggle.isOn);
+            }
+        }
+        #endregion
+
+        #region Scenes and actors.
+        [Fact]
+        public void GameBaseInstanceKeepsOneRootAcrossSceneLoads()
+        {
+            using (Host host = new Host())
+            {
+                GameObject first = new GameObject("Base"), second = new GameObject("Base");
+                first.AddComponent<GameBaseInstance>();
+                second.AddComponent<GameBaseInstance>();
+                Assert.True(second == null);
+                UnityEngine.SceneManagement.SceneManager.LoadScene("Level2");
+                Host.Frames(1);
+                GameObject third = new GameObject("Base");
+                third.AddComponent<GameBaseInstance>();
+                Assert.Same(first, GameObject.Find("Base"));
+                Assert.True(first != null && third == null);
+            }
+        }
+
+        [Fact]
+        public void GetAudioClipNodeFindsAClipByNameInTheActorsBank()
+        {
+            using (Host host = new Host())
+            {
+                GameObject bada = new GameObject("Bada"), voice = new GameObject("Voice");
+                voice.transform.parent = bada.transform;
+                Add<ScriptActorLink>(bada, ("actorName", "Bada"));
+                ActorAudioBank bank = voice.AddComponent<ActorAudioBank>();
+                System.Collections.IList list = Get<System.Collections.IList>(bank, "actorAudioList");
+                foreach (string name in new[] { "hello", "bye" })
+                {
+                    object data = Activator.CreateInstance(list.GetType().GetGenericArguments()[0], true);
+                    Host.Set(data, "Clip", AudioClip.Create("audio_bada_" + name, 44100, 1, 44100, false));
+                    Host.Set(data, "Name", name);
+                    list.Add(data);
+                }
+                Host.Frames(1);
+                string get = Node("ActorAudioBankNode", 2, "actor=actor:Bada", "audioName=\"bye\"", "onFinished=T:3") + Log(3, "clip {0}", "2_result", "4")
+                    + Node("ActorAudioBankNode", 4, "actor=actor:Bada", "audioName=\"nope\"", "onFinished=T:5") + Log(5, "none {0}", "4_result");
+                Host.Run(Host.Asset("<actor name=\"Bada\">\n<stage index=0 name=\"Main\">\n" + Node("CytaZa.StageEntrypointScriptEvent", 1, "onEvent=T:2") + get + "</stage>\n"));
+                Host.Frames(1);
+                Assert.Equal(new[] { "clip audio_bada_bye (UnityEngine.AudioClip)", "none " }, host.Log);
             }
         }
         #endregion

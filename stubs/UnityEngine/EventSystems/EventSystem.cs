@@ -7,25 +7,22 @@ namespace UnityEngine.EventSystems
 {
 	public partial class EventSystem : MonoBehaviour
 	{
-		private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
-
-		/// <summary>The first enabled event system.</summary>
+		/// <summary>The first enabled event system on an active object.</summary>
 		public static EventSystem current
 		{
 			get
 			{
-				s_Systems.RemoveAll(s => s == null);
-				return s_Systems.Count > 0 ? s_Systems[0] : null;
+				foreach (EventSystem system in FindObjectsOfType<EventSystem>())
+				{
+					if (system.enabled) return system;
+				}
+				return null;
 			}
 		}
 
 		public GameObject currentSelectedGameObject { get; private set; }
 
 		public bool alreadySelecting { get; private set; }
-
-		protected virtual void OnEnable() { s_Systems.Add(this); }
-
-		protected virtual void OnDisable() { s_Systems.Remove(this); }
 
 		public void SetSelectedGameObject(GameObject selected)
 		{

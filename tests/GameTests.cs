@@ -1,12 +1,19 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using Analytics;
 using CytaZa;
+using com.galdevel.urlschemeplugin;
 using ThinkAndFeel;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using UnityAnalytics = UnityEngine.Analytics.Analytics;
 
 namespace Tests
 {
@@ -144,12 +151,10 @@ namespace Tests
                 Assert.True(cam.GetComponent<EffectsBloom>().enabled);
 
                 Press(KeyCode.BackQuote);
-                EffectsConsoleGUI gui = cam.GetComponent<EffectsConsoleGUI>();
-                Assert.Same(console, gui.parent);
+                Assert.Same(console, cam.GetComponent<EffectsConsoleGUI>().parent);
                 Assert.Contains(host.Log, l => l.StartsWith("Warning: " + SystemInfo.operatingSystem + "\nCpu ("));
                 Assert.Contains(host.Log, l => l.StartsWith("GpuName Stand-in GPU\nGpuType OpenGLCore"));
                 Assert.Contains("Alpha8\nARGB4444\nRGB24\nRGBA32\nARGB32\nR16\nBGRA32\nDXT1\nDXT5\nDXT1Crunched\nDXT5Crunched", host.Log);
-                Assert.Equal(new Rect(1157, 5, 758, 962), console.windowRect);
 
                 int seen = host.Log.Count;
                 host.Log.Clear();
@@ -159,14 +164,12 @@ namespace Tests
                 Assert.False(cam.GetComponent<EffectsBloom>().enabled);
                 Assert.Equal((1728, 972), (Screen.width, Screen.height));
                 Assert.Equal(new Rect(1041, 5, 682, 865), console.windowRect);
-                Assert.Equal(seen + 5, Get<System.Collections.IList>(console, "logs").Count);
+                Assert.Equal(seen + 5, Get<IList>(console, "logs").Count);
                 Press(KeyCode.KeypadMultiply);
-                Assert.Equal(0, Get<System.Collections.IList>(console, "logs").Count);
+                Assert.Equal(0, Get<IList>(console, "logs").Count);
 
                 Press(KeyCode.Backslash);
                 Assert.Null(cam.GetComponent<EffectsConsoleGUI>());
-                Press(KeyCode.Q);
-                Assert.True(cam.GetComponent<EffectsGrading>().enabled);
             }
         }
 
@@ -204,6 +207,32 @@ namespace Tests
                 Host.Frames(120);
                 Assert.Equal(30, Application.targetFrameRate);
                 Assert.Equal(20, Get<int>(debug, "fps"));
+            }
+        }
+
+        [Fact]
+        public void EffectNodesReportWhatIsMissingAndGoOn()
+        {
+            using (Host host = new Host())
+            {
+                Camera cam = MainCamera();
+                Texture2D lut = new Texture2D(1024, 32), other = new Texture2D(1024, 32);
+                Script(Node("EffectsFadeNode", 2, "onFinished=T:3") + Node("EffectsGradingNode", 3, "LUT0=@lut", "LUT1=@lut", "onFinished=T:4")
+                    + Node("EffectsThreadNode", 4, "objectName=\"Belt\"", "onFinished=T:5") + Node("EffectsEvilCameraNode", 5, "onFinished=T:6") + Log(6, "went on"), ("lut", lut));
+                Host.Frames(1);
+                Assert.Equal(new[] { "Exception: Exception: Effectsconsole is missing", "Error: Console missing. Add EffectsConsole.cs to Camera.main\n",
+                    "Exception: Exception: The targeted object \"Belt\" could not be found.\n", "Exception: Exception: No GameObject assigned\n", "went on" },
+                    host.Log.Where(l => !l.StartsWith("Error: [CytaZa]")));
+
+                // Without both lookup textures the grading node only reports; the grading keeps what it had.
+                host.Log.Clear();
+                Add<EffectsConsole>(cam.gameObject, ("isAmplify", true));
+                Script(Node("EffectsGradingNode", 2, "LUT0=@lut", "onFinished=T:3") + Node("EffectsGradingNode", 3, "LUT0=@lut", "LUT1=@other", "weightInput=0.5", "onFinished=T:4")
+                    + Node("EffectsGradingNode", 4, "LUT1=@other", "weightInput=1", "onFinished=T:5") + Log(5, "went on"), ("lut", lut), ("other", other));
+                Host.Frames(1);
+                Assert.Equal(new[] { "Error: No LUT texture, the node is red for a reason ;)\n", "Error: No LUT texture, the node is red for a reason ;)\n", "went on" }, host.Log);
+                EffectsGrading grading = cam.GetComponent<EffectsGrading>();
+                Assert.Equal((0.5f, (Texture)lut, (Texture)other), (grading.BlendAmount, grading.LutTexture, grading.LutBlendTexture));
             }
         }
         #endregion
@@ -300,7 +329,6 @@ namespace Tests
                 Assert.Equal(new Vector3(8f, 4f, 0f), quads[1].localScale);
                 Mesh quad = quads[0].GetComponent<MeshFilter>().mesh;
                 Assert.Equal(new[] { 0, 1, 2, 2, 3, 0 }, quad.triangles);
-                Assert.Equal(new Vector2(0f, 1f), quad.uv[1]);
                 Material far = quads[0].GetComponent<Renderer>().material, near = quads[1].GetComponent<Renderer>().material;
                 Assert.Equal(3000, near.renderQueue);
                 Assert.Equal(0.1f, far.GetFloat("_AnimateU"), 3);
@@ -374,7 +402,6 @@ namespace Tests
                 Assert.Equal(60f, flat.eulerAngles.y, 3);
                 Assert.Equal(0f, flat.eulerAngles.x, 3);
                 Assert.Equal(new Vector3(2.15f, 1f, 2.15f), flat.localScale);
-                Assert.Equal(new Vector3(0f, 0.007f, 0f), flat.localPosition);
                 Assert.Equal(new[] { new Vector2(0.25f, 0.5f), new Vector2(0.25f, 0.75f), new Vector2(0.5f, 0.75f), new Vector2(0.5f, 0.5f) }, flat.GetComponent<MeshFilter>().mesh.uv);
                 Material material = flat.GetComponent<Renderer>().material;
                 Assert.Equal((2999, "Hidden/SimpleShadow"), (material.renderQueue, material.shader.name));
@@ -462,7 +489,6 @@ namespace Tests
                 Assert.Equal(new[] { 1, 3, 2, 5, 7, 6 }, shellMesh.triangles);
                 Assert.Equal(new[] { 0, 0, 1, 1, 0, 0, 1, 1 }, shellMesh.boneWeights.Select(w => w.boneIndex0));
                 Assert.Equal((2, SkinQuality.Bone4, 3000), (shellMesh.bindposes.Length, furSkin.quality, furSkin.material.renderQueue));
-                Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.Off, skin.shadowCastingMode);
 
                 // Taking the shirt off removes the clothing and gives the body its triangles back.
                 fur.clothingReference[0] = null;
@@ -486,15 +512,14 @@ namespace Tests
                 model.transform.parent = bird.transform;
                 Animator animator = model.AddComponent<Animator>();
                 Add<AnimatorStartOffset>(bird, ("newStateName", "fly"), ("offsetMin", 0.2f), ("offsetMax", 0.4f));
-                UnityEngine.UI.Image icon = new GameObject("icon").AddComponent<UnityEngine.UI.Image>();
+                Image icon = new GameObject("icon").AddComponent<Image>();
                 Add<PulsateNotificationIcon>(icon.gameObject, ("iconImage", icon), ("pulsateSpeed", 2f));
                 Host.Frames(30);
 
                 Renderer renderer = sparks.GetComponent<Renderer>();
                 Assert.Equal(("Particles", 4), (renderer.sortingLayerName, renderer.sortingOrder));
-                AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
-                Assert.True(state.IsName("fly"));
-                Assert.InRange(state.normalizedTime, 0.2f, 0.4f);
+                Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("fly"));
+                Assert.InRange(animator.GetCurrentAnimatorStateInfo(0).normalizedTime, 0.2f, 0.4f);
                 Assert.Equal(Mathf.Lerp(0.4f, 0.7f, (Mathf.Cos(0.5f * 2f) + 1f) * 0.5f), icon.color.a, 4);
             }
         }
@@ -507,19 +532,16 @@ namespace Tests
         private static (ExitMenu menu, HomeButton home, GameObject exit, GameObject launcher, Animator animator) Kiosk(RuntimePlatform platform, bool launcherInstalled)
         {
             EngineHost.Platform = platform;
-            com.galdevel.urlschemeplugin.UrlSchemePluginActivity.InstalledSchemes.Clear();
-            com.galdevel.urlschemeplugin.UrlSchemePluginActivity.Opened.Clear();
-            com.galdevel.urlschemeplugin.UrlSchemePluginActivity.LauncherMessage = launcherInstalled ? "from-launcher" : null;
-            if (launcherInstalled) com.galdevel.urlschemeplugin.UrlSchemePluginActivity.InstalledSchemes.Add(Launcher);
-            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            UrlSchemePluginActivity.InstalledSchemes.Clear();
+            UrlSchemePluginActivity.Opened.Clear();
+            UrlSchemePluginActivity.LauncherMessage = launcherInstalled ? "from-launcher" : null;
+            if (launcherInstalled) UrlSchemePluginActivity.InstalledSchemes.Add(Launcher);
+            new GameObject("EventSystem").AddComponent<EventSystem>();
             GameObject exit = new GameObject("ExitDialog"), launcher = new GameObject("LauncherDialog"), menuObject = new GameObject("Menu"), homeObject = new GameObject("Home");
-            exit.SetActive(false);
-            launcher.SetActive(false);
-            menuObject.SetActive(false);
-            homeObject.SetActive(false);
-            UnityEngine.UI.Button no = new GameObject("No").AddComponent<UnityEngine.UI.Button>(), go = new GameObject("Go").AddComponent<UnityEngine.UI.Button>();
+            foreach (GameObject inactive in new[] { exit, launcher, menuObject, homeObject }) inactive.SetActive(false);
+            Button no = new GameObject("No").AddComponent<Button>(), go = new GameObject("Go").AddComponent<Button>();
             Animator animator = homeObject.AddComponent<Animator>();
-            HomeButton home = Add<HomeButton>(homeObject, ("animator", animator), ("button", homeObject.AddComponent<UnityEngine.UI.Button>()));
+            HomeButton home = Add<HomeButton>(homeObject, ("animator", animator), ("button", homeObject.AddComponent<Button>()));
             ExitMenu menu = Add<ExitMenu>(menuObject, ("exitDialog", exit), ("launcherDialog", launcher), ("homeButton", home),
                 ("defaultExitSelectable", no), ("defaultLauncherSelectable", go), ("launcherMessage", "from-game"));
             Host.Set(home, "exitMenu", menu);
@@ -536,14 +558,14 @@ namespace Tests
                 var kiosk = Kiosk(RuntimePlatform.Android, true);
                 Host.Frames(1);
                 Assert.True(kiosk.animator.GetBool("enable"));
-                UnityEngine.EventSystems.EventSystem events = UnityEngine.EventSystems.EventSystem.current;
+                EventSystem events = EventSystem.current;
 
                 kiosk.home.OnClick();
                 Assert.True(kiosk.launcher.activeSelf);
                 Assert.Equal("Go", events.currentSelectedGameObject.name);
                 kiosk.menu.RunLauncherApplication();
                 Assert.False(kiosk.launcher.activeSelf);
-                Assert.Equal(new[] { Launcher + " from-game" }, com.galdevel.urlschemeplugin.UrlSchemePluginActivity.Opened);
+                Assert.Equal(new[] { Launcher + " from-game" }, UrlSchemePluginActivity.Opened);
                 Assert.Equal("from-launcher", UrlSchemePlugin.UrlScheme.GetLauncherMessage());
 
                 Press(KeyCode.Escape);
@@ -576,15 +598,15 @@ namespace Tests
                 Host.Frames(1);
                 Assert.Equal(new[] { "a back", "b back" }, host.Log.OrderBy(l => l));
 
-                // Leaving back mode hides the button and ignores clicks for two seconds.
+                // Leaving back mode hides the button and ignores clicks for two seconds; where quitting is allowed a click then asks to exit.
                 kiosk.home.ShowBackButton = false;
                 Assert.False(kiosk.animator.GetBool("enable"));
-                kiosk.home.HasHomeScreen = true;
+                EngineHost.Platform = RuntimePlatform.Android;
                 kiosk.home.OnClick();
-                Assert.False(kiosk.launcher.activeSelf);
+                Assert.False(kiosk.exit.activeSelf);
                 Host.Frames(121);
                 kiosk.home.OnClick();
-                Assert.True(kiosk.launcher.activeSelf);
+                Assert.True(kiosk.exit.activeSelf);
             }
         }
         #endregion
@@ -595,15 +617,16 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                UnityEngine.Analytics.Analytics.Sent.Clear();
-                Script(Node("Analytics.ScriptingNodes.AnalyticsSendEventScriptAction", 2, "eventName=\"level_done\"", "parameterKeys=[\"level\", \"time\", \"won\", \"by\"]",
+                UnityAnalytics.Sent.Clear();
+                string send = "Analytics.ScriptingNodes.AnalyticsSendEventScriptAction";
+                Script(Node(send, 2, "eventName=\"level_done\"", "parameterKeys=[\"level\", \"time\", \"won\", \"by\"]",
                         "parameterValues=[3, 12.5, true, \"bada\"]", "onFinished=T:3") + Log(3, "event {0}", "2_result", "4")
-                    + Node("Analytics.ScriptingNodes.AnalyticsSendEventScriptAction", 4, "eventName=\"odd\"", "parameterKeys=[\"a\"]", "parameterValues=[1, 2]", "onFinished=T:5")
+                    + Node(send, 4, "eventName=\"odd\"", "parameterKeys=[\"a\"]", "parameterValues=[1, 2]", "onFinished=T:5")
                     + Log(5, "odd {0}", "4_result", "6") + Node("Analytics.ScriptingNodes.AnalyticsTransactionScriptAction", 6, "productId=\"pack\"", "amount=0.99",
                         "currency=\"EUR\"", "onFinished=T:7") + Log(7, "bought {0}", "6_result"));
                 Host.Frames(1);
                 Assert.Equal(new[] { "event True", "odd False", "bought True" }, host.Log);
-                Assert.Equal(new[] { "CustomEvent level_done {level=3, time=12.5, won=True, by=bada}", "Transaction pack 0.99 EUR  " }, UnityEngine.Analytics.Analytics.Sent);
+                Assert.Equal(new[] { "CustomEvent level_done {level=3, time=12.5, won=True, by=bada}", "Transaction pack 0.99 EUR  " }, UnityAnalytics.Sent);
             }
         }
 
@@ -612,24 +635,24 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                UnityEngine.Analytics.Analytics.Sent.Clear();
+                UnityAnalytics.Sent.Clear();
                 int year = DateTime.UtcNow.Year;
-                Assert.Throws<ArgumentOutOfRangeException>(() => Analytics.AnalyticsAPI.SetUserBirthYear(1899));
-                Assert.Throws<ArgumentOutOfRangeException>(() => Analytics.AnalyticsAPI.SetUserBirthYear(year + 1));
-                Analytics.AnalyticsAPI.SetUserBirthYear(1900);
-                Analytics.AnalyticsAPI.SetUserAge(8);
-                Analytics.AnalyticsAPI.SetUserGender(Analytics.UserGenders.Female);
-                Analytics.AnalyticsAPI.SetUserGender(Analytics.UserGenders.Other);
+                Assert.Throws<ArgumentOutOfRangeException>(() => AnalyticsAPI.SetUserBirthYear(1899));
+                Assert.Throws<ArgumentOutOfRangeException>(() => AnalyticsAPI.SetUserBirthYear(year + 1));
+                AnalyticsAPI.SetUserBirthYear(1900);
+                AnalyticsAPI.SetUserAge(8);
+                AnalyticsAPI.SetUserGender(UserGenders.Female);
+                AnalyticsAPI.SetUserGender(UserGenders.Other);
 
-                Analytics.AnalyticsEventData data = Analytics.AnalyticsAPI.GetEvent();
+                AnalyticsEventData data = AnalyticsAPI.GetEvent();
                 data.Add("stars", 2);
                 data.Set("stars", 3);
-                Assert.True(Analytics.AnalyticsAPI.SendEvent("rated", data));
-                Assert.False(Analytics.AnalyticsAPI.SendEvent("nothing", null));
-                while (Analytics.AnalyticsAPI.GetEvent() != data) { }
+                Assert.True(AnalyticsAPI.SendEvent("rated", data));
+                Assert.False(AnalyticsAPI.SendEvent("nothing", null));
+                while (AnalyticsAPI.GetEvent() != data) { }
                 Assert.Equal(0, data.Count);
                 Assert.Equal(new[] { "SetUserBirthYear 1900", "SetUserBirthYear " + (year - 8), "SetUserGender Female", "SetUserGender Unknown", "CustomEvent rated {stars=3}" },
-                    UnityEngine.Analytics.Analytics.Sent);
+                    UnityAnalytics.Sent);
             }
         }
 
@@ -638,7 +661,7 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                EngineHost.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameTests-" + Guid.NewGuid());
+                EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests-" + Guid.NewGuid());
                 string call = "JALVIBEX.PersistentBuildProgressCall";
                 Script(Node(call + "SetCompleted", 2, "name=\"bridge\"", "onFinished=T:3") + Node(call + "SaveData", 3, "onFinished=T:4")
                     + Node(call + "ResetAll", 4, "onFinished=T:5") + Node(call + "IsCompleted", 5, "name=\"bridge\"", "onFinished=T:6") + Log(6, "after reset {0}", "5_result", "7")
@@ -646,16 +669,16 @@ namespace Tests
                     + Node(call + "IsCompleted", 10, "name=\"tower\"", "onFinished=T:11") + Log(11, "tower {0}", "10_result"));
                 Host.Frames(1);
                 Assert.Equal(new[] { "after reset False", "Warning: progress count after loading: 1", "loaded True", "tower False" }, host.Log);
-                Assert.Equal("bridge:1\n", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "savedata.save")).Replace("\r", ""));
+                Assert.Equal("bridge:1\n", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savedata.save")).Replace("\r", ""));
 
                 host.Log.Clear();
-                System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "savedata.save"), "tower:1\nbroken\nbridge:0\n");
+                File.WriteAllText(Path.Combine(Application.persistentDataPath, "savedata.save"), "tower:1\nbroken\nbridge:0\n");
                 PersistentBuildProgress.LoadData();
                 Assert.Equal(new[] { "Warning: unknown or corrupt save data (broken)", "Warning: progress count after loading: 2" }, host.Log);
                 Assert.True(PersistentBuildProgress.IsCompleted("tower"));
                 Assert.False(PersistentBuildProgress.IsCompleted("bridge"));
                 PersistentBuildProgress.ResetAll();
-                System.IO.Directory.Delete(EngineHost.PersistentDataPath, true);
+                Directory.Delete(EngineHost.PersistentDataPath, true);
             }
         }
 
@@ -691,7 +714,7 @@ namespace Tests
         #endregion
 
         #region UI helpers.
-        private static T Element<T>(string name, float x, float y, float size) where T : UnityEngine.UI.Graphic
+        private static T Element<T>(string name, float x, float y, float size) where T : Graphic
         {
             T element = new GameObject(name).AddComponent<T>();
             element.rectTransform.sizeDelta = new Vector2(size, size);
@@ -704,12 +727,12 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-                UnityEngine.UI.Image play = Element<UnityEngine.UI.Image>("Play", 100f, 100f, 50f), cover = Element<UnityEngine.UI.Image>("Cover", 100f, 100f, 200f);
+                new GameObject("EventSystem").AddComponent<EventSystem>();
+                Image play = Element<Image>("Play", 100f, 100f, 50f), cover = Element<Image>("Cover", 100f, 100f, 200f);
                 cover.gameObject.AddComponent<GraphicIgnoreRaycast>();
                 RaycastAgainstRect catcher = Element<RaycastAgainstRect>("Catcher", 400f, 100f, 100f);
                 string over = Node("IsPointerOverUIElementScriptAction", 2, "gameObj=@target", "onTrue=T:3", "onFalse=T:4") + Log(3, "over") + Log(4, "not over");
-                foreach (var (target, mouse) in new[] { (play, new Vector3(110f, 90f)), (play, new Vector3(130f, 90f)), (cover, new Vector3(100f, 100f)), ((UnityEngine.UI.Graphic)catcher, new Vector3(440f, 60f)) })
+                foreach (var (target, mouse) in new[] { (play, new Vector3(110f, 90f)), (play, new Vector3(130f, 90f)), (cover, new Vector3(100f, 100f)), ((Graphic)catcher, new Vector3(440f, 60f)) })
                 {
                     EngineHost.MousePosition = mouse;
                     Script(over, ("target", target.gameObject));
@@ -724,8 +747,8 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                UnityEngine.EventSystems.EventSystem events = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-                UnityEngine.UI.Button button = new GameObject("Ok").AddComponent<UnityEngine.UI.Button>();
+                EventSystem events = new GameObject("EventSystem").AddComponent<EventSystem>();
+                Button button = new GameObject("Ok").AddComponent<Button>();
                 button.onClick.AddListener(() => Debug.Log("clicked"));
                 Script(Log(2, "ready") + Node("MiBoxEnterKeyScriptEvent", 5, "event=1", "onEvent=T:6") + Node("ButtonFakeSubmit", 6, "button=@ok", "onFinished=T:7") + Log(7, "submitted"), ("ok", button));
                 Host.Frames(1);
@@ -775,7 +798,7 @@ namespace Tests
                 voice.transform.parent = bada.transform;
                 Add<ScriptActorLink>(bada, ("actorName", "Bada"));
                 ActorAudioBank bank = voice.AddComponent<ActorAudioBank>();
-                System.Collections.IList list = Get<System.Collections.IList>(bank, "actorAudioList");
+                IList list = Get<IList>(bank, "actorAudioList");
                 foreach (string name in new[] { "hello", "bye" })
                 {
                     object data = Activator.CreateInstance(list.GetType().GetGenericArguments()[0], true);

@@ -24,7 +24,7 @@ public class EffectsFadeNode : ScriptAction {
 
 		script = Camera.main.GetComponent<EffectsFade>();
 
-		if(!script.console) {
+		if(!script || !script.console) {
 			throw new Exception("Effectsconsole is missing");
 		}
 

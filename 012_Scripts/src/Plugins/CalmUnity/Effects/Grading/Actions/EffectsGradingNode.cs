@@ -29,7 +29,7 @@ using CytaZa;
 				console.grading = grading;
 			}
 
-			if(console && console.isAmplify) {
+			if(LUT0.GetValue() && LUT1.GetValue() && console && console.isAmplify) {
 				EffectsGrading grading = EffectsGrading.grading;
 				grading.BlendAmount = Mathf.Clamp01(weightInput.GetValue());
 				grading.LutTexture = LUT0.GetValue();

@@ -441,7 +441,7 @@ namespace Tests
 
         private static BoneWeight Bone(int index)
         {
-            return new BoneWeight { boneIndex0 = index, weight0 = 1f };
+            return new BoneWeight { boneIndex0 = index };
         }
 
         [Fact]

@@ -52,11 +52,6 @@ namespace UnityEngine
 			return FromJava<ReturnType>(Invoke(methodName, args));
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Invoke(methodName, args, true);
-		}
-
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			return FromJava<ReturnType>(Invoke(methodName, args, true));

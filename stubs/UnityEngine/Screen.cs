@@ -3,13 +3,10 @@ namespace UnityEngine
 {
 	public static partial class Screen
 	{
-		public static bool fullScreen { get; set; } = true;
-
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{
 			EngineHost.ScreenWidth = width;
 			EngineHost.ScreenHeight = height;
-			fullScreen = fullscreen;
 		}
 	}
 }

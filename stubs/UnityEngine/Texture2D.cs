@@ -25,10 +25,7 @@ namespace UnityEngine
 		}
 
 		public void SetPixels(Color[] colors) { System.Array.Copy(colors, Pixels, Pixels.Length); }
-		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
-		public void SetPixel(int x, int y, Color color) { Pixels[Wrap(y, height) * width + Wrap(x, width)] = color; }
 		public Color GetPixel(int x, int y) { return Pixels[Wrap(y, height) * width + Wrap(x, width)]; }
-		public void Apply() { }
 
 		/// <summary>The colour at normalized (u, v), blended between the four nearest pixels, outside 0..1 wrapped by wrapMode.</summary>
 		public Color GetPixelBilinear(float u, float v)

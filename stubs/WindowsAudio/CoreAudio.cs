@@ -1,6 +1,6 @@
 // Stands in for the Windows Core Audio API (mmdeviceapi.h, endpointvolume.h): IMMDeviceEnumerator hands out the default
-// audio endpoint of a data flow, and its IAudioEndpointVolume mutes it. There is no Windows audio device here: the endpoints
-// is plain state: one render endpoint, the speakers, whose mute state a host reads and sets (MMDevice.Speakers).
+// audio endpoint of a data flow, and its IAudioEndpointVolume mutes it. There is no Windows audio device here: the one
+// render endpoint, the speakers, is plain state whose mute a host reads and sets (MMDevice.Speakers.AudioEndpointVolume.Mute).
 namespace WindowsCoreAudio
 {
 	/// <summary>The direction of an endpoint's audio (EDataFlow).</summary>
@@ -31,14 +31,11 @@ namespace WindowsCoreAudio
 	/// <summary>An audio endpoint device (IMMDevice).</summary>
 	public sealed class MMDevice
 	{
-		public static readonly MMDevice Speakers = new MMDevice("Speakers");
+		public static readonly MMDevice Speakers = new MMDevice();
 
-		private MMDevice(string friendlyName)
+		private MMDevice()
 		{
-			FriendlyName = friendlyName;
 		}
-
-		public string FriendlyName { get; }
 
 		/// <summary>The endpoint's volume control (IAudioEndpointVolume, as IMMDevice::Activate gives it).</summary>
 		public AudioEndpointVolume AudioEndpointVolume { get; } = new AudioEndpointVolume();

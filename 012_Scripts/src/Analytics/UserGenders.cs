@@ -1,6 +1,6 @@
 namespace Analytics
 {
-	/// <sumamry>The user's gender as the game asks it; AnalyticsAPI.SetUserGender passes it on to the analytics.</summary>
+	/// <summary>The user's gender as the game asks it; AnalyticsAPI.SetUserGender passes it on to the analytics.</summary>
 	public enum UserGenders
 	{
 		Male,

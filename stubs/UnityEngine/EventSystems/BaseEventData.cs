@@ -5,11 +5,6 @@ namespace UnityEngine.EventSystems
 	{
 		public BaseEventData(EventSystem eventSystem)
 		{
-			this.eventSystem = eventSystem;
 		}
-
-		internal EventSystem eventSystem { get; }
-
-		public GameObject selectedObject => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
 	}
 }

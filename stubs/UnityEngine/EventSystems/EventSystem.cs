@@ -24,13 +24,8 @@ namespace UnityEngine.EventSystems
 
 		public bool alreadySelecting { get; private set; }
 
-		public void SetSelectedGameObject(GameObject selected)
-		{
-			SetSelectedGameObject(selected, new BaseEventData(this));
-		}
-
 		/// <summary>Selects the object and sends OnSelect to its ISelectHandler components.</summary>
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+		public void SetSelectedGameObject(GameObject selected)
 		{
 			if (alreadySelecting)
 			{
@@ -46,7 +41,7 @@ namespace UnityEngine.EventSystems
 				{
 					foreach (ISelectHandler handler in selected.GetComponents<ISelectHandler>())
 					{
-						if (!(handler is Behaviour b) || b.isActiveAndEnabled) handler.OnSelect(pointer);
+						if (!(handler is Behaviour b) || b.isActiveAndEnabled) handler.OnSelect(new BaseEventData(this));
 					}
 				}
 			}
@@ -66,7 +61,7 @@ namespace UnityEngine.EventSystems
 				Vector3 local = graphic.rectTransform.InverseTransformPoint(new Vector3(eventData.position.x, eventData.position.y, graphic.transform.position.z));
 				if (!graphic.rectTransform.rect.Contains(new Vector2(local.x, local.y))) continue;
 				if (!graphic.Raycast(eventData.position, null)) continue;
-				raycastResults.Add(new RaycastResult { gameObject = graphic.gameObject, screenPosition = eventData.position, index = raycastResults.Count });
+				raycastResults.Add(new RaycastResult { gameObject = graphic.gameObject });
 			}
 		}
 	}

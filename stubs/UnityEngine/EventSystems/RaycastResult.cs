@@ -4,7 +4,5 @@ namespace UnityEngine.EventSystems
 	public partial struct RaycastResult
 	{
 		public GameObject gameObject { get; set; }
-		public Vector2 screenPosition;
-		public int index;
 	}
 }

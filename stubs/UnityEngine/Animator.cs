@@ -1,5 +1,5 @@
 // Part of the Unity stand-in: Animator. There is no controller asset: the animator keeps its parameters (bool, float,
-// int, trigger), its speed and, per layer ("Base Layer" only), the state Play last moved it to. Nothing is animated.
+// int, trigger), its speed and, per layer ("Base Layer" only), the state Play or CrossFade last sent it to. Nothing is animated.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		private readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 		private string[] m_Layers = { "Base Layer" };
-		private int[] m_States = { 0 };
+		private AnimatorStateInfo[] m_States = { new AnimatorStateInfo() };
 
 		public float speed { get; set; } = 1f;
 		public int layerCount => m_Layers.Length;
@@ -20,11 +20,24 @@ namespace UnityEngine
 		/// <summary>Moves the layer to the state at once (the state named alone or as "Layer.State").</summary>
 		public void Play(string stateName, int layer)
 		{
-			if (layer < 0) layer = 0;
-			m_States[layer] = StringToHash(stateName.Contains(".") ? stateName : m_Layers[layer] + "." + stateName);
+			SetState(stateName, layer, 0f);
 		}
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_States[layerIndex]); }
+		/// <summary>Sends the layer to the state, starting at the normalized time offset (the blend itself is not run).</summary>
+		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
+		{
+			SetState(stateName, layer, normalizedTimeOffset);
+		}
+
+		private void SetState(string stateName, int layer, float normalizedTime)
+		{
+			if (layer < 0) layer = 0;
+			string shortName = stateName.Substring(stateName.LastIndexOf('.') + 1);
+			string fullPath = stateName.Contains(".") ? stateName : m_Layers[layer] + "." + stateName;
+			m_States[layer] = new AnimatorStateInfo(StringToHash(fullPath), StringToHash(shortName), normalizedTime);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return m_States[layerIndex]; }
 
 		private T Get<T>(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
 

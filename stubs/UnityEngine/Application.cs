@@ -11,6 +11,7 @@ namespace UnityEngine
 {
 	public static partial class Application
 	{
+		/// <summary>The frame rate the game asks for (-1: the platform's default); kept as set, the host runs the frames.</summary>
 		public static int targetFrameRate { get; set; } = -1;
 		public static string unityVersion => "2019.4.0f1";
 		public static NetworkReachability internetReachability => EngineHost.InternetReachability;

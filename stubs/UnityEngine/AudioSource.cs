@@ -51,6 +51,11 @@ namespace UnityEngine
 			m_Position = 0f;
 		}
 
+		/// <summary>Plays the clip once over what is playing; nothing is heard, the source's own clip and state stay.</summary>
+		public void PlayOneShot(AudioClip clip)
+		{
+		}
+
 		public void Stop()
 		{
 			m_Playing = false;

@@ -1,5 +1,5 @@
-// Part of the Unity stand-in: Material, the shader and the property values set on it (colours, floats, vectors,
-// textures with their offset and scale, keywords), by name or by Shader.PropertyToID id. Nothing is drawn.
+// Part of the Unity stand-in: Material, the shader, the render queue and the property values set on it (colours, floats,
+// vectors, textures with their offset and scale, keywords), by name or by Shader.PropertyToID id. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -19,14 +19,19 @@ namespace UnityEngine
 			this.shader = shader;
 		}
 
+		/// <summary>A copy of the source material: its shader, name, render queue and values.</summary>
 		public Material(Material source)
 		{
 			CopyPropertiesFromMaterial(source);
 			shader = source.shader;
 			name = source.name;
+			renderQueue = source.renderQueue;
 		}
 
 		public Shader shader { get; set; }
+
+		/// <summary>The render queue; -1 (the default) means the shader's own.</summary>
+		public int renderQueue { get; set; } = -1;
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }

@@ -1,4 +1,4 @@
-// Part of the Unity stand-in: MeshRenderer, a renderer of the MeshFilter's mesh.
+// Part of the Unity stand-in: MeshRenderer, a renderer of the MeshFilter's mesh; it keeps its settings, nothing is drawn.
 using System;
 
 namespace UnityEngine

@@ -1,11 +1,13 @@
 // Part of the Unity stand-in: ParticleSystem. Nothing is simulated or drawn: the system keeps its main and emission
 // settings and its play state; its time runs with the frames while it plays (scaled time, times simulationSpeed) and a
 // system that does not loop stops at its duration. Emitted particles count until their start lifetime has passed.
+// It comes with its ParticleSystemRenderer, as in Unity.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public sealed partial class ParticleSystem : Component
 	{
 		#region Modules and values

@@ -1,6 +1,7 @@
-// Part of the Unity stand-in: Renderer, its materials and bounds. Nothing is drawn. Reading material(s) gives the renderer
-// its own copies of the shared materials, as Unity does; a material set through material(s) is the renderer's own.
+// Part of the Unity stand-in: Renderer, its materials, bounds and settings. Nothing is drawn. Reading material(s) gives the
+// renderer its own copies of the shared materials, as Unity does; a material set through material(s) is the renderer's own.
 using System;
+using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
@@ -14,6 +15,12 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public bool isVisible => enabled && gameObject.activeInHierarchy;
+		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+		public bool receiveShadows { get; set; } = true;
+		public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
+		public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
+		public string sortingLayerName { get; set; } = "Default";
+		public int sortingOrder { get; set; }
 
 		public Material sharedMaterial
 		{

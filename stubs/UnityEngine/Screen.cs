@@ -1,5 +1,5 @@
 // Part of the Unity stand-in: Screen's mode, orientation, autorotation, resolution, dpi and sleep timeout: kept as set
-// (SetResolution sets EngineHost.ScreenWidth/Height). Host setting: EngineHost.ScreenDpi (default 96).
+// (SetResolution sets EngineHost.ScreenWidth/Height, the size Screen reports). Host setting: EngineHost.ScreenDpi (default 96).
 using System;
 
 namespace UnityEngine

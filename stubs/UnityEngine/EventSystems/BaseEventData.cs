@@ -3,5 +3,8 @@ namespace UnityEngine.EventSystems
 {
 	public partial class BaseEventData
 	{
+		public BaseEventData(EventSystem eventSystem)
+		{
+		}
 	}
 }

@@ -1,11 +1,11 @@
-// Part of the Unity stand-in: UnityEngine.Rendering.ShadowCastingMode (the nodes name the namespace in a using).
+// Part of the Unity stand-in: UnityEngine.Rendering.ShadowCastingMode, how a renderer casts shadows.
 namespace UnityEngine.Rendering
 {
 	public enum ShadowCastingMode
 	{
-		Off,
-		On,
-		TwoSided,
-		ShadowsOnly
+		Off = 0,
+		On = 1,
+		TwoSided = 2,
+		ShadowsOnly = 3
 	}
 }

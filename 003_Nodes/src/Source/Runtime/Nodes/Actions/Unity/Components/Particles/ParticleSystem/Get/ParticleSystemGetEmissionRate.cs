@@ -18,7 +18,7 @@ namespace CytaZa
 
             if (particleSystem != null)
             {
-                this.result.Value = particleSystem.emission.rateOverTime.constantMin;
+                this.result.Value = particleSystem.emission.rateOverTime.constant;
             }
             else
             {

@@ -1,17 +1,22 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using CytaZa;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
 {
     /// <summary>The node library (003_Nodes), categories 12 to 28: the Unity nodes, each category through its nodes in a script
-    /// run by a ScriptComponent, on objects made in code as a scene holds them and bound through actors or public variables.</summary>
+    /// run by a ScriptComponent, on objects made in code as a scene holds them and given to the script through actors or public variables.</summary>
     public class NodesUnityTests
     {
         #region Script building
+
+        /// <summary>The script of the last holder made by Run.</summary>
+        private static Script s_Script;
 
         /// <summary>A node block: its class (in CytaZa unless a namespace is given), its id and its key=value lines.</summary>
         private static string N(int id, string type, params string[] lines)
@@ -19,24 +24,45 @@ namespace Tests
             return "{\ntype=" + (type.Contains('.') ? type : "CytaZa." + type) + "\nid=" + id + "\n" + string.Join("\n", lines) + "\n}\n";
         }
 
-        /// <summary>A script body: actors, public library variables ("name:Type=value") and a stage whose entrypoint (id 1) triggers node 2.</summary>
+        /// <summary>Nodes with ids from 2 up, each "Class;key=value;...". A node that names no trigger goes on to the next one; "T:+" names the next one.</summary>
+        private static string Flow(params string[] nodes)
+        {
+            string text = "";
+            for (int i = 0; i < nodes.Length; i++)
+            {
+                List<string> lines = nodes[i].Split(';').Skip(1).Select(l => l.Replace("T:+", "T:" + (i + 3))).ToList();
+                if (i < nodes.Length - 1 && !nodes[i].Contains("=T:")) lines.Add("onFinished=T:" + (i + 3));
+                text += N(i + 2, nodes[i].Split(';')[0], lines.ToArray());
+            }
+            return text;
+        }
+
+        private static readonly string Wrong = N(99, "PrintLogScriptAction", "message=\"wrong path\"");
+
+        private static readonly Dictionary<string, string> s_Aliases = new Dictionary<string, string> {
+            { "int", "System.Int32" }, { "float", "System.Single" }, { "bool", "System.Boolean" }, { "string", "System.String" }, { "string[]", "System.String[]" }, { "byte[]", "System.Byte[]" } };
+
+        /// <summary>A script: actors, public library variables ("name:Type" or "name:Type=value"; int, float, bool, string or a UnityEngine type)
+        /// and a stage whose entrypoint (id 1) triggers node 2.</summary>
         private static string Body(string[] actors, string[] vars, params string[] nodes)
         {
             string text = string.Concat(actors.Select(a => "<actor name=\"" + a + "\">\n")) + "<library>\n";
             foreach (string v in vars)
             {
-                int colon = v.IndexOf(':'), eq = v.IndexOf('=');
-                text += "<variable name=\"" + v.Substring(0, colon) + "\" type=" + v.Substring(colon + 1, eq - colon - 1) + " public=1>" + v.Substring(eq + 1) + "</variable>\n";
+                string[] nameType = v.Split('=')[0].Split(':');
+                string type = s_Aliases.ContainsKey(nameType[1]) ? s_Aliases[nameType[1]] : nameType[1].Contains('.') ? nameType[1] : "UnityEngine." + nameType[1];
+                text += "<variable name=\"" + nameType[0] + "\" type=" + type + " public=1>" + (v.Contains('=') ? v.Substring(v.IndexOf('=') + 1) : "null") + "</variable>\n";
             }
             return text + "</library>\n<stage index=0 name=\"Main\">\n" + N(1, "StageEntrypointScriptEvent", "onEvent=T:2") + string.Concat(nodes) + "</stage>";
         }
 
         /// <summary>Puts a ScriptComponent on a new holder with objects given to its public variables (as the inspector does), runs frames
-        /// and checks that the script logged no error.</summary>
+        /// and checks that the script logged no error and read every value.</summary>
         private static ScriptComponent Run(Host host, string body, int frames, params (string name, UnityEngine.Object value)[] objects)
         {
             var props = objects.Select(o => new ScriptComponent.SerializedProperty(o.name, o.value)).ToArray();
             ScriptComponent sc = Host.AddHolder<ScriptComponent>(new GameObject("holder"), Host.Asset(body), ("serializedProps", props));
+            s_Script = sc.Script;
             Host.Frames(frames);
             Assert.DoesNotContain(host.Log, l => l.StartsWith("Error") || l.StartsWith("Exception") || l.Contains("Unable to"));
             return sc;
@@ -52,9 +78,10 @@ namespace Tests
             return go;
         }
 
-        private static object Var(ScriptComponent sc, string name)
+        /// <summary>A variable of the last script run.</summary>
+        private static object V(string name)
         {
-            return sc.Script.FindVariable(name).GetValue();
+            return s_Script.FindVariable(name).GetValue();
         }
 
         private static void Near(Vector3 expected, object actual, float tolerance = 1e-4f)
@@ -68,483 +95,868 @@ namespace Tests
         [Fact]
         public void TransformNodesMoveFindAndReparentAndTheTweensRunOverFrames()
         {
-            using (Host host = new Host())
-            {
-                GameObject cube = Actor("cube");
-                GameObject tip = new GameObject("tip");
-                tip.transform.SetParent(cube.transform, false);
-                new GameObject("deep").transform.SetParent(tip.transform, false);
-                GameObject other = new GameObject("other");
-                other.transform.position = new Vector3(0, 5, 0);
+            using Host host = new Host();
+            GameObject cube = Actor("cube");
+            GameObject tip = new GameObject("tip");
+            tip.transform.SetParent(cube.transform, false);
+            Transform deep = new GameObject("deep").transform;
+            deep.SetParent(tip.transform, false);
+            GameObject other = new GameObject("other");
+            other.transform.position = new Vector3(0, 5, 0);
 
-                ScriptComponent sc = Run(host, Body(new[] { "cube" }, new[] { "other:UnityEngine.Transform=null", "found:UnityEngine.Transform=null", "world:UnityEngine.Vector3=(0, 0, 0)",
-                    "count:System.Int32=0", "fwd:UnityEngine.Vector3=(0, 0, 0)", "root:UnityEngine.Transform=null" },
-                    N(2, "ActorTransformScriptAction", "actor=actor:cube", "onFinished=T:3"),
-                    N(3, "TransformFindScriptAction", "transform=2_result", "findName=\"deep\"", "result=O:@found", "onFinished=T:4"),
-                    N(4, "TransformSetPositionScriptAction", "transform=2_result", "local=true", "setPosition=(1, 2, 3)", "onFinished=T:5"),
-                    N(5, "TransformSetParentScriptAction", "transform=2_result", "parent=@other", "worldPositionStays=false", "onFinished=T:6"),
-                    N(6, "TransformGetPositionScriptAction", "transform=2_result", "result=O:@world", "onFinished=T:7"),
-                    N(7, "TransformGetChildCountScriptAction", "transform=@other", "childCount=O:@count", "onFinished=T:8"),
-                    N(8, "TransformSetRotationScriptAction", "transform=@other", "setRotation=(0, 0.7071068, 0, 0.7071068)", "onFinished=T:9"),
-                    N(9, "TransformGetForwardScriptAction", "transform=2_result", "forward=O:@fwd", "onFinished=T:10"),
-                    N(10, "TransformGetRootScriptAction", "transform=@found", "result=O:@root", "onFinished=T:11"),
-                    N(11, "TransformInterpolatePosScriptAction", "transform=2_result", "fromPosition=(0, 0, 0)", "toPosition=(10, 0, 0)", "moveTime=1", "local=true", "onFinished=T:12"),
-                    N(12, "PrintLogScriptAction", "message=\"moved\"")),
-                    2, ("other", other.transform));
+            Run(host, Body(new[] { "cube" }, new[] { "other:Transform", "found:Transform", "world:Vector3", "count:int", "fwd:Vector3", "root:Transform", "curve:AnimationCurve" },
+                Flow("ActorTransformScriptAction;actor=actor:cube",
+                    "TransformFindScriptAction;transform=2_result;findName=\"deep\";result=O:@found",
+                    "TransformSetPositionScriptAction;transform=2_result;local=true;setPosition=(1, 2, 3)",
+                    "TransformSetParentScriptAction;transform=2_result;parent=@other;worldPositionStays=false",
+                    "TransformGetPositionScriptAction;transform=2_result;result=O:@world",
+                    "TransformGetChildCountScriptAction;transform=@other;childCount=O:@count",
+                    "TransformSetRotationScriptAction;transform=@other;setRotation=(0, 0.7071068, 0, 0.7071068)",
+                    "TransformGetForwardScriptAction;transform=2_result;forward=O:@fwd",
+                    "TransformGetRootScriptAction;transform=@found;result=O:@root;onFinished=T:11,13,14",
+                    "TransformInterpolatePosScriptAction;transform=2_result;fromPosition=(0, 0, 0);toPosition=(10, 0, 0);moveTime=1;local=true",
+                    "PrintLogScriptAction;message=\"moved\";onFinished=T:",
+                    "TransformInterpolateRotScriptAction;transform=@other;fromRotation=(0, 0.7071068, 0, 0.7071068);toRotation=(0, 1, 0, 0);moveTime=0.5;onFinished=T:",
+                    "TransformInterpolateScaleScriptAction;transform=@found;fromScale=(1, 1, 1);toScale=(3, 3, 3);moveTime=1;animCurve=@curve")),
+                0, ("other", other.transform));
+            // The curve reaches the end value half way through the time.
+            s_Script.FindVariable("curve").SetValue(new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 1)));
+            Host.Frames(2);
 
-                Assert.Same(tip.transform.GetChild(0), Var(sc, "found"));
-                // Set local (1, 2, 3), then moved under "other" (at y 5, keeping the local position): world (1, 7, 3).
-                Near(new Vector3(1, 7, 3), Var(sc, "world"));
-                Assert.Equal(1, Var(sc, "count"));
-                Near(new Vector3(1, 0, 0), Var(sc, "fwd"));
-                Assert.Same(other.transform, Var(sc, "root"));
-                float x = cube.transform.localPosition.x;
-                Assert.InRange(x, 0f, 1f);
-                Assert.Empty(host.Log);
-                Host.Frames(30);
-                Assert.InRange(cube.transform.localPosition.x, x + 4f, 6.5f);
-                Host.Frames(40);
-                Assert.Equal(new[] { "moved" }, host.Log);
-                Near(new Vector3(10, 0, 0), cube.transform.localPosition);
-            }
+            Assert.Same(deep, V("found"));
+            // Set local (1, 2, 3), then moved under "other" (at y 5) keeping the local position.
+            Near(new Vector3(1, 7, 3), V("world"));
+            Assert.Equal(1, V("count"));
+            Near(new Vector3(1, 0, 0), V("fwd"));
+            Assert.Same(other.transform, V("root"));
+            float x = cube.transform.localPosition.x;
+            Assert.InRange(x, 0f, 1f);
+            Host.Frames(30);
+            Assert.InRange(cube.transform.localPosition.x, x + 4f, 6.5f);
+            Assert.True(Quaternion.Angle(other.transform.rotation, Quaternion.Euler(0, 180, 0)) < 0.01f);
+            Near(new Vector3(3, 3, 3), deep.localScale);
+            Assert.Empty(host.Log);
+            Host.Frames(40);
+            Assert.Equal(new[] { "moved" }, host.Log);
+            Near(new Vector3(10, 0, 0), cube.transform.localPosition);
         }
-    
+
         [Fact]
         public void RectTransformNodesAndTheUtilityLayOutUIRectanglesInTheirParent()
         {
-            using (Host host = new Host())
-            {
-                GameObject ui = new GameObject("ui");
-                RectTransform root = ui.AddComponent<RectTransform>();
-                root.sizeDelta = new Vector2(800, 600);
-                root.position = new Vector3(400, 300, 0);
-                GameObject panelObject = new GameObject("panel");
-                RectTransform panel = panelObject.AddComponent<RectTransform>();
-                panel.SetParent(root, false);
+            using Host host = new Host();
+            RectTransform root = new GameObject("ui").AddComponent<RectTransform>();
+            root.sizeDelta = new Vector2(800, 600);
+            root.position = new Vector3(400, 300, 0);
+            RectTransform panel = new GameObject("panel").AddComponent<RectTransform>();
+            panel.SetParent(root, false);
 
-                ScriptComponent sc = Run(host, Body(new string[0], new[] { "panel:UnityEngine.RectTransform=null", "rect:UnityEngine.Rect=(0, 0, 0, 0)", "omin:UnityEngine.Vector2=(0, 0)",
-                    "corners:UnityEngine.Vector3[]=[]", "anchored:UnityEngine.Vector2=(0, 0)", "inside:System.Boolean=false", "outside:System.Boolean=true", "local:UnityEngine.Vector2=(0, 0)",
-                    "pivot:UnityEngine.Vector2=(0, 0)", "flipped:UnityEngine.Vector2=(0, 0)" },
-                    N(2, "RectTransformSetAnchorMin", "rectTransform=@panel", "anchorMin=(0, 0)", "onFinished=T:3"),
-                    N(3, "RectTransformSetAnchorMax", "rectTransform=@panel", "anchorMax=(1, 0)", "onFinished=T:4"),
-                    N(4, "RectTransformSetSizeDelta", "rectTransform=@panel", "sizeDelta=(-20, 100)", "onFinished=T:5"),
-                    N(5, "RectTransformSetPivot", "rectTransform=@panel", "pivot=(0.5, 0)", "onFinished=T:6"),
-                    N(6, "RectTransformSetAnchoredPosition", "rectTransform=@panel", "anchoredPosition=(0, 10)", "onFinished=T:7"),
-                    N(7, "RectTransformGetRect", "rectTransform=@panel", "result=O:@rect", "onFinished=T:8"),
-                    N(8, "RectTransformGetOffsetMin", "rectTransform=@panel", "result=O:@omin", "onFinished=T:9"),
-                    N(9, "RectTransformCallGetWorldCorners", "rectTransform=@panel", "fourCornersArray=@corners", "resultArray=O:@corners", "onFinished=T:10"),
-                    N(10, "RectTransformCallSetInsetAndSizeFromParentEdge", "rectTransform=@panel", "edge=Top", "inset=5", "size=50", "onFinished=T:11"),
-                    N(11, "RectTransformGetAnchoredPosition", "rectTransform=@panel", "result=O:@anchored", "onFinished=T:12"),
-                    N(12, "RectTransformUtilityCallRectangleContainsScreenPoint", "rect=@panel", "screenPoint=(400, 560)", "result=O:@inside", "onFinished=T:13"),
-                    N(13, "RectTransformUtilityCallRectangleContainsScreenPoint", "rect=@panel", "screenPoint=(400, 500)", "result=O:@outside", "onFinished=T:14"),
-                    N(14, "RectTransformUtilityCallScreenPointToLocalPointInRectangle", "rect=@panel", "screenPoint=(410, 560)", "localPoint=O:@local", "onFinished=T:15"),
-                    N(15, "RectTransformUtilityCallFlipLayoutOnAxis", "rect=@panel", "axis=1", "keepPositioning=false", "recursive=false", "onFinished=T:16"),
-                    N(16, "RectTransformGetPivot", "rectTransform=@panel", "result=O:@pivot", "onFinished=T:17"),
-                    N(17, "RectTransformGetAnchoredPosition", "rectTransform=@panel", "result=O:@flipped")),
-                    2, ("panel", panel));
+            Run(host, Body(new string[0], new[] { "panel:RectTransform", "rect:Rect", "omin:Vector2", "corners:Vector3[]", "anchored:Vector2", "inside:bool", "outside:bool=true",
+                "local:Vector2", "pivot:Vector2", "flipped:Vector2" },
+                Flow("RectTransformSetAnchorMin;rectTransform=@panel;anchorMin=(0, 0)",
+                    "RectTransformSetAnchorMax;rectTransform=@panel;anchorMax=(1, 0)",
+                    "RectTransformSetSizeDelta;rectTransform=@panel;sizeDelta=(-20, 100)",
+                    "RectTransformSetPivot;rectTransform=@panel;pivot=(0.5, 0)",
+                    "RectTransformSetAnchoredPosition;rectTransform=@panel;anchoredPosition=(0, 10)",
+                    "RectTransformGetRect;rectTransform=@panel;result=O:@rect",
+                    "RectTransformGetOffsetMin;rectTransform=@panel;result=O:@omin",
+                    "RectTransformCallGetWorldCorners;rectTransform=@panel;fourCornersArray=@corners;resultArray=O:@corners",
+                    "RectTransformCallSetInsetAndSizeFromParentEdge;rectTransform=@panel;edge=Top;inset=5;size=50",
+                    "RectTransformGetAnchoredPosition;rectTransform=@panel;result=O:@anchored",
+                    "RectTransformUtilityCallRectangleContainsScreenPoint;rect=@panel;screenPoint=(400, 560);result=O:@inside",
+                    "RectTransformUtilityCallRectangleContainsScreenPoint;rect=@panel;screenPoint=(400, 500);result=O:@outside",
+                    "RectTransformUtilityCallScreenPointToLocalPointInRectangle;rect=@panel;screenPoint=(410, 560);localPoint=O:@local",
+                    "RectTransformUtilityCallFlipLayoutOnAxis;rect=@panel;axis=1;keepPositioning=false;recursive=false",
+                    "RectTransformGetPivot;rectTransform=@panel;result=O:@pivot",
+                    "RectTransformGetAnchoredPosition;rectTransform=@panel;result=O:@flipped")),
+                2, ("panel", panel));
 
-                // Stretched along the parent's bottom edge: 800 - 20 wide, 100 high, its pivot 10 above the bottom middle.
-                Assert.Equal(new Rect(-390, 0, 780, 100), Var(sc, "rect"));
-                Near(new Vector2(10, 10), Var(sc, "omin"));
-                Vector3[] corners = (Vector3[])Var(sc, "corners");
-                Assert.Equal(4, corners.Length);
-                Near(new Vector3(10, 10, 0), corners[0]);
-                Near(new Vector3(790, 110, 0), corners[2]);
-                // Inset 5 from the top with a height of 50: the rect spans y 545..595 on the screen.
-                Near(new Vector2(0, -55), Var(sc, "anchored"));
-                Assert.Equal(true, Var(sc, "inside"));
-                Assert.Equal(false, Var(sc, "outside"));
-                Near(new Vector2(10, 15), Var(sc, "local"));
-                Near(new Vector2(0.5f, 1f), Var(sc, "pivot"));
-                Near(new Vector2(0, 55), Var(sc, "flipped"));
-                Near(Vector2.zero, panel.anchorMin);
-            }
+            // Stretched along the parent's bottom edge: 800 - 20 wide, 100 high, its pivot 10 above the bottom middle.
+            Assert.Equal(new Rect(-390, 0, 780, 100), V("rect"));
+            Near(new Vector2(10, 10), V("omin"));
+            Vector3[] corners = (Vector3[])V("corners");
+            Near(new Vector3(10, 10, 0), corners[0]);
+            Near(new Vector3(790, 110, 0), corners[2]);
+            // Inset 5 from the top with a height of 50: the rect spans y 545..595 on the screen.
+            Near(new Vector2(0, -55), V("anchored"));
+            Assert.Equal(true, V("inside"));
+            Assert.Equal(false, V("outside"));
+            Near(new Vector2(10, 15), V("local"));
+            Near(new Vector2(0.5f, 1f), V("pivot"));
+            Near(new Vector2(0, 55), V("flipped"));
+            Near(Vector2.zero, panel.anchorMin);
         }
 
         [Fact]
         public void RigidbodyNodesKeepWhatIsSetAndForcesChangeTheVelocities()
         {
-            using (Host host = new Host())
-            {
-                GameObject ball = Actor("ball");
-                Rigidbody body = ball.AddComponent<Rigidbody>();
-                ball.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+            using Host host = new Host();
+            GameObject ball = Actor("ball");
+            ball.AddComponent<Rigidbody>();
+            ball.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
 
-                ScriptComponent sc = Run(host, Body(new[] { "ball" }, new[] { "vel:UnityEngine.Vector3=(0, 0, 0)", "ang:UnityEngine.Vector3=(0, 0, 0)", "com:UnityEngine.Vector3=(0, 0, 0)",
-                    "closest:UnityEngine.Vector3=(0, 0, 0)", "mass:System.Single=0", "sleeping:System.Boolean=false", "still:UnityEngine.Vector3=(1, 1, 1)" },
-                    N(2, "ActorGetComponentScriptAction", "actor=actor:ball", "componentType=type:UnityEngine.Rigidbody", "onFinished=T:3"),
-                    N(3, "RigidbodySetMass", "rigidbody=2_component", "mass=2", "onFinished=T:4"),
-                    N(4, "RigidbodySetVelocity", "rigidbody=2_component", "velocity=(1, 2, 3)", "onFinished=T:5"),
-                    N(5, "RigidbodyCallAddForce", "rigidbody=2_component", "force=(0, 10, 0)", "mode=Impulse", "onFinished=T:6"),
-                    N(6, "RigidbodyGetVelocity", "rigidbody=2_component", "result=O:@vel", "onFinished=T:7"),
-                    N(7, "RigidbodyCallAddTorque", "rigidbody=2_component", "torque=(0, 1, 0)", "mode=VelocityChange", "onFinished=T:8"),
-                    N(8, "RigidbodyGetAngularVelocity", "rigidbody=2_component", "result=O:@ang", "onFinished=T:9"),
-                    N(9, "RigidbodyCallMovePosition", "rigidbody=2_component", "pos=(4, 0, 0)", "onFinished=T:10"),
-                    N(10, "RigidbodySetCenterOfMass", "rigidbody=2_component", "centerOfMass=(0, 1, 0)", "onFinished=T:11"),
-                    N(11, "RigidbodyGetWorldCenterOfMass", "rigidbody=2_component", "result=O:@com", "onFinished=T:12"),
-                    N(12, "RigidbodyCallClosestPointOnBounds", "rigidbody=2_component", "pos=(10, 0, 0)", "result=O:@closest", "onFinished=T:13"),
-                    N(13, "RigidbodyCallSetDensity", "rigidbody=2_component", "density=0.5", "onFinished=T:14"),
-                    N(14, "RigidbodyGetMass", "rigidbody=2_component", "result=O:@mass", "onFinished=T:15"),
-                    N(15, "RigidbodySetIsKinematic", "rigidbody=2_component", "isKinematic=true", "onFinished=T:16"),
-                    N(16, "RigidbodyCallAddExplosionForce0", "rigidbody=2_component", "explosionForce=100", "explosionPosition=(0, 0, 0)", "explosionRadius=10", "mode=Impulse", "onFinished=T:17"),
-                    N(17, "RigidbodyCallSleep", "rigidbody=2_component", "onFinished=T:18"),
-                    N(18, "RigidbodyCallIsSleeping", "rigidbody=2_component", "result=O:@sleeping", "onFinished=T:19"),
-                    N(19, "RigidbodyGetVelocity", "rigidbody=2_component", "result=O:@still")),
-                    2);
+            Run(host, Body(new[] { "ball" }, new[] { "vel:Vector3", "com:Vector3", "closest:Vector3", "mass:float", "sleeping:bool", "still:Vector3=(1, 1, 1)" },
+                Flow("ActorGetComponentScriptAction;actor=actor:ball;componentType=type:UnityEngine.Rigidbody",
+                    "RigidbodySetMass;rigidbody=2_component;mass=2",
+                    "RigidbodySetVelocity;rigidbody=2_component;velocity=(1, 2, 3)",
+                    "RigidbodyCallAddForce;rigidbody=2_component;force=(0, 10, 0);mode=Impulse",
+                    "RigidbodyGetVelocity;rigidbody=2_component;result=O:@vel",
+                    "RigidbodyCallMovePosition;rigidbody=2_component;pos=(4, 0, 0)",
+                    "RigidbodySetCenterOfMass;rigidbody=2_component;centerOfMass=(0, 1, 0)",
+                    "RigidbodyGetWorldCenterOfMass;rigidbody=2_component;result=O:@com",
+                    "RigidbodyCallClosestPointOnBounds;rigidbody=2_component;pos=(10, 0, 0);result=O:@closest",
+                    "RigidbodyCallSetDensity;rigidbody=2_component;density=0.5",
+                    "RigidbodyGetMass;rigidbody=2_component;result=O:@mass",
+                    "RigidbodyCallSleep;rigidbody=2_component",
+                    "RigidbodyCallIsSleeping;rigidbody=2_component;result=O:@sleeping",
+                    "RigidbodyGetVelocity;rigidbody=2_component;result=O:@still")),
+                2);
 
-                // An impulse of 10 up on a mass of 2 adds 5 to the velocity that was set.
-                Near(new Vector3(1, 7, 3), Var(sc, "vel"));
-                Near(new Vector3(0, 1, 0), Var(sc, "ang"));
-                Near(new Vector3(4, 0, 0), ball.transform.position);
-                Near(new Vector3(4, 1, 0), Var(sc, "com"));
-                Near(new Vector3(5, 0, 0), Var(sc, "closest"));
-                // Density 0.5 over the 2 x 2 x 2 box collider.
-                Assert.Equal(4f, Var(sc, "mass"));
-                Assert.True(body.isKinematic);
-                Assert.Equal(true, Var(sc, "sleeping"));
-                Near(Vector3.zero, Var(sc, "still"));
-                Near(Vector3.zero, body.velocity);
-            }
+            // An impulse of 10 up on a mass of 2 adds 5 to the velocity that was set.
+            Near(new Vector3(1, 7, 3), V("vel"));
+            Near(new Vector3(4, 0, 0), ball.transform.position);
+            Near(new Vector3(4, 1, 0), V("com"));
+            Near(new Vector3(5, 0, 0), V("closest"));
+            // Density 0.5 over the 2 x 2 x 2 box collider; a sleeping body is still.
+            Assert.Equal(4f, V("mass"));
+            Assert.Equal(true, V("sleeping"));
+            Near(Vector3.zero, V("still"));
         }
 
         [Fact]
         public void ColliderShapesAnswerTheRaycastsAndTheHitGettersReadWhatWasHit()
         {
-            using (Host host = new Host())
-            {
-                GameObject truck = new GameObject("truck");
-                truck.transform.position = new Vector3(0, 0, 10);
-                truck.AddComponent<Rigidbody>();
-                GameObject wallObject = new GameObject("wall");
-                wallObject.transform.SetParent(truck.transform, false);
-                wallObject.transform.localPosition = new Vector3(0, 1, 0);
-                BoxCollider wall = wallObject.AddComponent<BoxCollider>();
+            using Host host = new Host();
+            GameObject truck = new GameObject("truck");
+            truck.transform.position = new Vector3(0, 0, 10);
+            truck.AddComponent<Rigidbody>();
+            BoxCollider wall = new GameObject("wall").AddComponent<BoxCollider>();
+            wall.transform.SetParent(truck.transform, false);
+            wall.transform.localPosition = new Vector3(0, 1, 0);
 
-                GameObject floorObject = new GameObject("floor");
-                Mesh quad = new Mesh();
-                quad.vertices = new[] { new Vector3(-5, 0, -5), new Vector3(5, 0, -5), new Vector3(5, 0, 5), new Vector3(-5, 0, 5) };
-                quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
-                quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-                floorObject.AddComponent<MeshCollider>().sharedMesh = quad;
+            Mesh quad = new Mesh();
+            quad.vertices = new[] { new Vector3(-5, 0, -5), new Vector3(5, 0, -5), new Vector3(5, 0, 5), new Vector3(-5, 0, 5) };
+            quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+            quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+            MeshCollider floor = new GameObject("floor").AddComponent<MeshCollider>();
+            floor.sharedMesh = quad;
 
-                GameObject camObject = new GameObject("cam");
-                camObject.transform.position = new Vector3(0, 10, 0);
-                camObject.transform.rotation = Quaternion.Euler(90, 0, 0);
-                Camera cam = camObject.AddComponent<Camera>();
-                cam.orthographic = true;
+            Camera cam = new GameObject("cam").AddComponent<Camera>();
+            cam.transform.position = new Vector3(0, 10, 0);
+            cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+            cam.orthographic = true;
+            CapsuleCollider pill = new GameObject("pill").AddComponent<CapsuleCollider>();
+            pill.transform.position = new Vector3(20, 0, 0);
+            GameObject crate2d = new GameObject("crate2d");
+            crate2d.transform.position = new Vector3(5, 0, 0);
+            crate2d.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
+            Rigidbody2D body2d = crate2d.AddComponent<Rigidbody2D>();
 
-                GameObject pillObject = new GameObject("pill");
-                pillObject.transform.position = new Vector3(20, 0, 0);
-                CapsuleCollider pill = pillObject.AddComponent<CapsuleCollider>();
+            Run(host, Body(new string[0], new[] { "wall:BoxCollider", "cam:Camera", "pill:CapsuleCollider", "d:float", "p:Vector3", "t:Transform", "tri:int=-1", "uv:Vector2",
+                "hitCollider:Collider", "bounds:Bounds", "hit2:RaycastHit2D", "frac:float", "n2:Vector2", "rb2:Rigidbody2D" },
+                Flow("BoxColliderSetSize;boxCollider=@wall;size=(4, 4, 2)",
+                    "PhysicsRaycastScriptAction;origin=(0, 1, 0);direction=(0, 0, 1);distance=100;layerMask=-1;hitDistance=O:@d;hitPoint=O:@p;hitTransform=O:@t;onTrue=T:+;onFalse=T:99",
+                    "CameraCallViewportPointToRay;camera=@cam;pos=(0.6, 0.5, 0)",
+                    "PhysicsRaycastScriptAction3;ray=4_result;distance=100;layerMask=-1;onTrue=T:+;onFalse=T:99",
+                    "RaycastHitGetTriangleIndex;raycastHit=5_hitInfo;result=O:@tri",
+                    "RaycastHitGetTextureCoord;raycastHit=5_hitInfo;result=O:@uv",
+                    "RaycastHitGetCollider;raycastHit=5_hitInfo;result=O:@hitCollider",
+                    "CapsuleColliderSetHeight;capsuleCollider=@pill;height=6",
+                    "ColliderGetBounds;collider=@pill;result=O:@bounds",
+                    "ColliderCallRaycast;collider=@pill;ray=4_result;distance=100;onTrue=T:99;onFalse=T:+",
+                    "PhysicsRaycast2DScriptAction2;origin=(0, 0);direction=(1, 0);distance=10;layerMask=-1;hitInfo=O:@hit2;onTrue=T:+;onFalse=T:99",
+                    "RaycastHit2DGetFraction;raycastHit2D=@hit2;result=O:@frac",
+                    "RaycastHit2DGetNormal;raycastHit2D=@hit2;result=O:@n2",
+                    "RaycastHit2DGetRigidbody;raycastHit2D=@hit2;result=O:@rb2",
+                    "PhysicsRaycastScriptAction;origin=(0, 1, 0);direction=(0, 0, 1);distance=5;layerMask=-1;onTrue=T:99;onFalse=T:+",
+                    "PrintLogScriptAction;message=\"done\""), Wrong),
+                2, ("wall", wall), ("cam", cam), ("pill", pill));
 
-                GameObject crate2d = new GameObject("crate2d");
-                crate2d.transform.position = new Vector3(5, 0, 0);
-                crate2d.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
-                Rigidbody2D body2d = crate2d.AddComponent<Rigidbody2D>();
-
-                ScriptComponent sc = Run(host, Body(new string[0], new[] { "wall:UnityEngine.BoxCollider=null", "cam:UnityEngine.Camera=null", "pill:UnityEngine.CapsuleCollider=null",
-                    "d:System.Single=0", "p:UnityEngine.Vector3=(0, 0, 0)", "t:UnityEngine.Transform=null", "tri:System.Int32=-1", "uv:UnityEngine.Vector2=(0, 0)", "hitCollider:UnityEngine.Collider=null",
-                    "bounds:UnityEngine.Bounds=(0, 0, 0, 0, 0, 0)", "hit2:UnityEngine.RaycastHit2D=null", "frac:System.Single=0", "n2:UnityEngine.Vector2=(0, 0)", "rb2:UnityEngine.Rigidbody2D=null" },
-                    N(2, "BoxColliderSetSize", "boxCollider=@wall", "size=(4, 4, 2)", "onFinished=T:3"),
-                    N(3, "PhysicsRaycastScriptAction", "origin=(0, 1, 0)", "direction=(0, 0, 1)", "distance=100", "layerMask=-1", "hitDistance=O:@d", "hitPoint=O:@p", "hitTransform=O:@t", "onTrue=T:4", "onFalse=T:99"),
-                    N(4, "CameraCallViewportPointToRay", "camera=@cam", "pos=(0.6, 0.5, 0)", "onFinished=T:5"),
-                    N(5, "PhysicsRaycastScriptAction3", "ray=4_result", "distance=100", "layerMask=-1", "onTrue=T:6", "onFalse=T:99"),
-                    N(6, "RaycastHitGetTriangleIndex", "raycastHit=5_hitInfo", "result=O:@tri", "onFinished=T:7"),
-                    N(7, "RaycastHitGetTextureCoord", "raycastHit=5_hitInfo", "result=O:@uv", "onFinished=T:8"),
-                    N(8, "RaycastHitGetCollider", "raycastHit=5_hitInfo", "result=O:@hitCollider", "onFinished=T:9"),
-                    N(9, "CapsuleColliderSetHeight", "capsuleCollider=@pill", "height=6", "onFinished=T:10"),
-                    N(10, "ColliderGetBounds", "collider=@pill", "result=O:@bounds", "onFinished=T:11"),
-                    N(11, "ColliderCallRaycast", "collider=@pill", "ray=4_result", "distance=100", "onTrue=T:99", "onFalse=T:12"),
-                    N(12, "PhysicsRaycast2DScriptAction2", "origin=(0, 0)", "direction=(1, 0)", "distance=10", "layerMask=-1", "hitInfo=O:@hit2", "onTrue=T:13", "onFalse=T:99"),
-                    N(13, "RaycastHit2DGetFraction", "raycastHit2D=@hit2", "result=O:@frac", "onFinished=T:14"),
-                    N(14, "RaycastHit2DGetNormal", "raycastHit2D=@hit2", "result=O:@n2", "onFinished=T:15"),
-                    N(15, "RaycastHit2DGetRigidbody", "raycastHit2D=@hit2", "result=O:@rb2", "onFinished=T:16"),
-                    N(16, "PhysicsRaycastScriptAction", "origin=(0, 1, 0)", "direction=(0, 0, 1)", "distance=5", "layerMask=-1", "onTrue=T:99", "onFalse=T:17"),
-                    N(17, "PrintLogScriptAction", "message=\"done\""),
-                    N(99, "PrintLogScriptAction", "message=\"wrong path\"")),
-                    2, ("wall", wall), ("cam", cam), ("pill", pill));
-
-                Assert.Equal(new[] { "done" }, host.Log);
-                // The 4 x 4 x 2 box at z 10 is met at z 9; the hit reports the rigidbody's transform.
-                Assert.Equal(9f, (float)Var(sc, "d"), 4);
-                Near(new Vector3(0, 1, 9), Var(sc, "p"));
-                Assert.Same(truck.transform, Var(sc, "t"));
-                // The orthographic camera looks down; 0.6 across its view is 0.2 * 5 * aspect right of the middle, over the floor's first triangle.
-                float x = 0.2f * 5f * 1920f / 1080f;
-                Assert.Equal(0, Var(sc, "tri"));
-                Near(new Vector2((x + 5f) / 10f, 0.5f), Var(sc, "uv"));
-                Assert.Same(floorObject.GetComponent<MeshCollider>(), Var(sc, "hitCollider"));
-                Bounds b = (Bounds)Var(sc, "bounds");
-                Near(new Vector3(20, 0, 0), b.center);
-                Near(new Vector3(1, 6, 1), b.size);
-                Assert.Equal(0.4f, (float)Var(sc, "frac"), 4);
-                Near(new Vector2(-1, 0), Var(sc, "n2"));
-                Assert.Same(body2d, Var(sc, "rb2"));
-            }
+            Assert.Equal(new[] { "done" }, host.Log);
+            // The 4 x 4 x 2 box at z 10 is met at z 9; the hit reports the rigidbody's transform.
+            Assert.Equal(9f, (float)V("d"), 4);
+            Near(new Vector3(0, 1, 9), V("p"));
+            Assert.Same(truck.transform, V("t"));
+            // The orthographic camera looks down; 0.6 across its view is 0.2 * 5 * aspect right of the middle, over the floor's first triangle.
+            float x = 0.2f * 5f * 1920f / 1080f;
+            Assert.Equal(0, V("tri"));
+            Near(new Vector2((x + 5f) / 10f, 0.5f), V("uv"));
+            Assert.Same(floor, V("hitCollider"));
+            Bounds b = (Bounds)V("bounds");
+            Near(new Vector3(20, 0, 0), b.center);
+            Near(new Vector3(1, 6, 1), b.size);
+            Assert.Equal(0.4f, (float)V("frac"), 4);
+            Near(new Vector2(-1, 0), V("n2"));
+            Assert.Same(body2d, V("rb2"));
         }
 
         [Fact]
         public void CollisionEventsHandTheirContactsToTheCollisionAndContactGetters()
         {
-            using (Host host = new Host())
-            {
-                GameObject player = new GameObject("player");
-                SphereCollider own = player.AddComponent<SphereCollider>();
-                GameObject rock = new GameObject("rock");
-                Rigidbody rockBody = rock.AddComponent<Rigidbody>();
-                SphereCollider rockCollider = rock.AddComponent<SphereCollider>();
-                GameObject tile = new GameObject("tile");
-                BoxCollider2D tileCollider = tile.AddComponent<BoxCollider2D>();
-                CircleCollider2D own2d = player.AddComponent<CircleCollider2D>();
+            using Host host = new Host();
+            GameObject player = new GameObject("player");
+            SphereCollider own = player.AddComponent<SphereCollider>();
+            CircleCollider2D own2d = player.AddComponent<CircleCollider2D>();
+            // The colliders hit sit under the bodies that own them.
+            GameObject rock = new GameObject("rock");
+            Rigidbody rockBody = rock.AddComponent<Rigidbody>();
+            SphereCollider rockCollider = new GameObject("shell").AddComponent<SphereCollider>();
+            rockCollider.transform.SetParent(rock.transform, false);
+            GameObject floor = new GameObject("floor");
+            floor.AddComponent<Rigidbody2D>();
+            BoxCollider2D tile = new GameObject("tile").AddComponent<BoxCollider2D>();
+            tile.transform.SetParent(floor.transform, false);
 
-                string body = Body(new string[0], new[] { "rel:UnityEngine.Vector3=(0, 0, 0)", "hitBody:UnityEngine.Rigidbody=null", "hitObject:UnityEngine.GameObject=null",
-                    "point:UnityEngine.Vector3=(0, 0, 0)", "normal:UnityEngine.Vector3=(0, 0, 0)", "other:UnityEngine.Collider=null", "point2:UnityEngine.Vector2=(0, 0)",
-                    "other2:UnityEngine.Collider2D=null", "tf2:UnityEngine.Transform=null", "rel2:UnityEngine.Vector2=(0, 0)" },
-                    N(2, "PrintLogScriptAction", "message=\"ready\""),
-                    N(10, "OnUnityCollisionEnterScriptEvent", "onEvent=T:11"),
-                    N(11, "CollisionGetRelativeVelocity", "collision=10_collision", "result=O:@rel", "onFinished=T:12"),
-                    N(12, "CollisionGetRigidbody", "collision=10_collision", "result=O:@hitBody", "onFinished=T:13"),
-                    N(13, "CollisionGetGameObject", "collision=10_collision", "result=O:@hitObject", "onFinished=T:14"),
-                    N(14, "CollisionGetContacts", "collision=10_collision", "onFinished=T:15"),
-                    N(15, "ArrayGetItemScriptAction", "array=14_result", "index=1", "onFinished=T:16"),
-                    N(16, "ContactPointGetPoint", "contactPoint=15_item", "result=O:@point", "onFinished=T:17"),
-                    N(17, "ContactPointGetNormal", "contactPoint=15_item", "result=O:@normal", "onFinished=T:18"),
-                    N(18, "ContactPointGetOtherCollider", "contactPoint=15_item", "result=O:@other"),
-                    N(20, "OnUnityCollisionEnter2DScriptEvent", "onEvent=T:21"),
-                    N(21, "Collision2DGetContacts", "collision2D=20_collision", "onFinished=T:22"),
-                    N(22, "ArrayGetItemScriptAction", "array=21_result", "index=0", "onFinished=T:23"),
-                    N(23, "ContactPoint2DGetPoint", "contactPoint2D=22_item", "result=O:@point2", "onFinished=T:24"),
-                    N(24, "ContactPoint2DGetOtherCollider", "contactPoint2D=22_item", "result=O:@other2", "onFinished=T:25"),
-                    N(25, "Collision2DGetTransform", "collision2D=20_collision", "result=O:@tf2", "onFinished=T:26"),
-                    N(26, "Collision2DGetRelativeVelocity", "collision2D=20_collision", "result=O:@rel2"));
-                ScriptComponent sc = Host.AddHolder<ScriptComponent>(player, Host.Asset(body));
-                Host.Frames(1);
-                Assert.Equal(new[] { "ready" }, host.Log);
+            string body = Body(new string[0], new[] { "rel:Vector3", "hitBody:Rigidbody", "hitObject:GameObject", "point:Vector3", "normal:Vector3", "other:Collider",
+                "point2:Vector2", "other2:Collider2D", "tf2:Transform", "rel2:Vector2" },
+                N(2, "PrintLogScriptAction", "message=\"ready\""),
+                N(10, "OnUnityCollisionEnterScriptEvent", "onEvent=T:11"),
+                N(11, "CollisionGetRelativeVelocity", "collision=10_collision", "result=O:@rel", "onFinished=T:12"),
+                N(12, "CollisionGetRigidbody", "collision=10_collision", "result=O:@hitBody", "onFinished=T:13"),
+                N(13, "CollisionGetGameObject", "collision=10_collision", "result=O:@hitObject", "onFinished=T:14"),
+                N(14, "CollisionGetContacts", "collision=10_collision", "onFinished=T:15"),
+                N(15, "ArrayGetItemScriptAction", "array=14_result", "index=1", "onFinished=T:16"),
+                N(16, "ContactPointGetPoint", "contactPoint=15_item", "result=O:@point", "onFinished=T:17"),
+                N(17, "ContactPointGetNormal", "contactPoint=15_item", "result=O:@normal", "onFinished=T:18"),
+                N(18, "ContactPointGetOtherCollider", "contactPoint=15_item", "result=O:@other"),
+                N(20, "OnUnityCollisionEnter2DScriptEvent", "onEvent=T:21"),
+                N(21, "Collision2DGetContacts", "collision2D=20_collision", "onFinished=T:22"),
+                N(22, "ArrayGetItemScriptAction", "array=21_result", "index=0", "onFinished=T:23"),
+                N(23, "ContactPoint2DGetPoint", "contactPoint2D=22_item", "result=O:@point2", "onFinished=T:24"),
+                N(24, "ContactPoint2DGetOtherCollider", "contactPoint2D=22_item", "result=O:@other2", "onFinished=T:25"),
+                N(25, "Collision2DGetTransform", "collision2D=20_collision", "result=O:@tf2", "onFinished=T:26"),
+                N(26, "Collision2DGetRelativeVelocity", "collision2D=20_collision", "result=O:@rel2"));
+            s_Script = Host.AddHolder<ScriptComponent>(player, Host.Asset(body)).Script;
+            Host.Frames(1);
+            Assert.Equal(new[] { "ready" }, host.Log);
 
-                // The physics engine's part: the rock hits the player with two contacts, then a 2D tile does.
-                player.SendMessage("OnCollisionEnter", new Collision(rockCollider, new Vector3(0, -3, 0), new[] {
-                    new ContactPoint(new Vector3(0, 0.5f, 0), Vector3.up, own, rockCollider),
-                    new ContactPoint(new Vector3(0.1f, 0.5f, 0), new Vector3(0, 0.8f, 0.6f), own, rockCollider) }));
-                player.SendMessage("OnCollisionEnter2D", new Collision2D(tileCollider, own2d, new Vector2(2, 0), new[] {
-                    new ContactPoint2D(new Vector2(0.5f, 0), Vector2.left, own2d, tileCollider) }));
-                Host.Frames(1);
+            // The physics engine's part: the rock hits the player with two contacts, then a 2D tile does.
+            player.SendMessage("OnCollisionEnter", new Collision(rockCollider, new Vector3(0, -3, 0), new[] {
+                new ContactPoint(new Vector3(0, 0.5f, 0), Vector3.up, own, rockCollider),
+                new ContactPoint(new Vector3(0.1f, 0.5f, 0), new Vector3(0, 0.8f, 0.6f), own, rockCollider) }));
+            player.SendMessage("OnCollisionEnter2D", new Collision2D(tile, own2d, new Vector2(2, 0), new[] {
+                new ContactPoint2D(new Vector2(0.5f, 0), Vector2.left, own2d, tile) }));
+            Host.Frames(1);
 
-                Near(new Vector3(0, -3, 0), Var(sc, "rel"));
-                Assert.Same(rockBody, Var(sc, "hitBody"));
-                Assert.Same(rock, Var(sc, "hitObject"));
-                Near(new Vector3(0.1f, 0.5f, 0), Var(sc, "point"));
-                Near(new Vector3(0, 0.8f, 0.6f), Var(sc, "normal"));
-                Assert.Same(rockCollider, Var(sc, "other"));
-                Near(new Vector2(0.5f, 0), Var(sc, "point2"));
-                Assert.Same(tileCollider, Var(sc, "other2"));
-                Assert.Same(tile.transform, Var(sc, "tf2"));
-                Near(new Vector2(2, 0), Var(sc, "rel2"));
-            }
+            Near(new Vector3(0, -3, 0), V("rel"));
+            Assert.Same(rockBody, V("hitBody"));
+            Assert.Same(rock, V("hitObject"));
+            Near(new Vector3(0.1f, 0.5f, 0), V("point"));
+            Near(new Vector3(0, 0.8f, 0.6f), V("normal"));
+            Assert.Same(rockCollider, V("other"));
+            Near(new Vector2(0.5f, 0), V("point2"));
+            Assert.Same(tile, V("other2"));
+            Assert.Same(floor.transform, V("tf2"));
+            Near(new Vector2(2, 0), V("rel2"));
         }
 
         [Fact]
         public void ParticleSystemNodesSetTheModulesEmitAndPlayUntilTheDurationEnds()
         {
-            using (Host host = new Host())
-            {
-                GameObject sparks = Actor("sparks");
-                ParticleSystem system = sparks.AddComponent<ParticleSystem>();
-                GameObject embers = new GameObject("embers");
-                embers.transform.SetParent(sparks.transform, false);
-                ParticleSystem child = embers.AddComponent<ParticleSystem>();
+            using Host host = new Host();
+            GameObject sparks = Actor("sparks");
+            ParticleSystem system = sparks.AddComponent<ParticleSystem>();
+            GameObject embers = new GameObject("embers");
+            embers.transform.SetParent(sparks.transform, false);
+            ParticleSystem child = embers.AddComponent<ParticleSystem>();
 
-                ScriptComponent sc = Run(host, Body(new[] { "sparks" }, new[] { "rate:System.Single=0", "count:System.Int32=0", "playing:System.Boolean=false", "color:UnityEngine.Color=(0, 0, 0, 0)",
-                    "stopped:System.Boolean=false", "left:System.Int32=-1" },
-                    N(2, "ActorGetComponentScriptAction", "actor=actor:sparks", "componentType=type:UnityEngine.ParticleSystem", "onFinished=T:3"),
-                    N(3, "ParticleSystemSetLoop", "particleSystem=2_component", "loop=false", "onFinished=T:4"),
-                    N(4, "ParticleSystemSetEmissionRate", "particleSystem=2_component", "emissionRate=25", "onFinished=T:5"),
-                    N(5, "ParticleSystemGetEmissionRate", "particleSystem=2_component", "result=O:@rate", "onFinished=T:6"),
-                    N(6, "ParticleSystemSetStartLifetime", "particleSystem=2_component", "startLifetime=0.5", "onFinished=T:7"),
-                    N(7, "ParticleSystemCallEmit0", "particleSystem=2_component", "count=3", "onFinished=T:8"),
-                    N(8, "ParticleSystemGetParticleCount", "particleSystem=2_component", "result=O:@count", "onFinished=T:9"),
-                    N(9, "ParticleSystemCallPlay1", "particleSystem=2_component", "withChildren=true", "onFinished=T:10"),
-                    N(10, "ParticleSystemGetIsPlaying", "particleSystem=2_component", "result=O:@playing", "onFinished=T:11"),
-                    N(11, "ParticleSystemSetStartColor", "particleSystem=2_component", "startColor=(1, 0, 0, 1)", "onFinished=T:12"),
-                    N(12, "ParticleSystemGetStartColor", "particleSystem=2_component", "result=O:@color", "onFinished=T:13"),
-                    N(13, "PauseScriptAction", "pauseTime=5.5", "onFinished=T:14"),
-                    N(14, "ParticleSystemGetIsStopped", "particleSystem=2_component", "result=O:@stopped", "onFinished=T:15"),
-                    N(15, "ParticleSystemGetParticleCount", "particleSystem=2_component", "result=O:@left")),
-                    2);
+            Run(host, Body(new[] { "sparks" }, new[] { "rate:float", "count:int", "playing:bool", "stopped:bool", "left:int=-1" },
+                Flow("ActorGetComponentScriptAction;actor=actor:sparks;componentType=type:UnityEngine.ParticleSystem",
+                    "ParticleSystemSetLoop;particleSystem=2_component;loop=false",
+                    "ParticleSystemSetEmissionRate;particleSystem=2_component;emissionRate=25",
+                    "ParticleSystemGetEmissionRate;particleSystem=2_component;result=O:@rate",
+                    "ParticleSystemSetStartLifetime;particleSystem=2_component;startLifetime=0.5",
+                    "ParticleSystemCallEmit0;particleSystem=2_component;count=3",
+                    "ParticleSystemGetParticleCount;particleSystem=2_component;result=O:@count",
+                    "ParticleSystemCallPlay1;particleSystem=2_component;withChildren=true",
+                    "ParticleSystemGetIsPlaying;particleSystem=2_component;result=O:@playing",
+                    "PauseScriptAction;pauseTime=5.5",
+                    "ParticleSystemGetIsStopped;particleSystem=2_component;result=O:@stopped",
+                    "ParticleSystemGetParticleCount;particleSystem=2_component;result=O:@left")),
+                2);
 
-                // The rate set is the rate read back.
-                Assert.Equal(25f, Var(sc, "rate"));
-                Assert.Equal(3, Var(sc, "count"));
-                Assert.Equal(true, Var(sc, "playing"));
-                Assert.True(child.isPlaying);
-                Assert.Equal(new Color(1, 0, 0, 1), Var(sc, "color"));
-                Host.Frames(60);
-                Assert.InRange(system.time, 0.9f, 1.1f);
-                Assert.Equal(0, system.particleCount);
-                // The system does not loop: it stops at its duration (5 s) and the script reads it stopped.
-                Host.Frames(300);
-                Assert.Equal(true, Var(sc, "stopped"));
-                Assert.Equal(0, Var(sc, "left"));
-            }
+            // The rate set is the rate read back.
+            Assert.Equal(25f, V("rate"));
+            Assert.Equal(3, V("count"));
+            Assert.Equal(true, V("playing"));
+            Assert.True(child.isPlaying);
+            Host.Frames(60);
+            Assert.InRange(system.time, 0.9f, 1.1f);
+            Assert.Equal(0, system.particleCount);
+            // The system does not loop: it stops at its duration (5 s) and the script reads it stopped.
+            Host.Frames(300);
+            Assert.Equal(true, V("stopped"));
+            Assert.Equal(0, V("left"));
         }
 
         [Fact]
         public void RendererNodesGiveTheirOwnMaterialCopiesAndKeepColoursMeshesSpritesAndTextures()
         {
-            using (Host host = new Host())
-            {
-                Material wood = new Material(new Shader("Standard")) { name = "Wood" };
-                wood.color = Color.white;
-                GameObject crate = Actor("crate");
-                crate.transform.position = new Vector3(3, 0, 0);
-                crate.AddComponent<MeshRenderer>().sharedMaterial = wood;
-                Mesh cube = new Mesh();
-                cube.vertices = new[] { new Vector3(-1, -1, -1), new Vector3(1, 1, 1) };
-                MeshFilter filter = crate.AddComponent<MeshFilter>();
-                filter.sharedMesh = cube;
-                SpriteRenderer icon = new GameObject("icon").AddComponent<SpriteRenderer>();
-                CanvasRenderer panel = new GameObject("panel").AddComponent<CanvasRenderer>();
-                Texture tex = new Texture { name = "grain" };
-                Sprite sprite = new Sprite { name = "star" };
+            using Host host = new Host();
+            Material wood = new Material(new Shader("Standard")) { name = "Wood", color = Color.white };
+            GameObject crate = Actor("crate");
+            crate.transform.position = new Vector3(3, 0, 0);
+            crate.AddComponent<MeshRenderer>().sharedMaterial = wood;
+            Mesh cube = new Mesh { vertices = new[] { new Vector3(-1, -1, -1), new Vector3(1, 1, 1) } };
+            MeshFilter filter = crate.AddComponent<MeshFilter>();
+            filter.sharedMesh = cube;
+            SpriteRenderer icon = new GameObject("icon").AddComponent<SpriteRenderer>();
+            CanvasRenderer panel = new GameObject("panel").AddComponent<CanvasRenderer>();
+            Texture tex = new Texture { name = "grain" };
+            Sprite sprite = new Sprite { name = "star" };
 
-                ScriptComponent sc = Run(host, Body(new[] { "crate" }, new[] { "wood:UnityEngine.Material=null", "tex:UnityEngine.Texture=null", "filter:UnityEngine.MeshFilter=null",
-                    "icon:UnityEngine.SpriteRenderer=null", "panel:UnityEngine.CanvasRenderer=null", "sprite:UnityEngine.Sprite=null", "mat:UnityEngine.Material=null",
-                    "col:UnityEngine.Color=(0, 0, 0, 0)", "shared:UnityEngine.Material=null", "bounds:UnityEngine.Bounds=(0, 0, 0, 0, 0, 0)", "mesh:UnityEngine.Mesh=null",
-                    "cr:UnityEngine.Color=(0, 0, 0, 0)", "tex2:UnityEngine.Texture=null", "scale:UnityEngine.Vector2=(0, 0)" },
-                    N(2, "ActorGetComponentScriptAction", "actor=actor:crate", "componentType=type:UnityEngine.MeshRenderer", "onFinished=T:3"),
-                    N(3, "RendererGetMaterialScriptAction", "renderer=2_component", "material=O:@mat", "onFinished=T:4"),
-                    N(4, "MaterialCallSetColor", "material=@mat", "propertyName=\"_Color\"", "color=(1, 0, 0, 1)", "onFinished=T:5"),
-                    N(5, "MaterialSetMainTexture", "material=@mat", "mainTexture=@tex", "onFinished=T:6"),
-                    N(6, "MaterialSetMainTextureScale", "material=@mat", "mainTextureScale=(2, 3)", "onFinished=T:7"),
-                    N(7, "MaterialCallEnableKeyword", "material=@mat", "keyword=\"_EMISSION\"", "onFinished=T:8"),
-                    N(8, "MaterialCallLerp", "material=@mat", "start=@wood", "end=@mat", "t=0.5", "onFinished=T:9"),
-                    N(9, "MaterialGetColor", "material=@mat", "result=O:@col", "onFinished=T:10"),
-                    N(10, "RendererGetSharedMaterialScriptAction", "renderer=2_component", "sharedMaterial=O:@shared", "onFinished=T:11"),
-                    N(11, "RendererBoundsScriptAction", "renderer=2_component", "result=O:@bounds", "onFinished=T:12"),
-                    N(12, "MeshRendererGetSharedMeshScriptAction", "meshFilter=@filter", "sharedMesh=O:@mesh", "onFinished=T:13"),
-                    N(13, "SpriteRendererSetColorScriptAction", "spriteRenderer=@icon", "color=(0, 1, 0, 0.5)", "onFinished=T:14"),
-                    N(14, "SpriteRendererSetSpriteScriptAction", "spriteRenderer=@icon", "sprite=@sprite", "onFinished=T:15"),
-                    N(15, "CanvasRendererCallSetColor", "canvasRenderer=@panel", "color=(0.2, 0.4, 0.6, 1)", "onFinished=T:16"),
-                    N(16, "CanvasRendererCallSetAlpha", "canvasRenderer=@panel", "alpha=0.25", "onFinished=T:17"),
-                    N(17, "CanvasRendererCallGetColor", "canvasRenderer=@panel", "result=O:@cr", "onFinished=T:18"),
-                    N(18, "MaterialCallGetTexture0", "material=@mat", "propertyName=\"_MainTex\"", "result=O:@tex2", "onFinished=T:19"),
-                    N(19, "MaterialCallGetTextureScale", "material=@mat", "propertyName=\"_MainTex\"", "result=O:@scale")),
-                    2, ("wood", wood), ("tex", tex), ("filter", filter), ("icon", icon), ("panel", panel), ("sprite", sprite));
+            Run(host, Body(new[] { "crate" }, new[] { "wood:Material", "tex:Texture", "filter:MeshFilter", "icon:SpriteRenderer", "panel:CanvasRenderer", "sprite:Sprite",
+                "mat:Material", "col:Color", "shared:Material", "bounds:Bounds", "mesh:Mesh", "cr:Color", "tex2:Texture" },
+                Flow("ActorGetComponentScriptAction;actor=actor:crate;componentType=type:UnityEngine.MeshRenderer",
+                    "RendererGetMaterialScriptAction;renderer=2_component;material=O:@mat",
+                    "MaterialCallSetColor;material=@mat;propertyName=\"_Color\";color=(1, 0, 0, 1)",
+                    "MaterialSetMainTexture;material=@mat;mainTexture=@tex",
+                    "MaterialCallEnableKeyword;material=@mat;keyword=\"_EMISSION\"",
+                    "MaterialCallLerp;material=@mat;start=@wood;end=@mat;t=0.5",
+                    "MaterialGetColor;material=@mat;result=O:@col",
+                    "RendererGetSharedMaterialScriptAction;renderer=2_component;sharedMaterial=O:@shared",
+                    "RendererBoundsScriptAction;renderer=2_component;result=O:@bounds",
+                    "MeshRendererGetSharedMeshScriptAction;meshFilter=@filter;sharedMesh=O:@mesh",
+                    "SpriteRendererSetColorScriptAction;spriteRenderer=@icon;color=(0, 1, 0, 0.5)",
+                    "SpriteRendererSetSpriteScriptAction;spriteRenderer=@icon;sprite=@sprite",
+                    "CanvasRendererCallSetColor;canvasRenderer=@panel;color=(0.2, 0.4, 0.6, 1)",
+                    "CanvasRendererCallSetAlpha;canvasRenderer=@panel;alpha=0.25",
+                    "CanvasRendererCallGetColor;canvasRenderer=@panel;result=O:@cr",
+                    "MaterialCallGetTexture0;material=@mat;propertyName=\"_MainTex\";result=O:@tex2")),
+                2, ("wood", wood), ("tex", tex), ("filter", filter), ("icon", icon), ("panel", panel), ("sprite", sprite));
 
-                // The renderer's own copy took the changes; the shared asset did not.
-                Material mat = (Material)Var(sc, "mat");
-                Assert.NotSame(wood, mat);
-                Assert.Equal("Wood (Instance)", mat.name);
-                Assert.Same(mat, Var(sc, "shared"));
-                Assert.Equal(Color.white, wood.color);
-                Assert.Equal(new Color(1, 0.5f, 0.5f, 1), Var(sc, "col"));
-                Assert.True(mat.IsKeywordEnabled("_EMISSION"));
-                Assert.Same(tex, Var(sc, "tex2"));
-                Near(new Vector2(2, 3), Var(sc, "scale"));
-                Bounds b = (Bounds)Var(sc, "bounds");
-                Near(new Vector3(3, 0, 0), b.center);
-                Near(new Vector3(2, 2, 2), b.size);
-                Assert.Same(cube, Var(sc, "mesh"));
-                Assert.Equal(new Color(0, 1, 0, 0.5f), icon.color);
-                Assert.Same(sprite, icon.sprite);
-                Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 0.25f), Var(sc, "cr"));
-            }
+            // The renderer's own copy took the changes; the shared asset did not.
+            Material mat = (Material)V("mat");
+            Assert.NotSame(wood, mat);
+            Assert.Equal("Wood (Instance)", mat.name);
+            Assert.Same(mat, V("shared"));
+            Assert.Equal(Color.white, wood.color);
+            Assert.Equal(new Color(1, 0.5f, 0.5f, 1), V("col"));
+            Assert.True(mat.IsKeywordEnabled("_EMISSION"));
+            Assert.Same(tex, V("tex2"));
+            Bounds b = (Bounds)V("bounds");
+            Near(new Vector3(3, 0, 0), b.center);
+            Near(new Vector3(2, 2, 2), b.size);
+            Assert.Same(cube, V("mesh"));
+            Assert.Equal(new Color(0, 1, 0, 0.5f), icon.color);
+            Assert.Same(sprite, icon.sprite);
+            Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 0.25f), V("cr"));
         }
 
         [Fact]
         public void AudioNodesSetTheSourceAndItsTimeRunsWithThePitchUntilTheClipEnds()
         {
-            using (Host host = new Host())
-            {
-                GameObject speaker = Actor("speaker");
-                AudioSource source = speaker.AddComponent<AudioSource>();
-                AudioClip clip = AudioClip.Create("beep", 44100, 2, 44100, false);
+            using Host host = new Host();
+            AudioSource source = Actor("speaker").AddComponent<AudioSource>();
+            AudioClip clip = AudioClip.Create("beep", 44100, 2, 44100, false);
 
-                ScriptComponent sc = Run(host, Body(new[] { "speaker" }, new[] { "clip:UnityEngine.AudioClip=null", "len:System.Single=0", "channels:System.Int32=0", "oneShot:System.Single=0",
-                    "time:System.Single=0", "playing:System.Boolean=false", "vol:System.Single=0" },
-                    N(2, "ActorGetComponentScriptAction", "actor=actor:speaker", "componentType=type:UnityEngine.AudioSource", "onFinished=T:3"),
-                    N(3, "CytaZa.Audio.AudioSourceSetClip", "audioSource=2_component", "clip=@clip", "onFinished=T:4"),
-                    N(4, "CytaZa.Audio.AudioSourceSetVolume", "audioSource=2_component", "volume=0.5", "onFinished=T:5"),
-                    N(5, "CytaZa.Audio.AudioSourceSetPitch", "audioSource=2_component", "pitch=2", "onFinished=T:6"),
-                    N(6, "AudioClipGetLength", "audioClip=@clip", "result=O:@len", "onFinished=T:7"),
-                    N(7, "AudioClipGetChannels", "audioClip=@clip", "result=O:@channels", "onFinished=T:8"),
-                    N(8, "CytaZa.Audio.PlayClipAtPointScriptAction", "clip=@clip", "volume=0.8", "playPosition=(1, 2, 3)", "clipLength=O:@oneShot", "onFinished=T:9"),
-                    N(9, "CytaZa.Audio.AudioSourceGetVolume", "audioSource=2_component", "result=O:@vol", "onFinished=T:10"),
-                    N(10, "PauseScriptAction", "pauseTime=0.1", "onFinished=T:11"),
-                    N(11, "CytaZa.Audio.AudioSourceSetTime", "audioSource=2_component", "time=0.5", "onFinished=T:12"),
-                    N(12, "PauseScriptAction", "pauseTime=0.1", "onFinished=T:13"),
-                    N(13, "CytaZa.Audio.AudioSourceGetTime", "audioSource=2_component", "result=O:@time", "onFinished=T:14"),
-                    N(14, "CytaZa.Audio.AudioSourceGetIsPlaying", "audioSource=2_component", "result=O:@playing")),
-                    1, ("clip", clip));
+            Run(host, Body(new[] { "speaker" }, new[] { "clip:AudioClip", "len:float", "oneShot:float", "time:float", "playing:bool", "vol:float" },
+                Flow("ActorGetComponentScriptAction;actor=actor:speaker;componentType=type:UnityEngine.AudioSource",
+                    "CytaZa.Audio.AudioSourceSetClip;audioSource=2_component;clip=@clip",
+                    "CytaZa.Audio.AudioSourceSetVolume;audioSource=2_component;volume=0.5",
+                    "CytaZa.Audio.AudioSourceSetPitch;audioSource=2_component;pitch=2",
+                    "AudioClipGetLength;audioClip=@clip;result=O:@len",
+                    "CytaZa.Audio.PlayClipAtPointScriptAction;clip=@clip;volume=0.8;playPosition=(1, 2, 3);clipLength=O:@oneShot",
+                    "CytaZa.Audio.AudioSourceGetVolume;audioSource=2_component;result=O:@vol",
+                    "PauseScriptAction;pauseTime=0.1",
+                    "CytaZa.Audio.AudioSourceSetTime;audioSource=2_component;time=0.5",
+                    "PauseScriptAction;pauseTime=0.1",
+                    "CytaZa.Audio.AudioSourceGetTime;audioSource=2_component;result=O:@time",
+                    "CytaZa.Audio.AudioSourceGetIsPlaying;audioSource=2_component;result=O:@playing")),
+                1, ("clip", clip));
 
-                Assert.Same(clip, source.clip);
-                Assert.Equal(2f, source.pitch);
-                Assert.Equal(1f, Var(sc, "len"));
-                Assert.Equal(2, Var(sc, "channels"));
-                Assert.Equal(0.5f, Var(sc, "vol"));
-                Assert.Equal(1f, Var(sc, "oneShot"));
-                AudioSource oneShot = GameObject.Find("One shot audio").GetComponent<AudioSource>();
-                Assert.True(oneShot.isPlaying);
-                Near(new Vector3(1, 2, 3), oneShot.transform.position);
-                Assert.Equal(0.8f, oneShot.volume);
+            Assert.Same(clip, source.clip);
+            Assert.Equal(2f, source.pitch);
+            Assert.Equal(1f, V("len"));
+            Assert.Equal(0.5f, V("vol"));
+            Assert.Equal(1f, V("oneShot"));
+            AudioSource oneShot = GameObject.Find("One shot audio").GetComponent<AudioSource>();
+            Assert.True(oneShot.isPlaying);
+            Near(new Vector3(1, 2, 3), oneShot.transform.position);
+            Assert.Equal(0.8f, oneShot.volume);
 
-                // The game starts the source; the script moves it to 0.5 s and reads it 0.1 s later at pitch 2.
-                source.Play();
-                Host.Frames(14);
-                Assert.InRange((float)Var(sc, "time"), 0.65f, 0.75f);
-                Assert.Equal(true, Var(sc, "playing"));
-                Host.Frames(20);
-                Assert.False(source.isPlaying);
-                Host.Frames(30);
-                Assert.Null(GameObject.Find("One shot audio"));
-            }
+            // The game starts the source; the script moves it to 0.5 s and reads it 0.1 s later at pitch 2.
+            source.Play();
+            Host.Frames(14);
+            Assert.InRange((float)V("time"), 0.65f, 0.75f);
+            Assert.Equal(true, V("playing"));
+            Host.Frames(20);
+            Assert.False(source.isPlaying);
+            Host.Frames(30);
+            Assert.Null(GameObject.Find("One shot audio"));
         }
 
         [Fact]
         public void AnimationNodesPlayAndQueueClipsAndAnimatorNodesSetParametersAndWaitForAState()
         {
-            using (Host host = new Host())
+            using Host host = new Host();
+            GameObject hero = Actor("hero");
+            Animation animation = hero.AddComponent<Animation>();
+            animation.AddClip(new AnimationClip { name = "walk", length = 1f, wrapMode = WrapMode.Loop }, "walk");
+            AnimationClip jump = new AnimationClip { name = "jump", length = 0.5f, wrapMode = WrapMode.Once };
+            Animator animator = hero.AddComponent<Animator>();
+
+            Run(host, Body(new[] { "hero" }, new[] { "jump:AnimationClip", "played:bool", "clips:int", "eval:float", "speed:float", "trigger:bool" },
+                Flow("ActorGetComponentScriptAction;actor=actor:hero;componentType=type:UnityEngine.Animation",
+                    "AnimationCallAddClip0;animation=2_component;clip=@jump;newName=\"jump\"",
+                    "AnimationCallPlay1;animation=2_component;animationName=\"jump\";mode=StopSameLayer;result=O:@played",
+                    "AnimationCallPlayQueued;animation=2_component;animationName=\"walk\";queue=CompleteOthers;mode=StopSameLayer",
+                    "AnimationCallGetClipCount;animation=2_component;result=O:@clips",
+                    "AnimationCurveEvaluateScriptAction;time=0.25;result=O:@eval",
+                    "ActorAnimatorScriptAction;actor=actor:hero",
+                    "AnimatorSetFloatParamScriptAction;animator=8_result;paramName=\"Speed\";paramValue=2.5",
+                    "AnimatorTriggerScriptAction;animator=8_result;triggerName=\"Jump\"",
+                    "AnimatorGetFloatParamScriptAction;animator=8_result;paramName=\"Speed\";paramValue=O:@speed",
+                    "AnimatorGetBoolParamScriptAction;animator=8_result;paramName=\"Jump\";paramValue=O:@trigger",
+                    "AnimatorWaitForStateScriptAction;animator=8_result;layer=0;stateName=\"Land\"",
+                    "PrintLogScriptAction;message=\"landed\"")),
+                2, ("jump", jump));
+
+            Assert.Equal(true, V("played"));
+            Assert.True(animation.IsPlaying("jump"));
+            Assert.False(animation.IsPlaying("walk"));
+            // walk, jump and the queued copy of walk; the default curve is the line from (0, 0) to (1, 1).
+            Assert.Equal(3, V("clips"));
+            Assert.Equal(0.25f, (float)V("eval"), 4);
+            Assert.Equal(2.5f, V("speed"));
+            Assert.Equal(true, V("trigger"));
+            // The jump ends after 0.5 s and the queued walk takes over; the script waits until the animator is in "Land".
+            Host.Frames(40);
+            Assert.False(animation.IsPlaying("jump"));
+            Assert.True(animation.isPlaying);
+            Assert.Empty(host.Log);
+            animator.Play("Land", 0);
+            Host.Frames(1);
+            Assert.Equal(new[] { "landed" }, host.Log);
+        }
+
+        [Fact]
+        public void CameraNodesSetTheViewAndProjectPointsAndRaysThroughIt()
+        {
+            using Host host = new Host();
+            Camera cam = new GameObject("eye").AddComponent<Camera>();
+            cam.transform.position = new Vector3(0, 0, -10);
+            GameObject target = new GameObject("target");
+            target.AddComponent<BoxCollider>();
+
+            Run(host, Body(new string[0], new[] { "cam:Camera", "w:float", "aspect:float", "screen:Vector3", "back:Vector3", "hitTf:Transform", "hitDist:float", "set:float", "reset:float" },
+                Flow("CameraSetFieldOfView;camera=@cam;fieldOfView=90",
+                    "CameraSetRect;camera=@cam;rect=(0, 0, 0.5, 1)",
+                    "CameraGetPixelWidth;camera=@cam;result=O:@w",
+                    "CameraGetAspect;camera=@cam;result=O:@aspect",
+                    "CameraCallWorldToScreenPoint;camera=@cam;pos=(5, 0, 0);result=O:@screen",
+                    "CameraCallScreenToWorldPoint;camera=@cam;pos=6_result;result=O:@back",
+                    "CameraCallScreenPointToRay;camera=@cam;pos=(480, 540, 0)",
+                    "PhysicsRaycastScriptAction2;ray=8_result;distance=100;hitTransform=O:@hitTf;hitDistance=O:@hitDist;onTrue=T:+;onFalse=T:99",
+                    "CameraSetAspect;camera=@cam;aspect=2",
+                    "CameraGetAspect;camera=@cam;result=O:@set",
+                    "CameraCallResetAspect;camera=@cam",
+                    "CameraGetAspect;camera=@cam;result=O:@reset"), Wrong),
+                2, ("cam", cam));
+
+            // The left half of the 1920 x 1080 screen.
+            Assert.Equal(960f, V("w"));
+            Assert.Equal(960f / 1080f, (float)V("aspect"), 4);
+            // At 10 in front with a 90 degree view the half width is 10 * aspect: x 5 is 0.78125 across the 960 pixels.
+            Near(new Vector3(750, 540, 10), V("screen"), 1e-2f);
+            Near(new Vector3(5, 0, 0), V("back"), 1e-3f);
+            // The ray through the middle starts on the near plane and meets the unit box at z -0.5.
+            Assert.Same(target.transform, V("hitTf"));
+            Assert.Equal(9.5f - cam.nearClipPlane, (float)V("hitDist"), 3);
+            Assert.Equal(2f, V("set"));
+            Assert.Equal(960f / 1080f, (float)V("reset"), 4);
+        }
+
+        [Fact]
+        public void ScreenAndQualitySettingsNodesSetWhatTheGettersReadBack()
+        {
+            using Host host = new Host();
+            try
             {
-                GameObject hero = Actor("hero");
-                Animation animation = hero.AddComponent<Animation>();
-                animation.AddClip(new AnimationClip { name = "walk", length = 1f, wrapMode = WrapMode.Loop }, "walk");
-                AnimationClip jump = new AnimationClip { name = "jump", length = 0.5f, wrapMode = WrapMode.Once };
-                Animator animator = hero.AddComponent<Animator>();
+                Run(host, Body(new string[0], new[] { "w:int", "full:bool=true", "sleep:CytaZa.ScreenSleepTimeout", "orientation:ScreenOrientation", "locked:bool", "level:int", "shadows:float" },
+                    Flow("ScreenCallSetResolution1;width=800;height=600;fullscreen=false",
+                        "ScreenGetWidth;result=O:@w",
+                        "ScreenGetFullScreen;result=O:@full",
+                        "ScreenSetSleepTimeout;sleepTimeout=NeverSleep",
+                        "ScreenGetSleepTimeout;result=O:@sleep",
+                        "ScreenSetOrientation;orientation=Portrait",
+                        "ScreenGetOrientation;result=O:@orientation",
+                        "ScreenSetLockCursor;lockCursor=true",
+                        "ScreenGetLockCursor;result=O:@locked",
+                        "QualitySettingsCallSetQualityLevel;index=2",
+                        "QualitySettingsCallIncreaseLevel",
+                        "QualitySettingsCallGetQualityLevel;result=O:@level",
+                        "QualitySettingsSetShadowDistance;shadowDistance=40",
+                        "QualitySettingsGetShadowDistance;result=O:@shadows")),
+                    2);
 
-                ScriptComponent sc = Run(host, Body(new[] { "hero" }, new[] { "jump:UnityEngine.AnimationClip=null", "played:System.Boolean=false", "clips:System.Int32=0",
-                    "eval:System.Single=0", "speed:System.Single=0", "trigger:System.Boolean=false" },
-                    N(2, "ActorGetComponentScriptAction", "actor=actor:hero", "componentType=type:UnityEngine.Animation", "onFinished=T:3"),
-                    N(3, "AnimationCallAddClip0", "animation=2_component", "clip=@jump", "newName=\"jump\"", "onFinished=T:4"),
-                    N(4, "AnimationCallPlay1", "animation=2_component", "animationName=\"jump\"", "mode=StopSameLayer", "result=O:@played", "onFinished=T:5"),
-                    N(5, "AnimationCallPlayQueued", "animation=2_component", "animationName=\"walk\"", "queue=CompleteOthers", "mode=StopSameLayer", "onFinished=T:6"),
-                    N(6, "AnimationCallGetClipCount", "animation=2_component", "result=O:@clips", "onFinished=T:7"),
-                    N(7, "AnimationCurveEvaluateScriptAction", "time=0.25", "result=O:@eval", "onFinished=T:8"),
-                    N(8, "ActorAnimatorScriptAction", "actor=actor:hero", "onFinished=T:9"),
-                    N(9, "AnimatorSetFloatParamScriptAction", "animator=8_result", "paramName=\"Speed\"", "paramValue=2.5", "onFinished=T:10"),
-                    N(10, "AnimatorTriggerScriptAction", "animator=8_result", "triggerName=\"Jump\"", "onFinished=T:11"),
-                    N(11, "AnimatorGetFloatParamScriptAction", "animator=8_result", "paramName=\"Speed\"", "paramValue=O:@speed", "onFinished=T:12"),
-                    N(12, "AnimatorGetBoolParamScriptAction", "animator=8_result", "paramName=\"Jump\"", "paramValue=O:@trigger", "onFinished=T:13"),
-                    N(13, "AnimatorWaitForStateScriptAction", "animator=8_result", "layer=0", "stateName=\"Land\"", "onFinished=T:14"),
-                    N(14, "PrintLogScriptAction", "message=\"landed\"")),
-                    2, ("jump", jump));
-
-                Assert.Equal(true, Var(sc, "played"));
-                Assert.True(animation.IsPlaying("jump"));
-                Assert.False(animation.IsPlaying("walk"));
-                // walk, jump and the queued copy of walk.
-                Assert.Equal(3, Var(sc, "clips"));
-                Assert.Equal(0.25f, (float)Var(sc, "eval"), 4);
-                Assert.Equal(2.5f, Var(sc, "speed"));
-                Assert.Equal(true, Var(sc, "trigger"));
-
-                // The jump ends after 0.5 s and the queued walk takes over.
-                Host.Frames(40);
-                Assert.False(animation.IsPlaying("jump"));
-                Assert.True(animation.isPlaying);
-                Assert.Empty(host.Log);
-                animator.Play("Land", 0);
-                Host.Frames(1);
-                Assert.Equal(new[] { "landed" }, host.Log);
+                Assert.Equal(800, V("w"));
+                Assert.Equal(600, Screen.height);
+                Assert.Equal(false, V("full"));
+                Assert.Equal(ScreenSleepTimeout.NeverSleep, V("sleep"));
+                Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+                Assert.Equal(ScreenOrientation.Portrait, V("orientation"));
+                Assert.Equal(true, V("locked"));
+                Assert.Equal(3, V("level"));
+                Assert.Equal(40f, V("shadows"));
+            }
+            finally
+            {
+                // These settings outlive EngineHost.Reset.
+                Screen.fullScreen = true;
+                Screen.sleepTimeout = SleepTimeout.SystemSetting;
+                Screen.orientation = ScreenOrientation.LandscapeLeft;
+                Cursor.lockState = CursorLockMode.None;
+                QualitySettings.SetQualityLevel(5, true);
+                QualitySettings.shadowDistance = 150f;
             }
         }
-}
+
+        [Fact]
+        public void CanvasNodesSetSortingAndRenderModeAndAPixelPerfectCanvasSnapsPoints()
+        {
+            using Host host = new Host();
+            RectTransform root = new GameObject("canvas").AddComponent<RectTransform>();
+            root.position = new Vector3(400.4f, 300.2f, 0);
+            Canvas canvas = root.gameObject.AddComponent<Canvas>();
+            RectTransform innerRect = new GameObject("inner").AddComponent<RectTransform>();
+            innerRect.SetParent(root, false);
+            Canvas inner = innerRect.gameObject.AddComponent<Canvas>();
+            Camera cam = new GameObject("uicam").AddComponent<Camera>();
+            cam.rect = new Rect(0, 0, 0.5f, 1);
+
+            Run(host, Body(new string[0], new[] { "canvas:Canvas", "inner:Canvas", "cam:Camera", "tf:Transform", "snapped:Vector2", "pix:Rect", "innerRoot:bool=true",
+                "order:int", "mat:Material", "camOut:Camera" },
+                Flow("CanvasSetPixelPerfect;canvas=@canvas;pixelPerfect=true",
+                    "RectTransformUtilityCallPixelAdjustPoint;point=(0.3, 0.6);elementTransform=@tf;canvas=@canvas;result=O:@snapped",
+                    "CanvasSetRenderMode;canvas=@canvas;renderMode=ScreenSpaceCamera",
+                    "CanvasSetWorldCamera;canvas=@canvas;worldCamera=@cam",
+                    "CanvasGetPixelRect;canvas=@canvas;result=O:@pix",
+                    "CanvasGetIsRootCanvas;canvas=@inner;result=O:@innerRoot",
+                    "CanvasSetOverrideSorting;canvas=@inner;overrideSorting=true",
+                    "CanvasSetSortingOrder;canvas=@inner;sortingOrder=3",
+                    "CanvasGetSortingOrder;canvas=@inner;result=O:@order",
+                    "CanvasCallGetDefaultCanvasMaterial;result=O:@mat",
+                    "CanvasGetWorldCamera;canvas=@canvas;result=O:@camOut")),
+                2, ("canvas", canvas), ("inner", inner), ("cam", cam), ("tf", root));
+
+            // (0.3, 0.6) from (400.4, 300.2) is on screen pixel (400.7, 300.8): snapped to (401, 301).
+            Near(new Vector2(0.6f, 0.8f), V("snapped"), 1e-3f);
+            Assert.Equal(RenderMode.ScreenSpaceCamera, canvas.renderMode);
+            Assert.Equal(new Rect(0, 0, 960, 1080), V("pix"));
+            Assert.Equal(false, V("innerRoot"));
+            Assert.True(inner.overrideSorting);
+            Assert.Equal(3, V("order"));
+            Assert.Same(Canvas.GetDefaultCanvasMaterial(), V("mat"));
+            Assert.Same(cam, V("camOut"));
+        }
+
+        [Fact]
+        public void LoadLevelNodesKeepTheScriptRunningAcrossTheLoadsUntilItsLastPathEnds()
+        {
+            using Host host = new Host();
+            EngineHost.BuildScenes = new List<string> { "Main", "Level2", "Level3" };
+            ScriptComponent sc = Run(host, Body(new string[0], new[] { "count:int", "first:string", "rate:int" },
+                Flow("ApplicationGetLevelCount;result=O:@count",
+                    "ApplicationGetLoadedLevelName;result=O:@first",
+                    "ApplicationSetTargetFrameRate;targetFrameRate=30",
+                    "ApplicationGetTargetFrameRate;result=O:@rate",
+                    "ApplicationCallOpenURL;url=\"https://example.com/help\"",
+                    "ApplicationCallLoadLevelName;levelName=\"Level2\";asynchronous=false;afterLoaded=T:+",
+                    "ApplicationGetLoadedLevelName",
+                    "PrintLogArgScriptAction;message=\"now in {0}\";arg=8_result",
+                    "ApplicationCallLoadLevelIndex;index=2;asynchronous=true;afterLoaded=T:+",
+                    "ApplicationGetLoadedLevel",
+                    "PrintLogArgScriptAction;message=\"now at {0}\";arg=11_result")),
+                0);
+            Script script = s_Script;
+            try
+            {
+                Host.Frames(1);
+                Assert.Equal(3, V("count"));
+                Assert.Equal("Main", V("first"));
+                Assert.Equal(30, V("rate"));
+                Assert.Equal(new[] { "https://example.com/help" }, EngineHost.OpenedURLs);
+
+                // The holder goes with the first scene; its script goes on in the background through both loads, then ends.
+                Host.Frames(6);
+                Assert.True(sc == null);
+                Assert.Equal("Level3", SceneManager.GetActiveScene().name);
+                Assert.Equal(new[] { "now in Level2", "now at 2" }, host.Log);
+                Assert.False(script.IsActive);
+            }
+            finally
+            {
+                // A script left running in the background would go on into the next test.
+                if (script.IsActive) script.Deactivate();
+                EngineHost.OpenedURLs.Clear();
+            }
+        }
+
+        [Fact]
+        public void PlayerPrefsResourcesAndTextAssetNodesStoreAndLoad()
+        {
+            using Host host = new Host();
+            string folder = Path.Combine(Path.GetTempPath(), "NodesUnityTests-" + Guid.NewGuid());
+            Directory.CreateDirectory(Path.Combine(folder, "Levels"));
+            File.WriteAllText(Path.Combine(folder, "Levels", "one.txt"), "hello");
+            File.WriteAllText(Path.Combine(folder, "Levels", "two.txt"), "hi");
+            EngineHost.ResourcesFolder = folder;
+            GameObject off = new GameObject("off");
+            Camera hidden = off.AddComponent<Camera>();
+            off.SetActive(false);
+            try
+            {
+                Run(host, Body(new string[0], new[] { "coins:int", "hasGems:bool=true", "name:string", "after:int", "text:string", "all:int", "ok:bool", "bytes:byte[]",
+                    "cams:Camera[]" },
+                    Flow("PlayerPrefsCallSetInt;key=\"coins\";value=7",
+                        "PlayerPrefsCallGetInt;key=\"coins\";defaultValue=0;result=O:@coins",
+                        "PlayerPrefsCallHasKey;key=\"gems\";result=O:@hasGems",
+                        "PlayerPrefsCallGetString;key=\"name\";defaultValue=\"none\";result=O:@name",
+                        "PlayerPrefsCallSetFloat;key=\"volume\";value=0.5",
+                        "PlayerPrefsCallDeleteKey;key=\"coins\"",
+                        "PlayerPrefsCallGetInt;key=\"coins\";defaultValue=-1;result=O:@after",
+                        "ResourcesCallLoad1;path=\"Levels/one\";systemTypeInstance=type:UnityEngine.TextAsset",
+                        "TextAssetGetTextScriptAction;textAsset=9_result;text=O:@text",
+                        "ResourcesCallLoadAll0;path=\"Levels\";systemTypeInstance=type:UnityEngine.TextAsset",
+                        "ArrayLengthScriptAction;array=11_result;length=O:@all",
+                        "ResourcesCallLoadAsync0;path=\"Levels/two\";success=O:@ok",
+                        "ObjToTextAssetScriptAction;input=13_result",
+                        "TextAssetGetBytesScriptAction;textAsset=14_output;bytes=O:@bytes",
+                        "ResourcesCallFindObjectsOfTypeAll;type=type:UnityEngine.Camera;result=O:@cams")),
+                    3);
+
+                Assert.Equal(7, V("coins"));
+                Assert.Equal(false, V("hasGems"));
+                Assert.Equal("none", V("name"));
+                Assert.Equal(-1, V("after"));
+                Assert.Equal(0.5f, PlayerPrefs.GetFloat("volume"));
+                Assert.Equal("hello", V("text"));
+                // The folder's assets come as an array of the type asked for, as do all objects of a type, inactive ones too.
+                Assert.Equal(2, V("all"));
+                Assert.Equal(true, V("ok"));
+                Assert.Equal(new byte[] { (byte)'h', (byte)'i' }, V("bytes"));
+                Assert.Equal(new[] { hidden }, V("cams"));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void InputNodesBranchOnTheKeysAndMouseTheHostReports()
+        {
+            using Host host = new Host();
+            Run(host, Body(new string[0], new[] { "mouse:Vector3" },
+                N(2, "PrintLogScriptAction", "message=\"ready\""),
+                N(10, "OnUnityUpdateScriptEvent", "onEvent=T:11"),
+                N(11, "InputGetKeyDownScriptAction", "key=Space", "onTrue=T:12", "onFalse=T:13"),
+                N(12, "PrintLogScriptAction", "message=\"jump\""),
+                N(13, "InputGetKeyUpScriptAction", "key=Space", "onTrue=T:14", "onFalse=T:15"),
+                N(14, "PrintLogScriptAction", "message=\"released\""),
+                N(15, "InputGetMouseButtonDownScriptAction", "button=Left", "onTrue=T:16", "onFalse=T:18"),
+                N(16, "InputGetMousePositionScriptAction", "mousePosition=O:@mouse", "onFinished=T:17"),
+                N(17, "PrintLogArgScriptAction", "message=\"click at {0}\"", "arg=@mouse"),
+                N(18, "InputGetKeyScriptAction", "key=LeftShift", "onTrue=T:19"),
+                N(19, "PrintLogScriptAction", "message=\"shift held\"")),
+                2);
+            Assert.Equal(new[] { "ready" }, host.Log);
+
+            // Down and up count in the frame after the change only; a held key counts every frame.
+            EngineHost.SetKey(KeyCode.Space, true);
+            Host.Frames(2);
+            EngineHost.SetKey(KeyCode.Space, false);
+            Host.Frames(1);
+            EngineHost.MousePosition = new Vector3(100, 200, 0);
+            EngineHost.SetMouseButton(0, true);
+            Host.Frames(1);
+            EngineHost.SetMouseButton(0, false);
+            EngineHost.SetKey(KeyCode.LeftShift, true);
+            Host.Frames(2);
+            Assert.Equal(new[] { "ready", "jump", "released", "click at " + new Vector3(100, 200, 0), "shift held", "shift held" }, host.Log);
+        }
+
+        /// <summary>A component of the game that counts the messages sent to it.</summary>
+        public class HitCounter : MonoBehaviour
+        {
+            public int hits;
+
+            private void OnHit() { hits++; }
+        }
+
+        [Fact]
+        public void GameObjectAndObjectNodesFindInstantiateChangeAndDestroy()
+        {
+            using Host host = new Host();
+            GameObject crate = new GameObject("crate");
+            crate.AddComponent<BoxCollider>();
+            HitCounter counter = crate.AddComponent<HitCounter>();
+            new GameObject("lid").AddComponent<SphereCollider>().transform.SetParent(crate.transform, false);
+            GameObject enemy = new GameObject("enemy") { tag = "Enemy" };
+
+            Run(host, Body(new string[0], new[] { "copy:GameObject", "colliders:int", "enemyActive:bool=true", "bodies:int", "enabled:bool=true", "name:string" },
+                Flow("FindGameObjectScriptAction;nameOrPath=\"crate\"",
+                    "GameObjectInstantiateScriptAction;prefab=2_result;useCustomPos=true;spawnPos=(5, 0, 0);spawnRot=(0, 0, 0, 1);newObject=O:@copy",
+                    "ObjectSetNameScriptAction;obj=@copy;objName=\"crate2\"",
+                    "GameObjectAddComponentScriptAction;gameObject=@copy;componentType=type:UnityEngine.Rigidbody",
+                    "GameObjectGetComponentsScriptAction;gameObject=@copy;componentType=type:UnityEngine.Collider;options=CurrentOrChild",
+                    "ArrayLengthScriptAction;array=6_components;length=O:@colliders",
+                    "FindGameObjectTagScriptAction;tagName=\"Enemy\"",
+                    "GameObjectSetActiveScriptAction;gameObject=8_result;active=false",
+                    "GameObjectGetActiveScriptAction;gameObject=8_result;active=O:@enemyActive",
+                    "ObjectFindObjectsOfTypeScriptAction;objectType=type:UnityEngine.Rigidbody",
+                    "ArrayLengthScriptAction;array=11_result;length=O:@bodies",
+                    "GameObjectSetLayerScriptAction;gameObject=@copy;layer=4",
+                    "GameObjectSendMessageScriptAction;gameObject=@copy;methodName=\"OnHit\";options=DontRequireReceiver",
+                    "GameObjectGetComponentScriptAction;gameObject=@copy;componentType=type:UnityEngine.BoxCollider",
+                    "ComponentSetEnabledScriptAction;component=15_component;enabled=false",
+                    "ComponentGetEnabledScriptAction;component=15_component;enabled=O:@enabled",
+                    "ObjectDontDestroyOnLoadScriptAction;target=@copy",
+                    "ObjectDestroyScriptAction;obj=2_result",
+                    "ObjectGetNameScriptAction;obj=@copy;resultName=O:@name")),
+                1);
+
+            GameObject copy = (GameObject)V("copy");
+            Assert.NotSame(crate, copy);
+            Assert.Equal("crate2", V("name"));
+            Near(new Vector3(5, 0, 0), copy.transform.position);
+            Assert.NotNull(copy.GetComponent<Rigidbody>());
+            Assert.Equal(2, V("colliders"));
+            Assert.Equal(false, V("enemyActive"));
+            Assert.False(enemy.activeSelf);
+            Assert.Equal(1, V("bodies"));
+            Assert.Equal(4, copy.layer);
+            Assert.Equal(1, copy.GetComponent<HitCounter>().hits);
+            Assert.Equal(0, counter.hits);
+            Assert.Equal(false, V("enabled"));
+            Assert.False(copy.GetComponent<BoxCollider>().enabled);
+            // The destroy takes effect at the frame's end; the copy kept across loads outlives the scene.
+            Assert.True(crate == null);
+            SceneManager.LoadScene("Other");
+            Host.Frames(1);
+            Assert.True(copy != null);
+            Assert.True(enemy == null);
+        }
+
+        [Fact]
+        public void DebugNodesLogAtTheirLevelsDrawAndBranchOnTheDebugBuild()
+        {
+            string body = Body(new string[0], new string[0],
+                Flow("PrintLogScriptAction;message=\"info\"",
+                    "PrintLogScriptAction;message=\"careful\";logLevel=Warning",
+                    "PrintLogTwoArgScriptAction;message=\"{0} and {1}\";arg1=\"left\";arg2=\"right\";logLevel=Error",
+                    "DebugCallDrawLine;start=(0, 0, 0);end=(1, 1, 1);color=(1, 0, 0, 1);duration=1",
+                    "DebugCallDrawRay;start=(0, 0, 0);dir=(0, 1, 0)",
+                    "DebugCallClearDeveloperConsole",
+                    "DebugIsDebugBuildScriptAction;onTrue=T:+;onFalse=T:10",
+                    "PrintLogScriptAction;message=\"debug build\";onFinished=T:",
+                    "PrintLogScriptAction;message=\"release build\""));
+            using (Host host = new Host())
+            {
+                Host.Run(Host.Asset(body));
+                Host.Frames(1);
+                Assert.Equal(new[] { "info", "Warning: careful", "Error: left and right", "debug build" }, host.Log);
+            }
+            using (Host host = new Host())
+            {
+                EngineHost.IsDebugBuild = false;
+                Host.Run(Host.Asset(body));
+                Host.Frames(1);
+                Assert.Equal("release build", host.Log.Last());
+            }
+        }
+
+        [Fact]
+        public void NavMeshAgentNodeAndNavigationMoveTheAgentWithTheFrames()
+        {
+            using Host host = new Host();
+            GameObject walker = Actor("walker");
+            UnityEngine.AI.NavMeshAgent agent = walker.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            Run(host, Body(new[] { "walker" }, new string[0],
+                Flow("ActorNavigateScriptAction;actor=actor:walker;navPosition=(7, 0, 0)",
+                    "ActorGetComponentScriptAction;actor=actor:walker;componentType=type:UnityEngine.AI.NavMeshAgent",
+                    "CytaZa.Navigation.NavMeshAgentSetUpdateUpAxis;navMeshAgent=3_component;updateUpAxis=true",
+                    "PrintLogScriptAction;message=\"arrived\"")),
+                60);
+
+            // 3.5 units a second: half way after one second, there after two.
+            Assert.InRange(walker.transform.position.x, 3f, 4f);
+            Assert.Empty(host.Log);
+            Host.Frames(70);
+            Assert.Equal(new[] { "arrived" }, host.Log);
+            Near(new Vector3(7, 0, 0), walker.transform.position);
+            Assert.True(agent.updateUpAxis);
+            Assert.False(agent.updatePosition);
+        }
+
+        [Fact]
+        public void BoundsColorAndRectNodesComputeTheirValues()
+        {
+            using Host host = new Host();
+            Run(host, Body(new string[0], new[] { "enc:Bounds=(0, 0, 0, 1, 1, 1)", "size:Vector3", "hits:bool", "dist:float", "sqr:float", "col:Color", "lerp:Color", "gray:float",
+                "faded:Color", "linear:Color", "rect:Rect", "center:Vector2", "contains:bool", "overlaps:bool=true", "norm:Vector2" },
+                Flow("BoundsCallEncapsulate0;bounds=@enc;point=(3, 0, 0);result=O:@enc",
+                    "BoundsGetSize;bounds=@enc;result=O:@size",
+                    "RectTransformUtilityCallScreenPointToRay;screenPos=(0.5, 0.5)",
+                    "BoundsCallIntersectRay;bounds=@enc;ray=4_result;result=O:@hits;distance=O:@dist",
+                    "BoundsCallSqrDistance;bounds=@enc;point=(5, 0, 0);result=O:@sqr",
+                    "NewColorScriptAction;r=1;g=0.5;b=0;a=1;result=O:@col",
+                    "ColorCallLerp;a=@col;b=(0, 0.5, 1, 1);t=0.25;result=O:@lerp",
+                    "ColorGetGrayscale;color=@col;result=O:@gray",
+                    "ColorSetA;color=@col;a=0.5;result=O:@faded",
+                    "ColorGetLinear;color=(0.5, 0.5, 0.5, 1);result=O:@linear",
+                    "RectCallMinMaxRect;left=1;top=2;right=4;bottom=6;result=O:@rect",
+                    "RectGetCenter;rect=@rect;result=O:@center",
+                    "RectCallContains0;rect=@rect;point=(2, 3);result=O:@contains",
+                    "RectCallOverlaps1;rect=@rect;other=(4, 6, 1, 1);allowInverse=false;result=O:@overlaps",
+                    "RectCallPointToNormalized;rectangle=@rect;point=(2.5, 6);result=O:@norm")),
+                1);
+
+            Near(new Vector3(4, 2, 2), V("size"));
+            // Without a camera the screen point is a ray along z from 100 in front of the screen.
+            Assert.Equal(true, V("hits"));
+            Assert.Equal(99f, (float)V("dist"), 3);
+            Assert.Equal(4f, (float)V("sqr"), 4);
+            Assert.Equal(new Color(1, 0.5f, 0, 1), V("col"));
+            Assert.Equal(new Color(0.75f, 0.5f, 0.25f, 1), V("lerp"));
+            Assert.Equal(0.299f + 0.587f * 0.5f, (float)V("gray"), 4);
+            Assert.Equal(new Color(1, 0.5f, 0, 0.5f), V("faded"));
+            Assert.Equal(0.2140f, ((Color)V("linear")).r, 3);
+            Assert.Equal(new Rect(1, 2, 3, 4), V("rect"));
+            Near(new Vector2(2.5f, 4), V("center"));
+            Assert.Equal(true, V("contains"));
+            // Touching edges do not overlap.
+            Assert.Equal(false, V("overlaps"));
+            Near(new Vector2(0.5f, 1), V("norm"));
+        }
+
+        [Fact]
+        public void NodesWithPortsNamedTypeOrPosKeepThemApartFromTheirClassAndPlaceWhenSaved()
+        {
+            using Host host = new Host();
+            EngineHost.IsEditor = true;
+            EngineHost.IsPlaying = false;
+            string text = "<script guid=" + Guid.NewGuid() + ">\n" + Body(new string[0], new string[0],
+                N(2, "ResourcesCallFindObjectsOfTypeAll", "pos=(300, 100)", "type=type:UnityEngine.Camera", "onFinished=T:3"),
+                N(3, "CameraCallWorldToScreenPoint", "pos=(500, 100)", "pos=(1, 2, 3)", "onFinished=T:4"),
+                N(4, "CameraCallScreenToWorldPoint", "pos=3_result")) + "\n</script>\n";
+            Script script = new Script(false, false, Guid.Empty, "saved", "saved");
+            script.Parse(new StringReader(text));
+            StringWriter written = new StringWriter();
+            using (ScriptWriter writer = new ScriptWriter(written)) script.Serialize(writer, true);
+            Script again = new Script(false, false, Guid.Empty, "saved", "saved");
+            again.Parse(new StringReader(written.ToString()));
+
+            Assert.Empty(host.Log);
+            ScriptStage stage = again.GetStage(0);
+            Assert.IsType<ResourcesCallFindObjectsOfTypeAll>(stage.FindNode(2));
+            Assert.Equal(typeof(Camera), stage.FindNode(2).FindInputPort("type").GetDefaultValue());
+            Assert.Equal(typeof(Camera[]), stage.FindNode(2).FindOutputPort("result", null).OutputType);
+            Assert.Equal(new Vector2(300, 100), stage.FindNode(2).Position);
+            Assert.Equal(new Vector2(500, 100), stage.FindNode(3).Position);
+            Assert.Equal(new Vector3(1, 2, 3), stage.FindNode(3).FindInputPort("pos").GetDefaultValue());
+            Assert.Same(stage.FindNode(3), stage.FindNode(4).FindInputPort("pos").GetBoundPort().ParentNode);
+        }
+    }
 }

@@ -1165,8 +1165,9 @@ namespace UnityEngine
 
 		public Collider collider { get; }
 		public Vector3 relativeVelocity { get; }
-		public GameObject gameObject => collider != null ? collider.gameObject : null;
-		public Transform transform => collider != null ? collider.transform : null;
+		/// <summary>The object hit: its rigidbody's when the collider has one, else the collider's.</summary>
+		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
+		public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
 	}
 
 	/// <summary>Data of a 2D collision. A host builds one to send OnCollisionEnter2D and the like.</summary>
@@ -1184,8 +1185,9 @@ namespace UnityEngine
 		public Collider2D collider { get; }
 		public Collider2D otherCollider { get; }
 		public Vector2 relativeVelocity { get; }
-		public GameObject gameObject => collider != null ? collider.gameObject : null;
-		public Transform transform => collider != null ? collider.transform : null;
+		/// <summary>The object hit: its rigidbody's when the collider has one, else the collider's.</summary>
+		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
+		public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
 	}
 
 	/// <summary>The data an animation event carries to its receiver.</summary>

@@ -812,7 +812,7 @@ namespace CytaZa
         {
             Dictionary<string, string> properties = new Dictionary<string, string>();
             List<string> keys = new List<string>();
-            string line;
+            string line, position = null, typeName = null;
             while ((line = reader.ReadLine()) != null)
             {
                 if (line.Length > 0 && line[0] == '}') break;
@@ -820,12 +820,15 @@ namespace CytaZa
                 int split = line.IndexOf('=');
                 if (split <= 0) continue;
                 string key = line.Substring(0, split);
+                // The node's class comes first; a port of the node named "type" (Resources nodes) is written after it.
+                if (key == "type" && typeName == null) { typeName = line.Substring(split + 1); continue; }
                 properties[key] = ScriptUtility.UnescapeLine(line.Substring(split + 1));
                 keys.Add(key);
+                // The node's place comes first; a port of the node named "pos" (Camera, Rigidbody nodes...) is written after it.
+                if (key == "pos" && position == null) position = properties[key];
             }
 
-            string typeName;
-            if (!properties.TryGetValue("type", out typeName)) return null;
+            if (typeName == null) return null;
 
             ScriptNode node;
             Type nodeType = ScriptTypeRegister.FindType(typeName);
@@ -842,9 +845,9 @@ namespace CytaZa
             ulong nodeID;
             string value;
             if (properties.TryGetValue("id", out value) && ulong.TryParse(value, out nodeID)) node.id = nodeID;
-            if (properties.TryGetValue("pos", out value))
+            if (position != null && position.StartsWith("("))
             {
-                object pos = ScriptUtility.ParseValue(node, stage.Library, "pos", value, typeof(Vector2), false, editorScript, null);
+                object pos = ScriptUtility.ParseValue(node, stage.Library, "pos", position, typeof(Vector2), false, editorScript, null);
                 if (pos is Vector2) node.position = (Vector2)pos;
             }
             if (properties.TryGetValue("breakpoint", out value)) node.hasBreakpoint = value == "1";

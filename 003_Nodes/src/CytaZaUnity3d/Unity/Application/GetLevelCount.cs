@@ -10,7 +10,7 @@ namespace CytaZa
 
 		protected override void OnExecuted()
         {
-            result.Value = SceneManager.sceneCount;
+            result.Value = SceneManager.sceneCountInBuildSettings;
             SetAsDone();
         }
     }

@@ -24,7 +24,10 @@ namespace CytaZa
 		protected override void OnExecuted()
 		{
 			var systemTypeInstance = type.GetValue();
-			result.Value = UnityEngine.Resources.FindObjectsOfTypeAll(systemTypeInstance);
+			var objects = UnityEngine.Resources.FindObjectsOfTypeAll(systemTypeInstance);
+			var typedObjects = System.Array.CreateInstance(systemTypeInstance ?? typeof(UnityEngine.Object), objects.Length);
+			System.Array.Copy(objects, typedObjects, objects.Length);
+			result.Value = typedObjects;
 			SetAsDone();
 		}
 
@@ -157,7 +160,7 @@ namespace CytaZa
 				systemTypeInstance = typeof(UnityEngine.Object);
 			}
 
-			result.ChangeType(systemTypeInstance);
+			result.ChangeType(systemTypeInstance.MakeArrayType());
 			base.OnModified();
 		}
 
@@ -165,7 +168,10 @@ namespace CytaZa
 		{
 			var pathValue = path.GetValue();
 			var systemTypeInstanceValue = systemTypeInstance.GetValue();
-			result.Value = UnityEngine.Resources.LoadAll(pathValue, systemTypeInstanceValue);
+			var objects = UnityEngine.Resources.LoadAll(pathValue, systemTypeInstanceValue);
+			var typedObjects = System.Array.CreateInstance(systemTypeInstanceValue ?? typeof(UnityEngine.Object), objects.Length);
+			System.Array.Copy(objects, typedObjects, objects.Length);
+			result.Value = typedObjects;
 			SetAsDone();
 		}
 

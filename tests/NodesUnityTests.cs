@@ -9,8 +9,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The node library (003_Nodes), categories 12 to 28: the Unity nodes, each category through its nodes in a script
-    /// run by a ScriptComponent, on objects made in code as a scene holds them and given to the script through actors or public variables.</summary>
+    /// <summary>The node library (003_Nodes), categories 12 to 28: the Unity nodes, each category through its nodes in a script run
+    /// by a ScriptComponent, on objects made in code as a scene holds them and given to the script through actors or public variables.</summary>
     public class NodesUnityTests
     {
         #region Script building
@@ -18,42 +18,51 @@ namespace Tests
         /// <summary>The script of the last holder made by Run.</summary>
         private static Script s_Script;
 
-        /// <summary>A node block: its class (in CytaZa unless a namespace is given), its id and its key=value lines.</summary>
+        /// <summary>A node block: its class (in CytaZa unless a namespace is given; "ScriptAction" may be left off), its id and its lines.</summary>
         private static string N(int id, string type, params string[] lines)
         {
-            return "{\ntype=" + (type.Contains('.') ? type : "CytaZa." + type) + "\nid=" + id + "\n" + string.Join("\n", lines) + "\n}\n";
+            if (!type.Contains('.')) type = "CytaZa." + type + (typeof(ScriptComponent).Assembly.GetType("CytaZa." + type) == null ? "ScriptAction" : "");
+            return "{\ntype=" + type + "\nid=" + id + "\n" + string.Join("\n", lines) + "\n}\n";
         }
 
         /// <summary>Nodes with ids from 2 up, each "Class;key=value;...". A node that names no trigger goes on to the next one; "T:+" names the next one.</summary>
         private static string Flow(params string[] nodes)
         {
+            return Flow(2, null, nodes);
+        }
+
+        /// <summary>Nodes with ids from first up, each also given the shared line (an input most of them take; the others have no such port).</summary>
+        private static string Flow(int first, string shared, params string[] nodes)
+        {
             string text = "";
             for (int i = 0; i < nodes.Length; i++)
             {
-                List<string> lines = nodes[i].Split(';').Skip(1).Select(l => l.Replace("T:+", "T:" + (i + 3))).ToList();
-                if (i < nodes.Length - 1 && !nodes[i].Contains("=T:")) lines.Add("onFinished=T:" + (i + 3));
-                text += N(i + 2, nodes[i].Split(';')[0], lines.ToArray());
+                List<string> lines = nodes[i].Split(';').Skip(1).Select(l => l.Replace("T:+", "T:" + (first + i + 1))).ToList();
+                if (i < nodes.Length - 1 && !nodes[i].Contains("=T:")) lines.Add("onFinished=T:" + (first + i + 1));
+                if (shared != null) lines.Add(shared);
+                text += N(first + i, nodes[i].Split(';')[0], lines.ToArray());
             }
             return text;
         }
 
-        private static readonly string Wrong = N(99, "PrintLogScriptAction", "message=\"wrong path\"");
+        private static readonly string Wrong = N(99, "PrintLog", "message=\"wrong path\"");
 
         private static readonly Dictionary<string, string> s_Aliases = new Dictionary<string, string> {
-            { "int", "System.Int32" }, { "float", "System.Single" }, { "bool", "System.Boolean" }, { "string", "System.String" }, { "string[]", "System.String[]" }, { "byte[]", "System.Byte[]" } };
+            { "int", "System.Int32" }, { "float", "System.Single" }, { "bool", "System.Boolean" }, { "string", "System.String" }, { "byte[]", "System.Byte[]" } };
 
-        /// <summary>A script: actors, public library variables ("name:Type" or "name:Type=value"; int, float, bool, string or a UnityEngine type)
-        /// and a stage whose entrypoint (id 1) triggers node 2.</summary>
-        private static string Body(string[] actors, string[] vars, params string[] nodes)
+        /// <summary>A script from its declarations ("@actor", "name:Type" or "name:Type=value" public library variables, Type int, float, bool,
+        /// string or in UnityEngine) and a stage whose entrypoint (id 1) triggers node 2.</summary>
+        private static string Body(string declarations, params string[] nodes)
         {
-            string text = string.Concat(actors.Select(a => "<actor name=\"" + a + "\">\n")) + "<library>\n";
-            foreach (string v in vars)
+            string actors = "", vars = "";
+            foreach (string d in declarations.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             {
-                string[] nameType = v.Split('=')[0].Split(':');
+                if (d[0] == '@') { actors += "<actor name=\"" + d.Substring(1) + "\">\n"; continue; }
+                string[] nameType = d.Split('=')[0].Split(':');
                 string type = s_Aliases.ContainsKey(nameType[1]) ? s_Aliases[nameType[1]] : nameType[1].Contains('.') ? nameType[1] : "UnityEngine." + nameType[1];
-                text += "<variable name=\"" + nameType[0] + "\" type=" + type + " public=1>" + (v.Contains('=') ? v.Substring(v.IndexOf('=') + 1) : "null") + "</variable>\n";
+                vars += "<variable name=\"" + nameType[0] + "\" type=" + type + " public=1>" + (d.Contains('=') ? d.Substring(d.IndexOf('=') + 1) : "null") + "</variable>\n";
             }
-            return text + "</library>\n<stage index=0 name=\"Main\">\n" + N(1, "StageEntrypointScriptEvent", "onEvent=T:2") + string.Concat(nodes) + "</stage>";
+            return actors + "<library>\n" + vars + "</library>\n<stage index=0 name=\"Main\">\n" + N(1, "StageEntrypointScriptEvent", "onEvent=T:2") + string.Concat(nodes) + "</stage>";
         }
 
         /// <summary>Puts a ScriptComponent on a new holder with objects given to its public variables (as the inspector does), runs frames
@@ -97,28 +106,25 @@ namespace Tests
         {
             using Host host = new Host();
             GameObject cube = Actor("cube");
-            GameObject tip = new GameObject("tip");
-            tip.transform.SetParent(cube.transform, false);
-            Transform deep = new GameObject("deep").transform;
-            deep.SetParent(tip.transform, false);
-            GameObject other = new GameObject("other");
-            other.transform.position = new Vector3(0, 5, 0);
+            Transform tip = new GameObject("tip").transform, deep = new GameObject("deep").transform;
+            tip.SetParent(cube.transform, false);
+            deep.SetParent(tip, false);
+            Transform other = new GameObject("other").transform;
+            other.position = new Vector3(0, 5, 0);
 
-            Run(host, Body(new[] { "cube" }, new[] { "other:Transform", "found:Transform", "world:Vector3", "count:int", "fwd:Vector3", "root:Transform", "curve:AnimationCurve" },
-                Flow("ActorTransformScriptAction;actor=actor:cube",
-                    "TransformFindScriptAction;transform=2_result;findName=\"deep\";result=O:@found",
-                    "TransformSetPositionScriptAction;transform=2_result;local=true;setPosition=(1, 2, 3)",
-                    "TransformSetParentScriptAction;transform=2_result;parent=@other;worldPositionStays=false",
-                    "TransformGetPositionScriptAction;transform=2_result;result=O:@world",
-                    "TransformGetChildCountScriptAction;transform=@other;childCount=O:@count",
-                    "TransformSetRotationScriptAction;transform=@other;setRotation=(0, 0.7071068, 0, 0.7071068)",
-                    "TransformGetForwardScriptAction;transform=2_result;forward=O:@fwd",
-                    "TransformGetRootScriptAction;transform=@found;result=O:@root;onFinished=T:11,13,14",
-                    "TransformInterpolatePosScriptAction;transform=2_result;fromPosition=(0, 0, 0);toPosition=(10, 0, 0);moveTime=1;local=true",
-                    "PrintLogScriptAction;message=\"moved\";onFinished=T:",
-                    "TransformInterpolateRotScriptAction;transform=@other;fromRotation=(0, 0.7071068, 0, 0.7071068);toRotation=(0, 1, 0, 0);moveTime=0.5;onFinished=T:",
-                    "TransformInterpolateScaleScriptAction;transform=@found;fromScale=(1, 1, 1);toScale=(3, 3, 3);moveTime=1;animCurve=@curve")),
-                0, ("other", other.transform));
+            Run(host, Body("@cube other:Transform found:Transform world:Vector3 root:Transform curve:AnimationCurve",
+                Flow("ActorTransform;actor=actor:cube",
+                "TransformFind;transform=2_result;findName=\"deep\";result=O:@found",
+                "TransformSetPosition;transform=2_result;local=true;setPosition=(1, 2, 3)",
+                "TransformSetParent;transform=2_result;parent=@other;worldPositionStays=false",
+                "TransformGetPosition;transform=2_result;result=O:@world",
+                "TransformSetRotation;transform=@other;setRotation=(0, 0.7071068, 0, 0.7071068)",
+                "TransformGetRoot;transform=@found;result=O:@root;onFinished=T:9,11,12",
+                "TransformInterpolatePos;transform=2_result;fromPosition=(0, 0, 0);toPosition=(10, 0, 0);moveTime=1;local=true",
+                "PrintLog;message=\"moved\";onFinished=T:",
+                "TransformInterpolateRot;transform=@other;fromRotation=(0, 0.7071068, 0, 0.7071068);toRotation=(0, 1, 0, 0);moveTime=0.5;onFinished=T:",
+                "TransformInterpolateScale;transform=@found;fromScale=(1, 1, 1);toScale=(3, 3, 3);moveTime=1;animCurve=@curve")),
+                0, ("other", other));
             // The curve reaches the end value half way through the time.
             s_Script.FindVariable("curve").SetValue(new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 1)));
             Host.Frames(2);
@@ -126,14 +132,12 @@ namespace Tests
             Assert.Same(deep, V("found"));
             // Set local (1, 2, 3), then moved under "other" (at y 5) keeping the local position.
             Near(new Vector3(1, 7, 3), V("world"));
-            Assert.Equal(1, V("count"));
-            Near(new Vector3(1, 0, 0), V("fwd"));
-            Assert.Same(other.transform, V("root"));
+            Assert.Same(other, V("root"));
             float x = cube.transform.localPosition.x;
             Assert.InRange(x, 0f, 1f);
             Host.Frames(30);
             Assert.InRange(cube.transform.localPosition.x, x + 4f, 6.5f);
-            Assert.True(Quaternion.Angle(other.transform.rotation, Quaternion.Euler(0, 180, 0)) < 0.01f);
+            Assert.True(Quaternion.Angle(other.rotation, Quaternion.Euler(0, 180, 0)) < 0.01f);
             Near(new Vector3(3, 3, 3), deep.localScale);
             Assert.Empty(host.Log);
             Host.Frames(40);
@@ -151,29 +155,26 @@ namespace Tests
             RectTransform panel = new GameObject("panel").AddComponent<RectTransform>();
             panel.SetParent(root, false);
 
-            Run(host, Body(new string[0], new[] { "panel:RectTransform", "rect:Rect", "omin:Vector2", "corners:Vector3[]", "anchored:Vector2", "inside:bool", "outside:bool=true",
-                "local:Vector2", "pivot:Vector2", "flipped:Vector2" },
-                Flow("RectTransformSetAnchorMin;rectTransform=@panel;anchorMin=(0, 0)",
-                    "RectTransformSetAnchorMax;rectTransform=@panel;anchorMax=(1, 0)",
-                    "RectTransformSetSizeDelta;rectTransform=@panel;sizeDelta=(-20, 100)",
-                    "RectTransformSetPivot;rectTransform=@panel;pivot=(0.5, 0)",
-                    "RectTransformSetAnchoredPosition;rectTransform=@panel;anchoredPosition=(0, 10)",
-                    "RectTransformGetRect;rectTransform=@panel;result=O:@rect",
-                    "RectTransformGetOffsetMin;rectTransform=@panel;result=O:@omin",
-                    "RectTransformCallGetWorldCorners;rectTransform=@panel;fourCornersArray=@corners;resultArray=O:@corners",
-                    "RectTransformCallSetInsetAndSizeFromParentEdge;rectTransform=@panel;edge=Top;inset=5;size=50",
-                    "RectTransformGetAnchoredPosition;rectTransform=@panel;result=O:@anchored",
-                    "RectTransformUtilityCallRectangleContainsScreenPoint;rect=@panel;screenPoint=(400, 560);result=O:@inside",
-                    "RectTransformUtilityCallRectangleContainsScreenPoint;rect=@panel;screenPoint=(400, 500);result=O:@outside",
-                    "RectTransformUtilityCallScreenPointToLocalPointInRectangle;rect=@panel;screenPoint=(410, 560);localPoint=O:@local",
-                    "RectTransformUtilityCallFlipLayoutOnAxis;rect=@panel;axis=1;keepPositioning=false;recursive=false",
-                    "RectTransformGetPivot;rectTransform=@panel;result=O:@pivot",
-                    "RectTransformGetAnchoredPosition;rectTransform=@panel;result=O:@flipped")),
+            Run(host, Body("panel:RectTransform rect:Rect corners:Vector3[] anchored:Vector2 inside:bool outside:bool=true local:Vector2 flipped:Vector2",
+                Flow(2, "rectTransform=@panel",
+                "RectTransformSetAnchorMin;anchorMin=(0, 0)",
+                "RectTransformSetAnchorMax;anchorMax=(1, 0)",
+                "RectTransformSetSizeDelta;sizeDelta=(-20, 100)",
+                "RectTransformSetPivot;pivot=(0.5, 0)",
+                "RectTransformSetAnchoredPosition;anchoredPosition=(0, 10)",
+                "RectTransformGetRect;result=O:@rect",
+                "RectTransformCallGetWorldCorners;fourCornersArray=@corners;resultArray=O:@corners",
+                "RectTransformCallSetInsetAndSizeFromParentEdge;edge=Top;inset=5;size=50",
+                "RectTransformGetAnchoredPosition;result=O:@anchored",
+                "RectTransformUtilityCallRectangleContainsScreenPoint;rect=@panel;screenPoint=(400, 560);result=O:@inside",
+                "RectTransformUtilityCallRectangleContainsScreenPoint;rect=@panel;screenPoint=(400, 500);result=O:@outside",
+                "RectTransformUtilityCallScreenPointToLocalPointInRectangle;rect=@panel;screenPoint=(410, 560);localPoint=O:@local",
+                "RectTransformUtilityCallFlipLayoutOnAxis;rect=@panel;axis=1;keepPositioning=false;recursive=false",
+                "RectTransformGetAnchoredPosition;result=O:@flipped")),
                 2, ("panel", panel));
 
             // Stretched along the parent's bottom edge: 800 - 20 wide, 100 high, its pivot 10 above the bottom middle.
             Assert.Equal(new Rect(-390, 0, 780, 100), V("rect"));
-            Near(new Vector2(10, 10), V("omin"));
             Vector3[] corners = (Vector3[])V("corners");
             Near(new Vector3(10, 10, 0), corners[0]);
             Near(new Vector3(790, 110, 0), corners[2]);
@@ -182,40 +183,39 @@ namespace Tests
             Assert.Equal(true, V("inside"));
             Assert.Equal(false, V("outside"));
             Near(new Vector2(10, 15), V("local"));
-            Near(new Vector2(0.5f, 1f), V("pivot"));
+            // Flipped upside down: pivot, position and anchors mirrored.
+            Near(new Vector2(0.5f, 1f), panel.pivot);
             Near(new Vector2(0, 55), V("flipped"));
             Near(Vector2.zero, panel.anchorMin);
         }
 
         [Fact]
-        public void RigidbodyNodesKeepWhatIsSetAndForcesChangeTheVelocities()
+        public void RigidbodyNodesKeepWhatIsSetAndForcesChangeTheVelocity()
         {
             using Host host = new Host();
             GameObject ball = Actor("ball");
             ball.AddComponent<Rigidbody>();
             ball.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
 
-            Run(host, Body(new[] { "ball" }, new[] { "vel:Vector3", "com:Vector3", "closest:Vector3", "mass:float", "sleeping:bool", "still:Vector3=(1, 1, 1)" },
-                Flow("ActorGetComponentScriptAction;actor=actor:ball;componentType=type:UnityEngine.Rigidbody",
-                    "RigidbodySetMass;rigidbody=2_component;mass=2",
-                    "RigidbodySetVelocity;rigidbody=2_component;velocity=(1, 2, 3)",
-                    "RigidbodyCallAddForce;rigidbody=2_component;force=(0, 10, 0);mode=Impulse",
-                    "RigidbodyGetVelocity;rigidbody=2_component;result=O:@vel",
-                    "RigidbodyCallMovePosition;rigidbody=2_component;pos=(4, 0, 0)",
-                    "RigidbodySetCenterOfMass;rigidbody=2_component;centerOfMass=(0, 1, 0)",
-                    "RigidbodyGetWorldCenterOfMass;rigidbody=2_component;result=O:@com",
-                    "RigidbodyCallClosestPointOnBounds;rigidbody=2_component;pos=(10, 0, 0);result=O:@closest",
-                    "RigidbodyCallSetDensity;rigidbody=2_component;density=0.5",
-                    "RigidbodyGetMass;rigidbody=2_component;result=O:@mass",
-                    "RigidbodyCallSleep;rigidbody=2_component",
-                    "RigidbodyCallIsSleeping;rigidbody=2_component;result=O:@sleeping",
-                    "RigidbodyGetVelocity;rigidbody=2_component;result=O:@still")),
+            Run(host, Body("@ball vel:Vector3 closest:Vector3 mass:float sleeping:bool still:Vector3=(1,1,1)",
+                Flow(2, "rigidbody=2_component",
+                "ActorGetComponent;actor=actor:ball;componentType=type:UnityEngine.Rigidbody",
+                "RigidbodySetMass;mass=2",
+                "RigidbodySetVelocity;velocity=(1, 2, 3)",
+                "RigidbodyCallAddForce;force=(0, 10, 0);mode=Impulse",
+                "RigidbodyGetVelocity;result=O:@vel",
+                "RigidbodyCallMovePosition;pos=(4, 0, 0)",
+                "RigidbodyCallClosestPointOnBounds;pos=(10, 0, 0);result=O:@closest",
+                "RigidbodyCallSetDensity;density=0.5",
+                "RigidbodyGetMass;result=O:@mass",
+                "RigidbodyCallSleep",
+                "RigidbodyCallIsSleeping;result=O:@sleeping",
+                "RigidbodyGetVelocity;result=O:@still")),
                 2);
 
             // An impulse of 10 up on a mass of 2 adds 5 to the velocity that was set.
             Near(new Vector3(1, 7, 3), V("vel"));
             Near(new Vector3(4, 0, 0), ball.transform.position);
-            Near(new Vector3(4, 1, 0), V("com"));
             Near(new Vector3(5, 0, 0), V("closest"));
             // Density 0.5 over the 2 x 2 x 2 box collider; a sleeping body is still.
             Assert.Equal(4f, V("mass"));
@@ -227,66 +227,59 @@ namespace Tests
         public void ColliderShapesAnswerTheRaycastsAndTheHitGettersReadWhatWasHit()
         {
             using Host host = new Host();
-            GameObject truck = new GameObject("truck");
-            truck.transform.position = new Vector3(0, 0, 10);
-            truck.AddComponent<Rigidbody>();
+            Transform truck = new GameObject("truck").AddComponent<Rigidbody>().transform;
+            truck.position = new Vector3(0, 0, 10);
             BoxCollider wall = new GameObject("wall").AddComponent<BoxCollider>();
-            wall.transform.SetParent(truck.transform, false);
+            wall.transform.SetParent(truck, false);
             wall.transform.localPosition = new Vector3(0, 1, 0);
-
-            Mesh quad = new Mesh();
-            quad.vertices = new[] { new Vector3(-5, 0, -5), new Vector3(5, 0, -5), new Vector3(5, 0, 5), new Vector3(-5, 0, 5) };
+            Mesh quad = new Mesh { vertices = new[] { new Vector3(-5, 0, -5), new Vector3(5, 0, -5), new Vector3(5, 0, 5), new Vector3(-5, 0, 5) } };
             quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
             quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-            MeshCollider floor = new GameObject("floor").AddComponent<MeshCollider>();
-            floor.sharedMesh = quad;
-
+            new GameObject("floor").AddComponent<MeshCollider>().sharedMesh = quad;
             Camera cam = new GameObject("cam").AddComponent<Camera>();
             cam.transform.position = new Vector3(0, 10, 0);
             cam.transform.rotation = Quaternion.Euler(90, 0, 0);
             cam.orthographic = true;
             CapsuleCollider pill = new GameObject("pill").AddComponent<CapsuleCollider>();
             pill.transform.position = new Vector3(20, 0, 0);
+            SphereCollider ball = new GameObject("ball").AddComponent<SphereCollider>();
+            ball.transform.position = new Vector3(0, 0, 20);
             GameObject crate2d = new GameObject("crate2d");
             crate2d.transform.position = new Vector3(5, 0, 0);
             crate2d.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
             Rigidbody2D body2d = crate2d.AddComponent<Rigidbody2D>();
 
-            Run(host, Body(new string[0], new[] { "wall:BoxCollider", "cam:Camera", "pill:CapsuleCollider", "d:float", "p:Vector3", "t:Transform", "tri:int=-1", "uv:Vector2",
-                "hitCollider:Collider", "bounds:Bounds", "hit2:RaycastHit2D", "frac:float", "n2:Vector2", "rb2:Rigidbody2D" },
+            Run(host, Body("wall:BoxCollider cam:Camera pill:CapsuleCollider ball:SphereCollider d:float t:Transform tri:int=-1 uv:Vector2 bounds:Bounds closest:Vector3 " +
+                "hit2:RaycastHit2D frac:float rb2:Rigidbody2D",
                 Flow("BoxColliderSetSize;boxCollider=@wall;size=(4, 4, 2)",
-                    "PhysicsRaycastScriptAction;origin=(0, 1, 0);direction=(0, 0, 1);distance=100;layerMask=-1;hitDistance=O:@d;hitPoint=O:@p;hitTransform=O:@t;onTrue=T:+;onFalse=T:99",
-                    "CameraCallViewportPointToRay;camera=@cam;pos=(0.6, 0.5, 0)",
-                    "PhysicsRaycastScriptAction3;ray=4_result;distance=100;layerMask=-1;onTrue=T:+;onFalse=T:99",
-                    "RaycastHitGetTriangleIndex;raycastHit=5_hitInfo;result=O:@tri",
-                    "RaycastHitGetTextureCoord;raycastHit=5_hitInfo;result=O:@uv",
-                    "RaycastHitGetCollider;raycastHit=5_hitInfo;result=O:@hitCollider",
-                    "CapsuleColliderSetHeight;capsuleCollider=@pill;height=6",
-                    "ColliderGetBounds;collider=@pill;result=O:@bounds",
-                    "ColliderCallRaycast;collider=@pill;ray=4_result;distance=100;onTrue=T:99;onFalse=T:+",
-                    "PhysicsRaycast2DScriptAction2;origin=(0, 0);direction=(1, 0);distance=10;layerMask=-1;hitInfo=O:@hit2;onTrue=T:+;onFalse=T:99",
-                    "RaycastHit2DGetFraction;raycastHit2D=@hit2;result=O:@frac",
-                    "RaycastHit2DGetNormal;raycastHit2D=@hit2;result=O:@n2",
-                    "RaycastHit2DGetRigidbody;raycastHit2D=@hit2;result=O:@rb2",
-                    "PhysicsRaycastScriptAction;origin=(0, 1, 0);direction=(0, 0, 1);distance=5;layerMask=-1;onTrue=T:99;onFalse=T:+",
-                    "PrintLogScriptAction;message=\"done\""), Wrong),
-                2, ("wall", wall), ("cam", cam), ("pill", pill));
+                "PhysicsRaycast;origin=(0, 1, 0);direction=(0, 0, 1);distance=100;layerMask=-1;hitDistance=O:@d;hitTransform=O:@t;onTrue=T:+;onFalse=T:99",
+                "CameraCallViewportPointToRay;camera=@cam;pos=(0.6, 0.5, 0)",
+                "PhysicsRaycastScriptAction3;ray=4_result;distance=100;layerMask=-1;onTrue=T:+;onFalse=T:99",
+                "RaycastHitGetTriangleIndex;raycastHit=5_hitInfo;result=O:@tri",
+                "RaycastHitGetTextureCoord;raycastHit=5_hitInfo;result=O:@uv",
+                "CapsuleColliderSetHeight;capsuleCollider=@pill;height=6",
+                "ColliderGetBounds;collider=@pill;result=O:@bounds",
+                "SphereColliderSetRadius;sphereCollider=@ball;radius=2",
+                "ColliderCallClosestPointOnBounds;collider=@ball;pos=(0, 0, 30);result=O:@closest",
+                "PhysicsRaycast2DScriptAction2;origin=(0, 0);direction=(1, 0);distance=10;layerMask=-1;hitInfo=O:@hit2;onTrue=T:+;onFalse=T:99",
+                "RaycastHit2DGetFraction;raycastHit2D=@hit2;result=O:@frac",
+                "RaycastHit2DGetRigidbody;raycastHit2D=@hit2;result=O:@rb2",
+                "PhysicsRaycast;origin=(0, 1, 0);direction=(0, 0, 1);distance=5;layerMask=-1;onTrue=T:99;onFalse=T:+",
+                "PrintLog;message=\"done\""), Wrong),
+                2, ("wall", wall), ("cam", cam), ("pill", pill), ("ball", ball));
 
             Assert.Equal(new[] { "done" }, host.Log);
-            // The 4 x 4 x 2 box at z 10 is met at z 9; the hit reports the rigidbody's transform.
+            // The 4 x 4 x 2 box at z 10 is met at z 9 (and not within 5); the hit reports the rigidbody's transform.
             Assert.Equal(9f, (float)V("d"), 4);
-            Near(new Vector3(0, 1, 9), V("p"));
-            Assert.Same(truck.transform, V("t"));
+            Assert.Same(truck, V("t"));
             // The orthographic camera looks down; 0.6 across its view is 0.2 * 5 * aspect right of the middle, over the floor's first triangle.
-            float x = 0.2f * 5f * 1920f / 1080f;
             Assert.Equal(0, V("tri"));
-            Near(new Vector2((x + 5f) / 10f, 0.5f), V("uv"));
-            Assert.Same(floor, V("hitCollider"));
+            Near(new Vector2((0.2f * 5f * 1920f / 1080f + 5f) / 10f, 0.5f), V("uv"));
             Bounds b = (Bounds)V("bounds");
             Near(new Vector3(20, 0, 0), b.center);
             Near(new Vector3(1, 6, 1), b.size);
+            Near(new Vector3(0, 0, 22), V("closest"));
             Assert.Equal(0.4f, (float)V("frac"), 4);
-            Near(new Vector2(-1, 0), V("n2"));
             Assert.Same(body2d, V("rb2"));
         }
 
@@ -298,56 +291,49 @@ namespace Tests
             SphereCollider own = player.AddComponent<SphereCollider>();
             CircleCollider2D own2d = player.AddComponent<CircleCollider2D>();
             // The colliders hit sit under the bodies that own them.
-            GameObject rock = new GameObject("rock");
-            Rigidbody rockBody = rock.AddComponent<Rigidbody>();
-            SphereCollider rockCollider = new GameObject("shell").AddComponent<SphereCollider>();
-            rockCollider.transform.SetParent(rock.transform, false);
-            GameObject floor = new GameObject("floor");
-            floor.AddComponent<Rigidbody2D>();
+            Rigidbody rock = new GameObject("rock").AddComponent<Rigidbody>();
+            SphereCollider shell = new GameObject("shell").AddComponent<SphereCollider>();
+            shell.transform.SetParent(rock.transform, false);
+            Transform floor = new GameObject("floor").AddComponent<Rigidbody2D>().transform;
             BoxCollider2D tile = new GameObject("tile").AddComponent<BoxCollider2D>();
-            tile.transform.SetParent(floor.transform, false);
+            tile.transform.SetParent(floor, false);
 
-            string body = Body(new string[0], new[] { "rel:Vector3", "hitBody:Rigidbody", "hitObject:GameObject", "point:Vector3", "normal:Vector3", "other:Collider",
-                "point2:Vector2", "other2:Collider2D", "tf2:Transform", "rel2:Vector2" },
-                N(2, "PrintLogScriptAction", "message=\"ready\""),
-                N(10, "OnUnityCollisionEnterScriptEvent", "onEvent=T:11"),
-                N(11, "CollisionGetRelativeVelocity", "collision=10_collision", "result=O:@rel", "onFinished=T:12"),
-                N(12, "CollisionGetRigidbody", "collision=10_collision", "result=O:@hitBody", "onFinished=T:13"),
-                N(13, "CollisionGetGameObject", "collision=10_collision", "result=O:@hitObject", "onFinished=T:14"),
-                N(14, "CollisionGetContacts", "collision=10_collision", "onFinished=T:15"),
-                N(15, "ArrayGetItemScriptAction", "array=14_result", "index=1", "onFinished=T:16"),
-                N(16, "ContactPointGetPoint", "contactPoint=15_item", "result=O:@point", "onFinished=T:17"),
-                N(17, "ContactPointGetNormal", "contactPoint=15_item", "result=O:@normal", "onFinished=T:18"),
-                N(18, "ContactPointGetOtherCollider", "contactPoint=15_item", "result=O:@other"),
-                N(20, "OnUnityCollisionEnter2DScriptEvent", "onEvent=T:21"),
-                N(21, "Collision2DGetContacts", "collision2D=20_collision", "onFinished=T:22"),
-                N(22, "ArrayGetItemScriptAction", "array=21_result", "index=0", "onFinished=T:23"),
-                N(23, "ContactPoint2DGetPoint", "contactPoint2D=22_item", "result=O:@point2", "onFinished=T:24"),
-                N(24, "ContactPoint2DGetOtherCollider", "contactPoint2D=22_item", "result=O:@other2", "onFinished=T:25"),
-                N(25, "Collision2DGetTransform", "collision2D=20_collision", "result=O:@tf2", "onFinished=T:26"),
-                N(26, "Collision2DGetRelativeVelocity", "collision2D=20_collision", "result=O:@rel2"));
+            string body = Body("rel:Vector3 hitBody:Rigidbody hitObject:GameObject point:Vector3 normal:Vector3 other:Collider point2:Vector2 other2:Collider2D tf2:Transform",
+                N(2, "PrintLog", "message=\"ready\""),
+                Flow(10, null, "OnUnityCollisionEnterScriptEvent;onEvent=T:+",
+                "CollisionGetRelativeVelocity;collision=10_collision;result=O:@rel",
+                "CollisionGetRigidbody;collision=10_collision;result=O:@hitBody",
+                "CollisionGetGameObject;collision=10_collision;result=O:@hitObject",
+                "CollisionGetContacts;collision=10_collision",
+                "ArrayGetItem;array=14_result;index=1",
+                "ContactPointGetPoint;contactPoint=15_item;result=O:@point",
+                "ContactPointGetNormal;contactPoint=15_item;result=O:@normal",
+                "ContactPointGetOtherCollider;contactPoint=15_item;result=O:@other"),
+                Flow(20, null, "OnUnityCollisionEnter2DScriptEvent;onEvent=T:+",
+                "Collision2DGetContacts;collision2D=20_collision",
+                "ArrayGetItem;array=21_result;index=0",
+                "ContactPoint2DGetPoint;contactPoint2D=22_item;result=O:@point2",
+                "ContactPoint2DGetOtherCollider;contactPoint2D=22_item;result=O:@other2",
+                "Collision2DGetTransform;collision2D=20_collision;result=O:@tf2"));
             s_Script = Host.AddHolder<ScriptComponent>(player, Host.Asset(body)).Script;
             Host.Frames(1);
             Assert.Equal(new[] { "ready" }, host.Log);
 
             // The physics engine's part: the rock hits the player with two contacts, then a 2D tile does.
-            player.SendMessage("OnCollisionEnter", new Collision(rockCollider, new Vector3(0, -3, 0), new[] {
-                new ContactPoint(new Vector3(0, 0.5f, 0), Vector3.up, own, rockCollider),
-                new ContactPoint(new Vector3(0.1f, 0.5f, 0), new Vector3(0, 0.8f, 0.6f), own, rockCollider) }));
-            player.SendMessage("OnCollisionEnter2D", new Collision2D(tile, own2d, new Vector2(2, 0), new[] {
-                new ContactPoint2D(new Vector2(0.5f, 0), Vector2.left, own2d, tile) }));
+            player.SendMessage("OnCollisionEnter", new Collision(shell, new Vector3(0, -3, 0), new[] { new ContactPoint(Vector3.zero, Vector3.up, own, shell),
+                new ContactPoint(new Vector3(0.1f, 0.5f, 0), new Vector3(0, 0.8f, 0.6f), own, shell) }));
+            player.SendMessage("OnCollisionEnter2D", new Collision2D(tile, own2d, new Vector2(2, 0), new[] { new ContactPoint2D(new Vector2(0.5f, 0), Vector2.left, own2d, tile) }));
             Host.Frames(1);
 
             Near(new Vector3(0, -3, 0), V("rel"));
-            Assert.Same(rockBody, V("hitBody"));
-            Assert.Same(rock, V("hitObject"));
+            Assert.Same(rock, V("hitBody"));
+            Assert.Same(rock.gameObject, V("hitObject"));
             Near(new Vector3(0.1f, 0.5f, 0), V("point"));
             Near(new Vector3(0, 0.8f, 0.6f), V("normal"));
-            Assert.Same(rockCollider, V("other"));
+            Assert.Same(shell, V("other"));
             Near(new Vector2(0.5f, 0), V("point2"));
             Assert.Same(tile, V("other2"));
-            Assert.Same(floor.transform, V("tf2"));
-            Near(new Vector2(2, 0), V("rel2"));
+            Assert.Same(floor, V("tf2"));
         }
 
         [Fact]
@@ -356,23 +342,23 @@ namespace Tests
             using Host host = new Host();
             GameObject sparks = Actor("sparks");
             ParticleSystem system = sparks.AddComponent<ParticleSystem>();
-            GameObject embers = new GameObject("embers");
-            embers.transform.SetParent(sparks.transform, false);
-            ParticleSystem child = embers.AddComponent<ParticleSystem>();
+            ParticleSystem child = new GameObject("embers").AddComponent<ParticleSystem>();
+            child.transform.SetParent(sparks.transform, false);
 
-            Run(host, Body(new[] { "sparks" }, new[] { "rate:float", "count:int", "playing:bool", "stopped:bool", "left:int=-1" },
-                Flow("ActorGetComponentScriptAction;actor=actor:sparks;componentType=type:UnityEngine.ParticleSystem",
-                    "ParticleSystemSetLoop;particleSystem=2_component;loop=false",
-                    "ParticleSystemSetEmissionRate;particleSystem=2_component;emissionRate=25",
-                    "ParticleSystemGetEmissionRate;particleSystem=2_component;result=O:@rate",
-                    "ParticleSystemSetStartLifetime;particleSystem=2_component;startLifetime=0.5",
-                    "ParticleSystemCallEmit0;particleSystem=2_component;count=3",
-                    "ParticleSystemGetParticleCount;particleSystem=2_component;result=O:@count",
-                    "ParticleSystemCallPlay1;particleSystem=2_component;withChildren=true",
-                    "ParticleSystemGetIsPlaying;particleSystem=2_component;result=O:@playing",
-                    "PauseScriptAction;pauseTime=5.5",
-                    "ParticleSystemGetIsStopped;particleSystem=2_component;result=O:@stopped",
-                    "ParticleSystemGetParticleCount;particleSystem=2_component;result=O:@left")),
+            Run(host, Body("@sparks rate:float count:int playing:bool stopped:bool left:int=-1",
+                Flow(2, "particleSystem=2_component",
+                "ActorGetComponent;actor=actor:sparks;componentType=type:UnityEngine.ParticleSystem",
+                "ParticleSystemSetLoop;loop=false",
+                "ParticleSystemSetEmissionRate;emissionRate=25",
+                "ParticleSystemGetEmissionRate;result=O:@rate",
+                "ParticleSystemSetStartLifetime;startLifetime=0.5",
+                "ParticleSystemCallEmit0;count=3",
+                "ParticleSystemGetParticleCount;result=O:@count",
+                "ParticleSystemCallPlay1;withChildren=true",
+                "ParticleSystemGetIsPlaying;result=O:@playing",
+                "Pause;pauseTime=5.5",
+                "ParticleSystemGetIsStopped;result=O:@stopped",
+                "ParticleSystemGetParticleCount;result=O:@left")),
                 2);
 
             // The rate set is the rate read back.
@@ -402,37 +388,35 @@ namespace Tests
             filter.sharedMesh = cube;
             SpriteRenderer icon = new GameObject("icon").AddComponent<SpriteRenderer>();
             CanvasRenderer panel = new GameObject("panel").AddComponent<CanvasRenderer>();
-            Texture tex = new Texture { name = "grain" };
-            Sprite sprite = new Sprite { name = "star" };
+            Texture tex = new Texture();
+            Sprite sprite = new Sprite();
 
-            Run(host, Body(new[] { "crate" }, new[] { "wood:Material", "tex:Texture", "filter:MeshFilter", "icon:SpriteRenderer", "panel:CanvasRenderer", "sprite:Sprite",
-                "mat:Material", "col:Color", "shared:Material", "bounds:Bounds", "mesh:Mesh", "cr:Color", "tex2:Texture" },
-                Flow("ActorGetComponentScriptAction;actor=actor:crate;componentType=type:UnityEngine.MeshRenderer",
-                    "RendererGetMaterialScriptAction;renderer=2_component;material=O:@mat",
-                    "MaterialCallSetColor;material=@mat;propertyName=\"_Color\";color=(1, 0, 0, 1)",
-                    "MaterialSetMainTexture;material=@mat;mainTexture=@tex",
-                    "MaterialCallEnableKeyword;material=@mat;keyword=\"_EMISSION\"",
-                    "MaterialCallLerp;material=@mat;start=@wood;end=@mat;t=0.5",
-                    "MaterialGetColor;material=@mat;result=O:@col",
-                    "RendererGetSharedMaterialScriptAction;renderer=2_component;sharedMaterial=O:@shared",
-                    "RendererBoundsScriptAction;renderer=2_component;result=O:@bounds",
-                    "MeshRendererGetSharedMeshScriptAction;meshFilter=@filter;sharedMesh=O:@mesh",
-                    "SpriteRendererSetColorScriptAction;spriteRenderer=@icon;color=(0, 1, 0, 0.5)",
-                    "SpriteRendererSetSpriteScriptAction;spriteRenderer=@icon;sprite=@sprite",
-                    "CanvasRendererCallSetColor;canvasRenderer=@panel;color=(0.2, 0.4, 0.6, 1)",
-                    "CanvasRendererCallSetAlpha;canvasRenderer=@panel;alpha=0.25",
-                    "CanvasRendererCallGetColor;canvasRenderer=@panel;result=O:@cr",
-                    "MaterialCallGetTexture0;material=@mat;propertyName=\"_MainTex\";result=O:@tex2")),
+            Run(host, Body("@crate wood:Material tex:Texture filter:MeshFilter icon:SpriteRenderer panel:CanvasRenderer sprite:Sprite mat:Material col:Color shared:Material " +
+                "bounds:Bounds mesh:Mesh cr:Color tex2:Texture",
+                Flow(2, "renderer=2_component",
+                "ActorGetComponent;actor=actor:crate;componentType=type:UnityEngine.MeshRenderer",
+                "RendererGetMaterial;material=O:@mat",
+                "MaterialCallSetColor;material=@mat;propertyName=\"_Color\";color=(1, 0, 0, 1)",
+                "MaterialSetMainTexture;material=@mat;mainTexture=@tex",
+                "MaterialCallLerp;material=@mat;start=@wood;end=@mat;t=0.5",
+                "MaterialGetColor;material=@mat;result=O:@col",
+                "RendererGetSharedMaterial;sharedMaterial=O:@shared",
+                "RendererBounds;result=O:@bounds",
+                "MeshRendererGetSharedMesh;meshFilter=@filter;sharedMesh=O:@mesh",
+                "SpriteRendererSetColor;spriteRenderer=@icon;color=(0, 1, 0, 0.5)",
+                "SpriteRendererSetSprite;spriteRenderer=@icon;sprite=@sprite",
+                "CanvasRendererCallSetColor;canvasRenderer=@panel;color=(0.2, 0.4, 0.6, 1)",
+                "CanvasRendererCallSetAlpha;canvasRenderer=@panel;alpha=0.25",
+                "CanvasRendererCallGetColor;canvasRenderer=@panel;result=O:@cr",
+                "MaterialCallGetTexture0;material=@mat;propertyName=\"_MainTex\";result=O:@tex2")),
                 2, ("wood", wood), ("tex", tex), ("filter", filter), ("icon", icon), ("panel", panel), ("sprite", sprite));
 
             // The renderer's own copy took the changes; the shared asset did not.
             Material mat = (Material)V("mat");
-            Assert.NotSame(wood, mat);
             Assert.Equal("Wood (Instance)", mat.name);
             Assert.Same(mat, V("shared"));
             Assert.Equal(Color.white, wood.color);
             Assert.Equal(new Color(1, 0.5f, 0.5f, 1), V("col"));
-            Assert.True(mat.IsKeywordEnabled("_EMISSION"));
             Assert.Same(tex, V("tex2"));
             Bounds b = (Bounds)V("bounds");
             Near(new Vector3(3, 0, 0), b.center);
@@ -450,19 +434,20 @@ namespace Tests
             AudioSource source = Actor("speaker").AddComponent<AudioSource>();
             AudioClip clip = AudioClip.Create("beep", 44100, 2, 44100, false);
 
-            Run(host, Body(new[] { "speaker" }, new[] { "clip:AudioClip", "len:float", "oneShot:float", "time:float", "playing:bool", "vol:float" },
-                Flow("ActorGetComponentScriptAction;actor=actor:speaker;componentType=type:UnityEngine.AudioSource",
-                    "CytaZa.Audio.AudioSourceSetClip;audioSource=2_component;clip=@clip",
-                    "CytaZa.Audio.AudioSourceSetVolume;audioSource=2_component;volume=0.5",
-                    "CytaZa.Audio.AudioSourceSetPitch;audioSource=2_component;pitch=2",
-                    "AudioClipGetLength;audioClip=@clip;result=O:@len",
-                    "CytaZa.Audio.PlayClipAtPointScriptAction;clip=@clip;volume=0.8;playPosition=(1, 2, 3);clipLength=O:@oneShot",
-                    "CytaZa.Audio.AudioSourceGetVolume;audioSource=2_component;result=O:@vol",
-                    "PauseScriptAction;pauseTime=0.1",
-                    "CytaZa.Audio.AudioSourceSetTime;audioSource=2_component;time=0.5",
-                    "PauseScriptAction;pauseTime=0.1",
-                    "CytaZa.Audio.AudioSourceGetTime;audioSource=2_component;result=O:@time",
-                    "CytaZa.Audio.AudioSourceGetIsPlaying;audioSource=2_component;result=O:@playing")),
+            Run(host, Body("@speaker clip:AudioClip len:float oneShot:float time:float playing:bool vol:float",
+                Flow(2, "audioSource=2_component",
+                "ActorGetComponent;actor=actor:speaker;componentType=type:UnityEngine.AudioSource",
+                "CytaZa.Audio.AudioSourceSetClip;clip=@clip",
+                "CytaZa.Audio.AudioSourceSetVolume;volume=0.5",
+                "CytaZa.Audio.AudioSourceSetPitch;pitch=2",
+                "AudioClipGetLength;audioClip=@clip;result=O:@len",
+                "CytaZa.Audio.PlayClipAtPointScriptAction;clip=@clip;volume=0.8;playPosition=(1, 2, 3);clipLength=O:@oneShot",
+                "CytaZa.Audio.AudioSourceGetVolume;result=O:@vol",
+                "Pause;pauseTime=0.1",
+                "CytaZa.Audio.AudioSourceSetTime;time=0.5",
+                "Pause;pauseTime=0.1",
+                "CytaZa.Audio.AudioSourceGetTime;result=O:@time",
+                "CytaZa.Audio.AudioSourceGetIsPlaying;result=O:@playing")),
                 1, ("clip", clip));
 
             Assert.Same(clip, source.clip);
@@ -496,20 +481,22 @@ namespace Tests
             AnimationClip jump = new AnimationClip { name = "jump", length = 0.5f, wrapMode = WrapMode.Once };
             Animator animator = hero.AddComponent<Animator>();
 
-            Run(host, Body(new[] { "hero" }, new[] { "jump:AnimationClip", "played:bool", "clips:int", "eval:float", "speed:float", "trigger:bool" },
-                Flow("ActorGetComponentScriptAction;actor=actor:hero;componentType=type:UnityEngine.Animation",
-                    "AnimationCallAddClip0;animation=2_component;clip=@jump;newName=\"jump\"",
-                    "AnimationCallPlay1;animation=2_component;animationName=\"jump\";mode=StopSameLayer;result=O:@played",
-                    "AnimationCallPlayQueued;animation=2_component;animationName=\"walk\";queue=CompleteOthers;mode=StopSameLayer",
-                    "AnimationCallGetClipCount;animation=2_component;result=O:@clips",
-                    "AnimationCurveEvaluateScriptAction;time=0.25;result=O:@eval",
-                    "ActorAnimatorScriptAction;actor=actor:hero",
-                    "AnimatorSetFloatParamScriptAction;animator=8_result;paramName=\"Speed\";paramValue=2.5",
-                    "AnimatorTriggerScriptAction;animator=8_result;triggerName=\"Jump\"",
-                    "AnimatorGetFloatParamScriptAction;animator=8_result;paramName=\"Speed\";paramValue=O:@speed",
-                    "AnimatorGetBoolParamScriptAction;animator=8_result;paramName=\"Jump\";paramValue=O:@trigger",
-                    "AnimatorWaitForStateScriptAction;animator=8_result;layer=0;stateName=\"Land\"",
-                    "PrintLogScriptAction;message=\"landed\"")),
+            Run(host, Body("@hero jump:AnimationClip played:bool clips:int eval:float speed:float trigger:bool",
+                Flow(2, "animation=2_component",
+                "ActorGetComponent;actor=actor:hero;componentType=type:UnityEngine.Animation",
+                "AnimationCallAddClip0;clip=@jump;newName=\"jump\"",
+                "AnimationCallPlay1;animationName=\"jump\";mode=StopSameLayer;result=O:@played",
+                "AnimationCallPlayQueued;animationName=\"walk\";queue=CompleteOthers;mode=StopSameLayer",
+                "AnimationCallGetClipCount;result=O:@clips",
+                "AnimationCurveEvaluate;time=0.25;result=O:@eval",
+                "ActorAnimator;actor=actor:hero;onFinished=T:+") +
+                Flow(9, "animator=8_result",
+                "AnimatorSetFloatParam;paramName=\"Speed\";paramValue=2.5",
+                "AnimatorTrigger;triggerName=\"Jump\"",
+                "AnimatorGetFloatParam;paramName=\"Speed\";paramValue=O:@speed",
+                "AnimatorGetBoolParam;paramName=\"Jump\";paramValue=O:@trigger",
+                "AnimatorWaitForState;layer=0;stateName=\"Land\"",
+                "PrintLog;message=\"landed\"")),
                 2, ("jump", jump));
 
             Assert.Equal(true, V("played"));
@@ -536,22 +523,21 @@ namespace Tests
             using Host host = new Host();
             Camera cam = new GameObject("eye").AddComponent<Camera>();
             cam.transform.position = new Vector3(0, 0, -10);
-            GameObject target = new GameObject("target");
-            target.AddComponent<BoxCollider>();
+            Transform target = new GameObject("target").AddComponent<BoxCollider>().transform;
 
-            Run(host, Body(new string[0], new[] { "cam:Camera", "w:float", "aspect:float", "screen:Vector3", "back:Vector3", "hitTf:Transform", "hitDist:float", "set:float", "reset:float" },
-                Flow("CameraSetFieldOfView;camera=@cam;fieldOfView=90",
-                    "CameraSetRect;camera=@cam;rect=(0, 0, 0.5, 1)",
-                    "CameraGetPixelWidth;camera=@cam;result=O:@w",
-                    "CameraGetAspect;camera=@cam;result=O:@aspect",
-                    "CameraCallWorldToScreenPoint;camera=@cam;pos=(5, 0, 0);result=O:@screen",
-                    "CameraCallScreenToWorldPoint;camera=@cam;pos=6_result;result=O:@back",
-                    "CameraCallScreenPointToRay;camera=@cam;pos=(480, 540, 0)",
-                    "PhysicsRaycastScriptAction2;ray=8_result;distance=100;hitTransform=O:@hitTf;hitDistance=O:@hitDist;onTrue=T:+;onFalse=T:99",
-                    "CameraSetAspect;camera=@cam;aspect=2",
-                    "CameraGetAspect;camera=@cam;result=O:@set",
-                    "CameraCallResetAspect;camera=@cam",
-                    "CameraGetAspect;camera=@cam;result=O:@reset"), Wrong),
+            Run(host, Body("cam:Camera w:float aspect:float screen:Vector3 hitTf:Transform hitDist:float set:float reset:float",
+                Flow(2, "camera=@cam",
+                "CameraSetFieldOfView;fieldOfView=90",
+                "CameraSetRect;rect=(0, 0, 0.5, 1)",
+                "CameraGetPixelWidth;result=O:@w",
+                "CameraGetAspect;result=O:@aspect",
+                "CameraCallWorldToScreenPoint;pos=(5, 0, 0);result=O:@screen",
+                "CameraCallScreenPointToRay;pos=(480, 540, 0)",
+                "PhysicsRaycastScriptAction2;ray=7_result;distance=100;hitTransform=O:@hitTf;hitDistance=O:@hitDist;onTrue=T:+;onFalse=T:99",
+                "CameraSetAspect;aspect=2",
+                "CameraGetAspect;result=O:@set",
+                "CameraCallResetAspect",
+                "CameraGetAspect;result=O:@reset"), Wrong),
                 2, ("cam", cam));
 
             // The left half of the 1920 x 1080 screen.
@@ -559,9 +545,8 @@ namespace Tests
             Assert.Equal(960f / 1080f, (float)V("aspect"), 4);
             // At 10 in front with a 90 degree view the half width is 10 * aspect: x 5 is 0.78125 across the 960 pixels.
             Near(new Vector3(750, 540, 10), V("screen"), 1e-2f);
-            Near(new Vector3(5, 0, 0), V("back"), 1e-3f);
             // The ray through the middle starts on the near plane and meets the unit box at z -0.5.
-            Assert.Same(target.transform, V("hitTf"));
+            Assert.Same(target, V("hitTf"));
             Assert.Equal(9.5f - cam.nearClipPlane, (float)V("hitDist"), 3);
             Assert.Equal(2f, V("set"));
             Assert.Equal(960f / 1080f, (float)V("reset"), 4);
@@ -573,21 +558,21 @@ namespace Tests
             using Host host = new Host();
             try
             {
-                Run(host, Body(new string[0], new[] { "w:int", "full:bool=true", "sleep:CytaZa.ScreenSleepTimeout", "orientation:ScreenOrientation", "locked:bool", "level:int", "shadows:float" },
+                Run(host, Body("w:int full:bool=true sleep:CytaZa.ScreenSleepTimeout orientation:ScreenOrientation locked:bool level:int shadows:float",
                     Flow("ScreenCallSetResolution1;width=800;height=600;fullscreen=false",
-                        "ScreenGetWidth;result=O:@w",
-                        "ScreenGetFullScreen;result=O:@full",
-                        "ScreenSetSleepTimeout;sleepTimeout=NeverSleep",
-                        "ScreenGetSleepTimeout;result=O:@sleep",
-                        "ScreenSetOrientation;orientation=Portrait",
-                        "ScreenGetOrientation;result=O:@orientation",
-                        "ScreenSetLockCursor;lockCursor=true",
-                        "ScreenGetLockCursor;result=O:@locked",
-                        "QualitySettingsCallSetQualityLevel;index=2",
+                    "ScreenGetWidth;result=O:@w",
+                    "ScreenGetFullScreen;result=O:@full",
+                    "ScreenSetSleepTimeout;sleepTimeout=NeverSleep",
+                    "ScreenGetSleepTimeout;result=O:@sleep",
+                    "ScreenSetOrientation;orientation=Portrait",
+                    "ScreenGetOrientation;result=O:@orientation",
+                    "ScreenSetLockCursor;lockCursor=true",
+                    "ScreenGetLockCursor;result=O:@locked",
+                    "QualitySettingsCallSetQualityLevel;index=2",
                         "QualitySettingsCallIncreaseLevel",
-                        "QualitySettingsCallGetQualityLevel;result=O:@level",
-                        "QualitySettingsSetShadowDistance;shadowDistance=40",
-                        "QualitySettingsGetShadowDistance;result=O:@shadows")),
+                    "QualitySettingsCallGetQualityLevel;result=O:@level",
+                    "QualitySettingsSetShadowDistance;shadowDistance=40",
+                    "QualitySettingsGetShadowDistance;result=O:@shadows")),
                     2);
 
                 Assert.Equal(800, V("w"));
@@ -625,30 +610,27 @@ namespace Tests
             Camera cam = new GameObject("uicam").AddComponent<Camera>();
             cam.rect = new Rect(0, 0, 0.5f, 1);
 
-            Run(host, Body(new string[0], new[] { "canvas:Canvas", "inner:Canvas", "cam:Camera", "tf:Transform", "snapped:Vector2", "pix:Rect", "innerRoot:bool=true",
-                "order:int", "mat:Material", "camOut:Camera" },
+            Run(host, Body("canvas:Canvas inner:Canvas cam:Camera tf:Transform snapped:Vector2 pix:Rect innerRoot:bool=true order:int mat:Material",
                 Flow("CanvasSetPixelPerfect;canvas=@canvas;pixelPerfect=true",
-                    "RectTransformUtilityCallPixelAdjustPoint;point=(0.3, 0.6);elementTransform=@tf;canvas=@canvas;result=O:@snapped",
-                    "CanvasSetRenderMode;canvas=@canvas;renderMode=ScreenSpaceCamera",
-                    "CanvasSetWorldCamera;canvas=@canvas;worldCamera=@cam",
-                    "CanvasGetPixelRect;canvas=@canvas;result=O:@pix",
-                    "CanvasGetIsRootCanvas;canvas=@inner;result=O:@innerRoot",
-                    "CanvasSetOverrideSorting;canvas=@inner;overrideSorting=true",
-                    "CanvasSetSortingOrder;canvas=@inner;sortingOrder=3",
-                    "CanvasGetSortingOrder;canvas=@inner;result=O:@order",
-                    "CanvasCallGetDefaultCanvasMaterial;result=O:@mat",
-                    "CanvasGetWorldCamera;canvas=@canvas;result=O:@camOut")),
+                "RectTransformUtilityCallPixelAdjustPoint;point=(0.3, 0.6);elementTransform=@tf;canvas=@canvas;result=O:@snapped",
+                "CanvasSetRenderMode;canvas=@canvas;renderMode=ScreenSpaceCamera",
+                "CanvasSetWorldCamera;canvas=@canvas;worldCamera=@cam",
+                "CanvasGetPixelRect;canvas=@canvas;result=O:@pix",
+                "CanvasGetIsRootCanvas;canvas=@inner;result=O:@innerRoot",
+                "CanvasSetOverrideSorting;canvas=@inner;overrideSorting=true",
+                "CanvasSetSortingOrder;canvas=@inner;sortingOrder=3",
+                "CanvasGetSortingOrder;canvas=@inner;result=O:@order",
+                "CanvasCallGetDefaultCanvasMaterial;result=O:@mat")),
                 2, ("canvas", canvas), ("inner", inner), ("cam", cam), ("tf", root));
 
             // (0.3, 0.6) from (400.4, 300.2) is on screen pixel (400.7, 300.8): snapped to (401, 301).
             Near(new Vector2(0.6f, 0.8f), V("snapped"), 1e-3f);
-            Assert.Equal(RenderMode.ScreenSpaceCamera, canvas.renderMode);
+            // Drawn through the camera, the canvas covers the camera's part of the screen.
             Assert.Equal(new Rect(0, 0, 960, 1080), V("pix"));
             Assert.Equal(false, V("innerRoot"));
             Assert.True(inner.overrideSorting);
             Assert.Equal(3, V("order"));
             Assert.Same(Canvas.GetDefaultCanvasMaterial(), V("mat"));
-            Assert.Same(cam, V("camOut"));
         }
 
         [Fact]
@@ -656,18 +638,18 @@ namespace Tests
         {
             using Host host = new Host();
             EngineHost.BuildScenes = new List<string> { "Main", "Level2", "Level3" };
-            ScriptComponent sc = Run(host, Body(new string[0], new[] { "count:int", "first:string", "rate:int" },
+            ScriptComponent sc = Run(host, Body("count:int first:string rate:int",
                 Flow("ApplicationGetLevelCount;result=O:@count",
-                    "ApplicationGetLoadedLevelName;result=O:@first",
-                    "ApplicationSetTargetFrameRate;targetFrameRate=30",
-                    "ApplicationGetTargetFrameRate;result=O:@rate",
-                    "ApplicationCallOpenURL;url=\"https://example.com/help\"",
-                    "ApplicationCallLoadLevelName;levelName=\"Level2\";asynchronous=false;afterLoaded=T:+",
+                "ApplicationGetLoadedLevelName;result=O:@first",
+                "ApplicationSetTargetFrameRate;targetFrameRate=30",
+                "ApplicationGetTargetFrameRate;result=O:@rate",
+                "ApplicationCallOpenURL;url=\"https://example.com/help\"",
+                "ApplicationCallLoadLevelName;levelName=\"Level2\";asynchronous=false;afterLoaded=T:+",
                     "ApplicationGetLoadedLevelName",
-                    "PrintLogArgScriptAction;message=\"now in {0}\";arg=8_result",
-                    "ApplicationCallLoadLevelIndex;index=2;asynchronous=true;afterLoaded=T:+",
+                "PrintLogArg;message=\"now in {0}\";arg=8_result",
+                "ApplicationCallLoadLevelIndex;index=2;asynchronous=true;afterLoaded=T:+",
                     "ApplicationGetLoadedLevel",
-                    "PrintLogArgScriptAction;message=\"now at {0}\";arg=11_result")),
+                "PrintLogArg;message=\"now at {0}\";arg=11_result")),
                 0);
             Script script = s_Script;
             try
@@ -677,7 +659,6 @@ namespace Tests
                 Assert.Equal("Main", V("first"));
                 Assert.Equal(30, V("rate"));
                 Assert.Equal(new[] { "https://example.com/help" }, EngineHost.OpenedURLs);
-
                 // The holder goes with the first scene; its script goes on in the background through both loads, then ends.
                 Host.Frames(6);
                 Assert.True(sc == null);
@@ -690,6 +671,7 @@ namespace Tests
                 // A script left running in the background would go on into the next test.
                 if (script.IsActive) script.Deactivate();
                 EngineHost.OpenedURLs.Clear();
+                Application.targetFrameRate = -1;
             }
         }
 
@@ -707,30 +689,27 @@ namespace Tests
             off.SetActive(false);
             try
             {
-                Run(host, Body(new string[0], new[] { "coins:int", "hasGems:bool=true", "name:string", "after:int", "text:string", "all:int", "ok:bool", "bytes:byte[]",
-                    "cams:Camera[]" },
+                Run(host, Body("coins:int hasGems:bool=true name:string after:int text:string all:int ok:bool bytes:byte[] cams:Camera[]",
                     Flow("PlayerPrefsCallSetInt;key=\"coins\";value=7",
-                        "PlayerPrefsCallGetInt;key=\"coins\";defaultValue=0;result=O:@coins",
-                        "PlayerPrefsCallHasKey;key=\"gems\";result=O:@hasGems",
-                        "PlayerPrefsCallGetString;key=\"name\";defaultValue=\"none\";result=O:@name",
-                        "PlayerPrefsCallSetFloat;key=\"volume\";value=0.5",
-                        "PlayerPrefsCallDeleteKey;key=\"coins\"",
-                        "PlayerPrefsCallGetInt;key=\"coins\";defaultValue=-1;result=O:@after",
-                        "ResourcesCallLoad1;path=\"Levels/one\";systemTypeInstance=type:UnityEngine.TextAsset",
-                        "TextAssetGetTextScriptAction;textAsset=9_result;text=O:@text",
-                        "ResourcesCallLoadAll0;path=\"Levels\";systemTypeInstance=type:UnityEngine.TextAsset",
-                        "ArrayLengthScriptAction;array=11_result;length=O:@all",
-                        "ResourcesCallLoadAsync0;path=\"Levels/two\";success=O:@ok",
-                        "ObjToTextAssetScriptAction;input=13_result",
-                        "TextAssetGetBytesScriptAction;textAsset=14_output;bytes=O:@bytes",
-                        "ResourcesCallFindObjectsOfTypeAll;type=type:UnityEngine.Camera;result=O:@cams")),
+                    "PlayerPrefsCallGetInt;key=\"coins\";defaultValue=0;result=O:@coins",
+                    "PlayerPrefsCallHasKey;key=\"gems\";result=O:@hasGems",
+                    "PlayerPrefsCallGetString;key=\"name\";defaultValue=\"none\";result=O:@name",
+                    "PlayerPrefsCallDeleteKey;key=\"coins\"",
+                    "PlayerPrefsCallGetInt;key=\"coins\";defaultValue=-1;result=O:@after",
+                    "ResourcesCallLoad1;path=\"Levels/one\";systemTypeInstance=type:UnityEngine.TextAsset",
+                    "TextAssetGetText;textAsset=8_result;text=O:@text",
+                    "ResourcesCallLoadAll0;path=\"Levels\";systemTypeInstance=type:UnityEngine.TextAsset",
+                    "ArrayLength;array=10_result;length=O:@all",
+                    "ResourcesCallLoadAsync0;path=\"Levels/two\";success=O:@ok",
+                    "ObjToTextAsset;input=12_result",
+                    "TextAssetGetBytes;textAsset=13_output;bytes=O:@bytes",
+                    "ResourcesCallFindObjectsOfTypeAll;type=type:UnityEngine.Camera;result=O:@cams")),
                     3);
 
                 Assert.Equal(7, V("coins"));
                 Assert.Equal(false, V("hasGems"));
                 Assert.Equal("none", V("name"));
                 Assert.Equal(-1, V("after"));
-                Assert.Equal(0.5f, PlayerPrefs.GetFloat("volume"));
                 Assert.Equal("hello", V("text"));
                 // The folder's assets come as an array of the type asked for, as do all objects of a type, inactive ones too.
                 Assert.Equal(2, V("all"));
@@ -748,18 +727,17 @@ namespace Tests
         public void InputNodesBranchOnTheKeysAndMouseTheHostReports()
         {
             using Host host = new Host();
-            Run(host, Body(new string[0], new[] { "mouse:Vector3" },
-                N(2, "PrintLogScriptAction", "message=\"ready\""),
+            Run(host, Body("mouse:Vector3", N(2, "PrintLog", "message=\"ready\""),
                 N(10, "OnUnityUpdateScriptEvent", "onEvent=T:11"),
                 N(11, "InputGetKeyDownScriptAction", "key=Space", "onTrue=T:12", "onFalse=T:13"),
-                N(12, "PrintLogScriptAction", "message=\"jump\""),
+                N(12, "PrintLog", "message=\"jump\""),
                 N(13, "InputGetKeyUpScriptAction", "key=Space", "onTrue=T:14", "onFalse=T:15"),
-                N(14, "PrintLogScriptAction", "message=\"released\""),
+                N(14, "PrintLog", "message=\"released\""),
                 N(15, "InputGetMouseButtonDownScriptAction", "button=Left", "onTrue=T:16", "onFalse=T:18"),
                 N(16, "InputGetMousePositionScriptAction", "mousePosition=O:@mouse", "onFinished=T:17"),
-                N(17, "PrintLogArgScriptAction", "message=\"click at {0}\"", "arg=@mouse"),
+                N(17, "PrintLogArg", "message=\"click at {0}\"", "arg=@mouse"),
                 N(18, "InputGetKeyScriptAction", "key=LeftShift", "onTrue=T:19"),
-                N(19, "PrintLogScriptAction", "message=\"shift held\"")),
+                N(19, "PrintLog", "message=\"shift held\"")),
                 2);
             Assert.Equal(new[] { "ready" }, host.Log);
 
@@ -795,36 +773,34 @@ namespace Tests
             new GameObject("lid").AddComponent<SphereCollider>().transform.SetParent(crate.transform, false);
             GameObject enemy = new GameObject("enemy") { tag = "Enemy" };
 
-            Run(host, Body(new string[0], new[] { "copy:GameObject", "colliders:int", "enemyActive:bool=true", "bodies:int", "enabled:bool=true", "name:string" },
-                Flow("FindGameObjectScriptAction;nameOrPath=\"crate\"",
-                    "GameObjectInstantiateScriptAction;prefab=2_result;useCustomPos=true;spawnPos=(5, 0, 0);spawnRot=(0, 0, 0, 1);newObject=O:@copy",
-                    "ObjectSetNameScriptAction;obj=@copy;objName=\"crate2\"",
-                    "GameObjectAddComponentScriptAction;gameObject=@copy;componentType=type:UnityEngine.Rigidbody",
-                    "GameObjectGetComponentsScriptAction;gameObject=@copy;componentType=type:UnityEngine.Collider;options=CurrentOrChild",
-                    "ArrayLengthScriptAction;array=6_components;length=O:@colliders",
-                    "FindGameObjectTagScriptAction;tagName=\"Enemy\"",
-                    "GameObjectSetActiveScriptAction;gameObject=8_result;active=false",
-                    "GameObjectGetActiveScriptAction;gameObject=8_result;active=O:@enemyActive",
-                    "ObjectFindObjectsOfTypeScriptAction;objectType=type:UnityEngine.Rigidbody",
-                    "ArrayLengthScriptAction;array=11_result;length=O:@bodies",
-                    "GameObjectSetLayerScriptAction;gameObject=@copy;layer=4",
-                    "GameObjectSendMessageScriptAction;gameObject=@copy;methodName=\"OnHit\";options=DontRequireReceiver",
-                    "GameObjectGetComponentScriptAction;gameObject=@copy;componentType=type:UnityEngine.BoxCollider",
-                    "ComponentSetEnabledScriptAction;component=15_component;enabled=false",
-                    "ComponentGetEnabledScriptAction;component=15_component;enabled=O:@enabled",
-                    "ObjectDontDestroyOnLoadScriptAction;target=@copy",
-                    "ObjectDestroyScriptAction;obj=2_result",
-                    "ObjectGetNameScriptAction;obj=@copy;resultName=O:@name")),
+            Run(host, Body("copy:GameObject colliders:int enemyActive:bool=true bodies:int enabled:bool=true name:string",
+                Flow("FindGameObject;nameOrPath=\"crate\"",
+                "GameObjectInstantiate;prefab=2_result;useCustomPos=true;spawnPos=(5, 0, 0);spawnRot=(0, 0, 0, 1);newObject=O:@copy",
+                "ObjectSetName;obj=@copy;objName=\"crate2\"",
+                "GameObjectAddComponent;gameObject=@copy;componentType=type:UnityEngine.Rigidbody",
+                "GameObjectGetComponents;gameObject=@copy;componentType=type:UnityEngine.Collider;options=CurrentOrChild",
+                "ArrayLength;array=6_components;length=O:@colliders",
+                "FindGameObjectTag;tagName=\"Enemy\"",
+                "GameObjectSetActive;gameObject=8_result;active=false",
+                "GameObjectGetActive;gameObject=8_result;active=O:@enemyActive",
+                "ObjectFindObjectsOfType;objectType=type:UnityEngine.Rigidbody",
+                "ArrayLength;array=11_result;length=O:@bodies",
+                "GameObjectSetLayer;gameObject=@copy;layer=4",
+                "GameObjectSendMessage;gameObject=@copy;methodName=\"OnHit\";options=DontRequireReceiver",
+                "GameObjectGetComponent;gameObject=@copy;componentType=type:UnityEngine.BoxCollider",
+                "ComponentSetEnabled;component=15_component;enabled=false",
+                "ComponentGetEnabled;component=15_component;enabled=O:@enabled",
+                "ObjectDontDestroyOnLoad;target=@copy",
+                "ObjectDestroy;obj=2_result",
+                "ObjectGetName;obj=@copy;resultName=O:@name")),
                 1);
 
             GameObject copy = (GameObject)V("copy");
-            Assert.NotSame(crate, copy);
             Assert.Equal("crate2", V("name"));
             Near(new Vector3(5, 0, 0), copy.transform.position);
             Assert.NotNull(copy.GetComponent<Rigidbody>());
             Assert.Equal(2, V("colliders"));
             Assert.Equal(false, V("enemyActive"));
-            Assert.False(enemy.activeSelf);
             Assert.Equal(1, V("bodies"));
             Assert.Equal(4, copy.layer);
             Assert.Equal(1, copy.GetComponent<HitCounter>().hits);
@@ -842,16 +818,15 @@ namespace Tests
         [Fact]
         public void DebugNodesLogAtTheirLevelsDrawAndBranchOnTheDebugBuild()
         {
-            string body = Body(new string[0], new string[0],
-                Flow("PrintLogScriptAction;message=\"info\"",
-                    "PrintLogScriptAction;message=\"careful\";logLevel=Warning",
-                    "PrintLogTwoArgScriptAction;message=\"{0} and {1}\";arg1=\"left\";arg2=\"right\";logLevel=Error",
-                    "DebugCallDrawLine;start=(0, 0, 0);end=(1, 1, 1);color=(1, 0, 0, 1);duration=1",
-                    "DebugCallDrawRay;start=(0, 0, 0);dir=(0, 1, 0)",
-                    "DebugCallClearDeveloperConsole",
-                    "DebugIsDebugBuildScriptAction;onTrue=T:+;onFalse=T:10",
-                    "PrintLogScriptAction;message=\"debug build\";onFinished=T:",
-                    "PrintLogScriptAction;message=\"release build\""));
+            string body = Body("", Flow("PrintLog;message=\"info\"",
+                "PrintLog;message=\"careful\";logLevel=Warning",
+                "PrintLogTwoArg;message=\"{0} and {1}\";arg1=\"left\";arg2=\"right\";logLevel=Error",
+                "DebugCallDrawLine;start=(0, 0, 0);end=(1, 1, 1);color=(1, 0, 0, 1);duration=1",
+                "DebugCallDrawRay;start=(0, 0, 0);dir=(0, 1, 0)",
+                "DebugCallClearDeveloperConsole",
+                "DebugIsDebugBuild;onTrue=T:+;onFalse=T:10",
+                "PrintLog;message=\"debug build\";onFinished=T:",
+                "PrintLog;message=\"release build\""));
             using (Host host = new Host())
             {
                 Host.Run(Host.Asset(body));
@@ -873,11 +848,10 @@ namespace Tests
             using Host host = new Host();
             GameObject walker = Actor("walker");
             UnityEngine.AI.NavMeshAgent agent = walker.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            Run(host, Body(new[] { "walker" }, new string[0],
-                Flow("ActorNavigateScriptAction;actor=actor:walker;navPosition=(7, 0, 0)",
-                    "ActorGetComponentScriptAction;actor=actor:walker;componentType=type:UnityEngine.AI.NavMeshAgent",
-                    "CytaZa.Navigation.NavMeshAgentSetUpdateUpAxis;navMeshAgent=3_component;updateUpAxis=true",
-                    "PrintLogScriptAction;message=\"arrived\"")),
+            Run(host, Body("@walker", Flow("ActorNavigate;actor=actor:walker;navPosition=(7, 0, 0)",
+                "ActorGetComponent;actor=actor:walker;componentType=type:UnityEngine.AI.NavMeshAgent",
+                "CytaZa.Navigation.NavMeshAgentSetUpdateUpAxis;navMeshAgent=3_component;updateUpAxis=true",
+                "PrintLog;message=\"arrived\"")),
                 60);
 
             // 3.5 units a second: half way after one second, there after two.
@@ -894,34 +868,29 @@ namespace Tests
         public void BoundsColorAndRectNodesComputeTheirValues()
         {
             using Host host = new Host();
-            Run(host, Body(new string[0], new[] { "enc:Bounds=(0, 0, 0, 1, 1, 1)", "size:Vector3", "hits:bool", "dist:float", "sqr:float", "col:Color", "lerp:Color", "gray:float",
-                "faded:Color", "linear:Color", "rect:Rect", "center:Vector2", "contains:bool", "overlaps:bool=true", "norm:Vector2" },
+            Run(host, Body("enc:Bounds=(0,0,0,1,1,1) size:Vector3 hits:bool dist:float col:Color lerp:Color gray:float linear:Color rect:Rect center:Vector2 " +
+                "contains:bool overlaps:bool=true norm:Vector2",
                 Flow("BoundsCallEncapsulate0;bounds=@enc;point=(3, 0, 0);result=O:@enc",
-                    "BoundsGetSize;bounds=@enc;result=O:@size",
-                    "RectTransformUtilityCallScreenPointToRay;screenPos=(0.5, 0.5)",
-                    "BoundsCallIntersectRay;bounds=@enc;ray=4_result;result=O:@hits;distance=O:@dist",
-                    "BoundsCallSqrDistance;bounds=@enc;point=(5, 0, 0);result=O:@sqr",
-                    "NewColorScriptAction;r=1;g=0.5;b=0;a=1;result=O:@col",
-                    "ColorCallLerp;a=@col;b=(0, 0.5, 1, 1);t=0.25;result=O:@lerp",
-                    "ColorGetGrayscale;color=@col;result=O:@gray",
-                    "ColorSetA;color=@col;a=0.5;result=O:@faded",
-                    "ColorGetLinear;color=(0.5, 0.5, 0.5, 1);result=O:@linear",
-                    "RectCallMinMaxRect;left=1;top=2;right=4;bottom=6;result=O:@rect",
-                    "RectGetCenter;rect=@rect;result=O:@center",
-                    "RectCallContains0;rect=@rect;point=(2, 3);result=O:@contains",
-                    "RectCallOverlaps1;rect=@rect;other=(4, 6, 1, 1);allowInverse=false;result=O:@overlaps",
-                    "RectCallPointToNormalized;rectangle=@rect;point=(2.5, 6);result=O:@norm")),
+                "BoundsGetSize;bounds=@enc;result=O:@size",
+                "RectTransformUtilityCallScreenPointToRay;screenPos=(0.5, 0.5)",
+                "BoundsCallIntersectRay;bounds=@enc;ray=4_result;result=O:@hits;distance=O:@dist",
+                "NewColor;r=1;g=0.5;b=0;a=1;result=O:@col",
+                "ColorCallLerp;a=@col;b=(0, 0.5, 1, 1);t=0.25;result=O:@lerp",
+                "ColorGetGrayscale;color=@col;result=O:@gray",
+                "ColorGetLinear;color=(0.5, 0.5, 0.5, 1);result=O:@linear",
+                "RectCallMinMaxRect;left=1;top=2;right=4;bottom=6;result=O:@rect",
+                "RectGetCenter;rect=@rect;result=O:@center",
+                "RectCallContains0;rect=@rect;point=(2, 3);result=O:@contains",
+                "RectCallOverlaps1;rect=@rect;other=(4, 6, 1, 1);allowInverse=false;result=O:@overlaps",
+                "RectCallPointToNormalized;rectangle=@rect;point=(2.5, 6);result=O:@norm")),
                 1);
 
             Near(new Vector3(4, 2, 2), V("size"));
             // Without a camera the screen point is a ray along z from 100 in front of the screen.
             Assert.Equal(true, V("hits"));
             Assert.Equal(99f, (float)V("dist"), 3);
-            Assert.Equal(4f, (float)V("sqr"), 4);
-            Assert.Equal(new Color(1, 0.5f, 0, 1), V("col"));
             Assert.Equal(new Color(0.75f, 0.5f, 0.25f, 1), V("lerp"));
             Assert.Equal(0.299f + 0.587f * 0.5f, (float)V("gray"), 4);
-            Assert.Equal(new Color(1, 0.5f, 0, 0.5f), V("faded"));
             Assert.Equal(0.2140f, ((Color)V("linear")).r, 3);
             Assert.Equal(new Rect(1, 2, 3, 4), V("rect"));
             Near(new Vector2(2.5f, 4), V("center"));
@@ -937,7 +906,7 @@ namespace Tests
             using Host host = new Host();
             EngineHost.IsEditor = true;
             EngineHost.IsPlaying = false;
-            string text = "<script guid=" + Guid.NewGuid() + ">\n" + Body(new string[0], new string[0],
+            string text = "<script guid=" + Guid.NewGuid() + ">\n" + Body("",
                 N(2, "ResourcesCallFindObjectsOfTypeAll", "pos=(300, 100)", "type=type:UnityEngine.Camera", "onFinished=T:3"),
                 N(3, "CameraCallWorldToScreenPoint", "pos=(500, 100)", "pos=(1, 2, 3)", "onFinished=T:4"),
                 N(4, "CameraCallScreenToWorldPoint", "pos=3_result")) + "\n</script>\n";

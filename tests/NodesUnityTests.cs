@@ -31,7 +31,7 @@ namespace Tests
             return Flow(2, null, nodes);
         }
 
-        /// <summary>Nodes with ids from first up, each also given the shared line (an input most of them take; the others have no such port).</summary>
+        /// <summary>Nodes with ids from first up, each also given the shared line first (an input most of them take; a node's own line overrides it).</summary>
         private static string Flow(int first, string shared, params string[] nodes)
         {
             string text = "";
@@ -39,7 +39,7 @@ namespace Tests
             {
                 List<string> lines = nodes[i].Split(';').Skip(1).Select(l => l.Replace("T:+", "T:" + (first + i + 1))).ToList();
                 if (i < nodes.Length - 1 && !nodes[i].Contains("=T:")) lines.Add("onFinished=T:" + (first + i + 1));
-                if (shared != null) lines.Add(shared);
+                if (shared != null) lines.Insert(0, shared);
                 text += N(first + i, nodes[i].Split(';')[0], lines.ToArray());
             }
             return text;
@@ -344,10 +344,15 @@ namespace Tests
             ParticleSystem system = sparks.AddComponent<ParticleSystem>();
             ParticleSystem child = new GameObject("embers").AddComponent<ParticleSystem>();
             child.transform.SetParent(sparks.transform, false);
+            ParticleSystem.MainModule childMain = child.main;
+            childMain.playOnAwake = false;
+            ParticleSystem smoke = new GameObject("smoke").AddComponent<ParticleSystem>();
 
-            Run(host, Body("@sparks rate:float count:int playing:bool stopped:bool left:int=-1",
+            Run(host, Body("@sparks smoke:ParticleSystem smoking:bool child:ParticleSystem waiting:bool=true rate:float count:int playing:bool stopped:bool left:int=-1",
                 Flow(2, "particleSystem=2_component",
                 "ActorGetComponent;actor=actor:sparks;componentType=type:UnityEngine.ParticleSystem",
+                "ParticleSystemGetIsPlaying;particleSystem=@smoke;result=O:@smoking",
+                "ParticleSystemGetIsPlaying;particleSystem=@child;result=O:@waiting",
                 "ParticleSystemSetLoop;loop=false",
                 "ParticleSystemSetEmissionRate;emissionRate=25",
                 "ParticleSystemGetEmissionRate;result=O:@rate",
@@ -359,8 +364,11 @@ namespace Tests
                 "Pause;pauseTime=5.5",
                 "ParticleSystemGetIsStopped;result=O:@stopped",
                 "ParticleSystemGetParticleCount;result=O:@left")),
-                2);
+                2, ("smoke", smoke), ("child", child));
 
+            // A system set to play on awake is playing; one that is not waits until played (with its parent here).
+            Assert.Equal(true, V("smoking"));
+            Assert.Equal(false, V("waiting"));
             // The rate set is the rate read back.
             Assert.Equal(25f, V("rate"));
             Assert.Equal(3, V("count"));

@@ -1,6 +1,7 @@
 // Part of the Unity stand-in: ParticleSystem. Nothing is simulated or drawn: the system keeps its main and emission
 // settings and its play state; its time runs with the frames while it plays (scaled time, times simulationSpeed) and a
 // system that does not loop stops at its duration. Emitted particles count until their start lifetime has passed.
+// A system set to play on awake starts playing when it is first used on an active GameObject.
 using System;
 using System.Collections.Generic;
 
@@ -108,6 +109,7 @@ namespace UnityEngine
 		private bool m_Paused;
 		private float m_Time;
 		private float m_StartedAt;
+		private bool m_Woken;
 		private List<float> m_ParticleDeaths = new List<float>();
 
 		public MainModule main => new MainModule(this);
@@ -134,6 +136,11 @@ namespace UnityEngine
 		private void Advance()
 		{
 			float now = Time.time;
+			if (!m_Woken && gameObject.activeInHierarchy)
+			{
+				m_Woken = true;
+				if (m_PlayOnAwake) { m_Playing = true; m_StartedAt = now; }
+			}
 			if (m_Playing && !m_Paused)
 			{
 				m_Time += (now - m_StartedAt) * m_SimulationSpeed;

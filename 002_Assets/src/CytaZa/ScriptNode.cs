@@ -821,7 +821,7 @@ namespace CytaZa
                 if (split <= 0) continue;
                 string key = line.Substring(0, split);
                 // The node's class comes first; a port of the node named "type" (Resources nodes) is written after it.
-                if (key == "type" && typeName == null) { typeName = line.Substring(split + 1); continue; }
+                if (key == "type" && typeName == null) { typeName = ScriptUtility.UnescapeLine(line.Substring(split + 1)); continue; }
                 properties[key] = ScriptUtility.UnescapeLine(line.Substring(split + 1));
                 keys.Add(key);
                 // The node's place comes first; a port of the node named "pos" (Camera, Rigidbody nodes...) is written after it.

@@ -1,6 +1,7 @@
 // Part of the Unity stand-in: stands in for UnityEngine.AudioSource. No sound is made: Play sets isPlaying, time runs
 // with the frames' time from then on (from the time set before Play, else from 0), Pause holds it until UnPause, and the
-// source stops at the clip's end unless it loops. Setting time moves the play position; pitch and the other settings are kept.
+// source stops at the clip's end unless it loops. Setting time moves the play position; time runs pitch times as fast;
+// the other settings are kept.
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -14,7 +15,18 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
+		private float m_Pitch = 1f;
+		public float pitch
+		{
+			get { return m_Pitch; }
+			set
+			{
+				float position = time;
+				bool playing = isPlaying;
+				m_Pitch = value;
+				if (playing) m_StartTime = StartFor(position);
+			}
+		}
 		public bool mute { get; set; }
 		public float panStereo { get; set; }
 		public float spatialBlend { get; set; }
@@ -24,7 +36,10 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
-		private double Elapsed => Time.timeAsDouble - m_StartTime;
+		private double Elapsed => (Time.timeAsDouble - m_StartTime) * m_Pitch;
+
+		/// <summary>The start time from which the play position is the given one at the current pitch.</summary>
+		private double StartFor(double position) => Time.timeAsDouble - (m_Pitch != 0f ? position / m_Pitch : 0.0);
 
 		public bool isPlaying => m_Playing && !m_Paused && clip != null && (loop || Elapsed < clip.length);
 
@@ -38,14 +53,14 @@ namespace UnityEngine
 			}
 			set
 			{
-				if (isPlaying) m_StartTime = Time.timeAsDouble - value;
+				if (isPlaying) m_StartTime = StartFor(value);
 				else m_Position = value;
 			}
 		}
 
 		public void Play()
 		{
-			m_StartTime = Time.timeAsDouble - (m_Paused ? 0f : m_Position);
+			m_StartTime = StartFor(m_Paused ? 0f : m_Position);
 			m_Playing = true;
 			m_Paused = false;
 			m_Position = 0f;
@@ -73,7 +88,7 @@ namespace UnityEngine
 		public void UnPause()
 		{
 			if (!m_Paused) return;
-			m_StartTime = Time.timeAsDouble - m_Position;
+			m_StartTime = StartFor(m_Position);
 			m_Paused = false;
 			m_Position = 0f;
 		}

@@ -99,20 +99,10 @@ namespace Tests
                 + Log(id + 1, message, id + "_" + output);
         }
 
-        /// <summary>Adds a component with its saved fields set before its Awake, as a scene would.</summary>
-        private static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
-        {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            T component = go.AddComponent<T>();
-            foreach (var (field, value) in fields) Host.Set(component, field, value);
-            go.SetActive(active);
-            return component;
-        }
 
         private static ScriptActorLink Link(string actorName)
         {
-            return Add<ScriptActorLink>(new GameObject(actorName), ("actorName", actorName));
+            return Host.Add<ScriptActorLink>(new GameObject(actorName), ("actorName", actorName));
         }
 
         [Fact]
@@ -154,9 +144,9 @@ namespace Tests
                 ScriptActorLink lamp = Link("Lamp");
                 Host.Frames(1);
                 Assert.Same(lamp.gameObject, a.Script.FindActor("Lamp").GameObject);
-                ScriptAnimationEventReceiver receiver = Add<ScriptAnimationEventReceiver>(a.gameObject, ("scriptComponent", a));
+                ScriptAnimationEventReceiver receiver = Host.Add<ScriptAnimationEventReceiver>(a.gameObject, ("scriptComponent", a));
                 receiver.SendMessage("SendAnimEvent", new AnimationEvent { stringParameter = "Step", intParameter = 4 });
-                ScriptAnimationEventReceiver doorReceiver = Add<ScriptAnimationEventReceiver>(door.gameObject, ("actorLink", door));
+                ScriptAnimationEventReceiver doorReceiver = Host.Add<ScriptAnimationEventReceiver>(door.gameObject, ("actorLink", door));
                 doorReceiver.SendMessage("SendAnimEvent", new AnimationEvent { stringParameter = "Open", intParameter = 5 });
                 Assert.Equal(new[] { "lamp created", "step 4", "open 5", "any Open" }, host.Log);
 
@@ -186,7 +176,7 @@ namespace Tests
                 Assert.Equal(new[] { "a got 5", "b got 5" }, host.Log);
 
                 host.Log.Clear();
-                ScriptChannelBroadcast broadcast = Add<ScriptChannelBroadcast>(new GameObject("button"), ("channelName", "Radio"), ("messageName", "Hello"));
+                ScriptChannelBroadcast broadcast = Host.Add<ScriptChannelBroadcast>(new GameObject("button"), ("channelName", "Radio"), ("messageName", "Hello"));
                 broadcast.BroadcastToChannel(7);
                 Host.Frames(1);
                 broadcast.BroadcastToChannel("text");
@@ -265,7 +255,7 @@ namespace Tests
             {
                 // A scene's reference database loads the shared library that the script names as its dependency [0].
                 TextAsset libAsset = new TextAsset(SharedLibrary) { name = "shared" };
-                Add<ReferenceDB>(new GameObject("refs"), ("referencedLibraries", new[] { new ReferenceDB.RefLibrary(LibraryGuid, libAsset) }));
+                Host.Add<ReferenceDB>(new GameObject("refs"), ("referencedLibraries", new[] { new ReferenceDB.RefLibrary(LibraryGuid, libAsset) }));
                 ScriptComponent holder = Host.Run(Host.Asset("<library>\n<dependency guid=" + LibraryGuid + ">\n" + Greet
                     + Function("Slow", Node("FunctionEntryScriptEvent", 1, "automaticExit=true", "onEvent=T:2"), Node("FuncIntParamScriptNode", 3, "name=\"n\""),
                         Node("PauseScriptAction", 2, "pauseTime=0.25", "onFinished=T:4"), Node("FuncIntReturnScriptAction", 4, "name=\"back\"", "input=3_output"))
@@ -523,7 +513,7 @@ namespace Tests
         private static void BuildScene(string doorName)
         {
             GameObject door = new GameObject(doorName);
-            Add<ReferenceDB>(new GameObject("refs"), ("referencedSceneObjects", new[] { new ReferenceDB.RefObject(DoorRef, -1, door) }));
+            Host.Add<ReferenceDB>(new GameObject("refs"), ("referencedSceneObjects", new[] { new ReferenceDB.RefObject(DoorRef, -1, door) }));
         }
 
         [Fact]

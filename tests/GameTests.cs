@@ -41,16 +41,6 @@ namespace Tests
                 ("serializedProps", objects.Select((o, i) => new ScriptComponent.SerializedProperty(o.name, "obj:" + i)).ToArray()));
         }
 
-        /// <summary>Adds a component with its saved fields set before its Awake, as a scene would.</summary>
-        private static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
-        {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            T component = go.AddComponent<T>();
-            foreach (var (field, value) in fields) Host.Set(component, field, value);
-            go.SetActive(active);
-            return component;
-        }
 
         private static T Get<T>(object target, string field)
         {
@@ -80,7 +70,7 @@ namespace Tests
             using (Host host = new Host())
             {
                 Camera cam = MainCamera();
-                Add<EffectsConsole>(cam.gameObject);
+                Host.Add<EffectsConsole>(cam.gameObject);
                 Script(Node("EffectsFadeNode", 2, "blocking=true", "fadeIn=true", "fadeLength=0.5", "fadeToColor=true", "color=(1, 0, 0, 1)", "onFinished=T:3,4")
                     + Log(3, "faded") + Node("EffectsFadeNode", 4, "fadeIn=false", "capture=true", "fadeLength=0.5", "onFinished=T:5") + Log(5, "back"));
                 Host.Frames(1);
@@ -111,8 +101,8 @@ namespace Tests
             using (Host host = new Host())
             {
                 Camera cam = MainCamera();
-                Add<EffectsConsole>(cam.gameObject, ("isAmplify", true));
-                EffectsPost post = Add<EffectsPost>(cam.gameObject, ("feed", 0.7f));
+                Host.Add<EffectsConsole>(cam.gameObject, ("isAmplify", true));
+                EffectsPost post = Host.Add<EffectsPost>(cam.gameObject, ("feed", 0.7f));
                 Texture2D warm = new Texture2D(1024, 32), cold = new Texture2D(1024, 32);
                 Script(Node("EffectsGradingNode", 2, "weightInput=1.5", "LUT0=@warm", "LUT1=@cold"), ("warm", warm), ("cold", cold));
                 Host.Frames(2);
@@ -144,7 +134,7 @@ namespace Tests
             using (Host host = new Host())
             {
                 Camera cam = MainCamera();
-                EffectsConsole console = Add<EffectsConsole>(cam.gameObject);
+                EffectsConsole console = Host.Add<EffectsConsole>(cam.gameObject);
                 Host.Frames(1);
                 Assert.Null(cam.GetComponent<EffectsConsoleGUI>());
                 Assert.False(cam.GetComponent<EffectsGrading>().enabled);
@@ -182,7 +172,7 @@ namespace Tests
                 SystemInfo.graphicsMemorySize = 256;
                 try
                 {
-                    Add<EffectsConsole>(cam.gameObject, ("isBloom", true), ("isAmplify", true));
+                    Host.Add<EffectsConsole>(cam.gameObject, ("isBloom", true), ("isAmplify", true));
                     Host.Frames(2);
                 }
                 finally { SystemInfo.graphicsMemorySize = 2048; }
@@ -198,7 +188,7 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                CalmDebug debug = Add<CalmDebug>(new GameObject("debug"), ("fpsTarget", 30));
+                CalmDebug debug = Host.Add<CalmDebug>(new GameObject("debug"), ("fpsTarget", 30));
                 Host.Frames(120);
                 Assert.Equal(30, Application.targetFrameRate);
                 Assert.Equal(60, Get<int>(debug, "fps"));
@@ -226,7 +216,7 @@ namespace Tests
 
                 // Without both lookup textures the grading node only reports; the grading keeps what it had.
                 host.Log.Clear();
-                Add<EffectsConsole>(cam.gameObject, ("isAmplify", true));
+                Host.Add<EffectsConsole>(cam.gameObject, ("isAmplify", true));
                 Script(Node("EffectsGradingNode", 2, "LUT0=@lut", "onFinished=T:3") + Node("EffectsGradingNode", 3, "LUT0=@lut", "LUT1=@other", "weightInput=0.5", "onFinished=T:4")
                     + Node("EffectsGradingNode", 4, "LUT1=@other", "weightInput=1", "onFinished=T:5") + Log(5, "went on"), ("lut", lut), ("other", other));
                 Host.Frames(1);
@@ -274,7 +264,7 @@ namespace Tests
             {
                 Camera cam = MainCamera();
                 cam.transform.position = new Vector3(0f, 0f, -5f);
-                FaceCamera sign = Add<FaceCamera>(new GameObject("sign"));
+                FaceCamera sign = Host.Add<FaceCamera>(new GameObject("sign"));
                 sign.transform.position = new Vector3(5f, 0f, -5f);
                 Host.Frames(1);
                 Assert.True(Vector3.Distance(Vector3.left, sign.transform.forward) < 1e-4f);
@@ -300,7 +290,7 @@ namespace Tests
             {
                 GameObject belt = new GameObject("Belt");
                 Material material = Renderer(belt, "Belt").material;
-                Add<EffectsUvAnim>(belt);
+                Host.Add<EffectsUvAnim>(belt);
                 Script(Node("EffectsThreadNode", 2, "objectName=\"Belt\"", "vAccTime=0.5", "vAccSpeed=0.6", "onFinished=T:3") + Log(3, "at speed"));
                 List<float> v = new List<float>();
                 for (int i = 0; i < 40; i++) { Host.Frames(1); v.Add(material.GetFloat("_AnimateV")); }
@@ -318,7 +308,7 @@ namespace Tests
             using (Host host = new Host())
             {
                 Camera cam = MainCamera();
-                Add<EffectsParallax>(new GameObject("sky"), ("poolSize", 2), ("material", new[] { new Material(Shader.Find("Far")), new Material(Shader.Find("Near")) }),
+                Host.Add<EffectsParallax>(new GameObject("sky"), ("poolSize", 2), ("material", new[] { new Material(Shader.Find("Far")), new Material(Shader.Find("Near")) }),
                     ("offset", new[] { new Vector3(0f, 1f, 10f), new Vector3(0f, 0f, 5f) }), ("speed", new[] { new Vector2(10f, 0f), new Vector2(0f, -20f) }),
                     ("scale", new[] { new Vector2(20f, 10f), new Vector2(8f, 4f) }));
                 Host.Frames(61);
@@ -347,7 +337,7 @@ namespace Tests
                 bush.AddComponent<MeshFilter>().sharedMesh = leaves;
                 Texture2D map = new Texture2D(2, 1);
                 map.SetPixels(new[] { Color.black, Color.white });
-                Add<EffectsFoliage>(bush, ("vertexMap", map));
+                Host.Add<EffectsFoliage>(bush, ("vertexMap", map));
                 Script(Node("EffectsFoliageNode", 2, "foliageObjectSource=@bush", "isWaiting=true", "onFinished=T:3") + Log(3, "settled"), ("bush", bush));
                 List<float> y = new List<float>();
                 for (int i = 0; i < 600 && host.Log.Count == 0; i++) { Host.Frames(1); y.Add(Shader.GetGlobalFloat("_FoliageY")); }
@@ -365,7 +355,7 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                BadaController bada = Add<BadaController>(new GameObject("Bada"));
+                BadaController bada = Host.Add<BadaController>(new GameObject("Bada"));
                 Host.Frames(1);
                 Assert.Equal(Color.white, Shader.GetGlobalColor("_SickColor"));
                 bada.blushColor = Color.red;
@@ -385,9 +375,9 @@ namespace Tests
                 GameObject bada = new GameObject("Bada");
                 bada.transform.position = new Vector3(1f, 2f, 3f);
                 Material shadowMaterial = new Material(Shader.Find("Projector/Shadow"));
-                Add<EffectShadow>(bada, ("materialReference", shadowMaterial), ("shadowSize", -0.8f), ("positionOffsetY", 1f), ("axisOffsetY", 45f));
+                Host.Add<EffectShadow>(bada, ("materialReference", shadowMaterial), ("shadowSize", -0.8f), ("positionOffsetY", 1f), ("axisOffsetY", 45f));
                 Texture2D atlas = new Texture2D(4, 4);
-                EffectsSimpleShadow simple = Add<EffectsSimpleShadow>(bada, ("atlas", atlas), ("slot", 6));
+                EffectsSimpleShadow simple = Host.Add<EffectsSimpleShadow>(bada, ("atlas", atlas), ("slot", 6));
                 Host.Frames(2);
                 Transform offset = bada.transform.Find("__shadowOffset"), turn = offset.Find("__shadowRotation");
                 Assert.Equal(new Vector3(1f, 3f, 3f), offset.position);
@@ -417,7 +407,7 @@ namespace Tests
             {
                 Material foam = new Material(Shader.Find("Foam"));
                 Vector3[] points = { new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 10f), new Vector3(10f, 0f, 10f), new Vector3(10f, 0f, 0f) };
-                EffectsShore shore = Add<EffectsShore>(new GameObject("island"), ("materialReference", foam), ("foamWidth", 2f), ("point", points));
+                EffectsShore shore = Host.Add<EffectsShore>(new GameObject("island"), ("materialReference", foam), ("foamWidth", 2f), ("point", points));
                 Host.Frames(1);
 
                 Transform band = shore.transform.Find("__shore");
@@ -463,14 +453,14 @@ namespace Tests
                 GameObject shirt = new GameObject("Shirt"), shirtMesh = new GameObject("ShirtMesh");
                 shirtMesh.transform.parent = shirt.transform;
                 Color covered = new Color(1f, 1f, 1f, 0f);
-                Add<EffectsCloth>(shirt, ("indicesSubtractMap", Map(covered, covered, covered, Color.white)), ("atlasX", 2), ("atlasY", 1));
+                Host.Add<EffectsCloth>(shirt, ("indicesSubtractMap", Map(covered, covered, covered, Color.white)), ("atlasX", 2), ("atlasY", 1));
                 SkinnedMeshRenderer shirtSkin = shirtMesh.AddComponent<SkinnedMeshRenderer>();
                 shirtSkin.bones = new[] { spine, hip };
                 shirtSkin.sharedMesh = new Mesh { vertices = new Vector3[3], triangles = new[] { 0, 1, 2 }, uv = new[] { Vector2.zero, Vector2.right, Vector2.up },
                     boneWeights = new[] { Bone(0), Bone(1), Bone(0) } };
 
                 Material shells = new Material(Shader.Find("Fur")), atlas = new Material(Shader.Find("Clothes"));
-                EffectsFur fur = Add<EffectsFur>(body, ("shellsAmount", (byte)2), ("shellsMaterial", shells), ("clothingAtlasMaterial", atlas),
+                EffectsFur fur = Host.Add<EffectsFur>(body, ("shellsAmount", (byte)2), ("shellsMaterial", shells), ("clothingAtlasMaterial", atlas),
                     ("vertexMap", Map(new Color(0.2f, 0.3f, 0f, 1f), Color.white, Color.white, Color.white)), ("clothingReference", new[] { shirt }));
                 Host.Frames(1);
 
@@ -507,13 +497,13 @@ namespace Tests
             {
                 GameObject sparks = new GameObject("sparks");
                 sparks.AddComponent<ParticleSystem>();
-                Add<ParticleSortingLayer>(sparks, ("sortingLayerOrder", 4));
+                Host.Add<ParticleSortingLayer>(sparks, ("sortingLayerOrder", 4));
                 GameObject bird = new GameObject("bird"), model = new GameObject("model");
                 model.transform.parent = bird.transform;
                 Animator animator = model.AddComponent<Animator>();
-                Add<AnimatorStartOffset>(bird, ("newStateName", "fly"), ("offsetMin", 0.2f), ("offsetMax", 0.4f));
+                Host.Add<AnimatorStartOffset>(bird, ("newStateName", "fly"), ("offsetMin", 0.2f), ("offsetMax", 0.4f));
                 Image icon = new GameObject("icon").AddComponent<Image>();
-                Add<PulsateNotificationIcon>(icon.gameObject, ("iconImage", icon), ("pulsateSpeed", 2f));
+                Host.Add<PulsateNotificationIcon>(icon.gameObject, ("iconImage", icon), ("pulsateSpeed", 2f));
                 Host.Frames(30);
 
                 Renderer renderer = sparks.GetComponent<Renderer>();
@@ -541,8 +531,8 @@ namespace Tests
             foreach (GameObject inactive in new[] { exit, launcher, menuObject, homeObject }) inactive.SetActive(false);
             Button no = new GameObject("No").AddComponent<Button>(), go = new GameObject("Go").AddComponent<Button>();
             Animator animator = homeObject.AddComponent<Animator>();
-            HomeButton home = Add<HomeButton>(homeObject, ("animator", animator), ("button", homeObject.AddComponent<Button>()));
-            ExitMenu menu = Add<ExitMenu>(menuObject, ("exitDialog", exit), ("launcherDialog", launcher), ("homeButton", home),
+            HomeButton home = Host.Add<HomeButton>(homeObject, ("animator", animator), ("button", homeObject.AddComponent<Button>()));
+            ExitMenu menu = Host.Add<ExitMenu>(menuObject, ("exitDialog", exit), ("launcherDialog", launcher), ("homeButton", home),
                 ("defaultExitSelectable", no), ("defaultLauncherSelectable", go), ("launcherMessage", "from-game"));
             Host.Set(home, "exitMenu", menu);
             menuObject.SetActive(true);
@@ -796,7 +786,7 @@ namespace Tests
             {
                 GameObject bada = new GameObject("Bada"), voice = new GameObject("Voice");
                 voice.transform.parent = bada.transform;
-                Add<ScriptActorLink>(bada, ("actorName", "Bada"));
+                Host.Add<ScriptActorLink>(bada, ("actorName", "Bada"));
                 ActorAudioBank bank = voice.AddComponent<ActorAudioBank>();
                 IList list = Get<IList>(bank, "actorAudioList");
                 foreach (string name in new[] { "hello", "bye" })

@@ -39,15 +39,22 @@ namespace Tests
 
         public static T AddHolder<T>(GameObject go, TextAsset asset, params (string field, object value)[] fields) where T : MonoBehaviour
         {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            T holder = go.AddComponent<T>();
             ScriptBrowser browser = new ScriptBrowser();
             browser.scriptAsset = asset;
-            Set(holder, "script", browser);
-            foreach (var (field, value) in fields) Set(holder, field, value);
+            var all = new List<(string field, object value)> { ("script", browser) };
+            all.AddRange(fields);
+            return Add<T>(go, all.ToArray());
+        }
+
+        /// <summary>Adds a component with its saved fields set before its Awake, as a scene would.</summary>
+        public static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
+        {
+            bool active = go.activeSelf;
+            go.SetActive(false);
+            T component = go.AddComponent<T>();
+            foreach (var (field, value) in fields) Set(component, field, value);
             go.SetActive(active);
-            return holder;
+            return component;
         }
 
         public static ScriptComponent Run(TextAsset asset, string objectName = "holder")
@@ -55,9 +62,15 @@ namespace Tests
             return AddHolder<ScriptComponent>(new GameObject(objectName), asset);
         }
 
+        /// <summary>Sets a field as a scene's saved value would, private ones of base classes included.</summary>
         public static void Set(object target, string field, object value)
         {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo info = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (info != null) { info.SetValue(target, value); return; }
+            }
+            throw new ArgumentException(field);
         }
 
         public static void Frames(int n)

@@ -17,31 +17,11 @@ namespace Tests
         #region Scene helpers
 
         /// <summary>Adds a component with its saved fields (base classes' private ones too) set before its Awake, as a scene would.</summary>
-        private static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
-        {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            T component = go.AddComponent<T>();
-            foreach (var (field, value) in fields) SetField(component, field, value);
-            go.SetActive(active);
-            return component;
-        }
-
-        private static void SetField(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo info = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (info != null) { info.SetValue(target, value); return; }
-            }
-            throw new ArgumentException(field);
-        }
-
         private static T Spline<T>(SplineBase curve, Vector3 position = default) where T : SplineBehaviour
         {
             GameObject go = new GameObject(typeof(T).Name);
             go.transform.position = position;
-            return Add<T>(go, ("spline", curve));
+            return Host.Add<T>(go, ("spline", curve));
         }
 
         private static BoxCollider Ground(Vector3 top, Vector3 size)
@@ -138,7 +118,7 @@ namespace Tests
             using (new Host())
             {
                 CameraSpline local = Spline<CameraSpline>(new CameraCatmullRom(Wave, Wave.Select(p => Quaternion.identity).ToArray()), new Vector3(10, 0, 0));
-                SetField(local, "optimized", false);
+                Host.Set(local, "optimized", false);
                 local.transform.rotation = Quaternion.Euler(0, 90, 0);
                 local.transform.localScale = new Vector3(2, 2, 2);
                 Transform t = local.transform;
@@ -150,7 +130,7 @@ namespace Tests
                 Near(t.TransformDirection(local.Spline.EvaluateForward(0.6f)), local.EvaluateForward(0.6f));
                 Assert.Equal(0f, Quaternion.Angle(t.rotation, local.EvaluateRotation(0.6f)), 2);
 
-                SetField(local, "optimized", true);
+                Host.Set(local, "optimized", true);
                 Assert.Equal(Wave, local.Points);
                 Near(Wave[1], local.EvaluatePoint(0.25f));
             }
@@ -167,10 +147,10 @@ namespace Tests
                 try
                 {
                     LinearSpline line = Spline<LinearSpline>(new LinearCurve(Vector3.zero, new Vector3(10, 0, 0)));
-                    SplineFollower walker = Add<SplineFollower>(new GameObject("walker"), ("spline", line), ("startEnabled", true), ("speed", 0.5f));
+                    SplineFollower walker = Host.Add<SplineFollower>(new GameObject("walker"), ("spline", line), ("startEnabled", true), ("speed", 0.5f));
                     ClosedCatmullRomSpline loop = Spline<ClosedCatmullRomSpline>(new ClosedCatmullRom(Loop));
-                    SplineFollower looper = Add<SplineFollower>(new GameObject("looper"), ("spline", loop), ("startEnabled", true), ("speed", 0.5f));
-                    SplineFollower even = Add<SplineFollower>(new GameObject("even"), ("spline", loop), ("startEnabled", true), ("speed", 6f), ("constantSpeed", true));
+                    SplineFollower looper = Host.Add<SplineFollower>(new GameObject("looper"), ("spline", loop), ("startEnabled", true), ("speed", 0.5f));
+                    SplineFollower even = Host.Add<SplineFollower>(new GameObject("even"), ("spline", loop), ("startEnabled", true), ("speed", 6f), ("constantSpeed", true));
 
                     Host.Frames(60);
                     Near(new Vector3(5, 0, 0), walker.transform.position);
@@ -210,7 +190,7 @@ namespace Tests
                 Ground(Vector3.zero, new Vector3(50, 1, 50));
                 GameObject hero = new GameObject("hero");
                 NavMeshAgent agent = hero.AddComponent<NavMeshAgent>();
-                SplineFollower follower = Add<SplineFollower>(hero, ("spline", Spline<LinearSpline>(new LinearCurve(Vector3.zero, Vector3.right))), ("startEnabled", true), ("speed", 0f));
+                SplineFollower follower = Host.Add<SplineFollower>(hero, ("spline", Spline<LinearSpline>(new LinearCurve(Vector3.zero, Vector3.right))), ("startEnabled", true), ("speed", 0f));
                 GroundMover mover = hero.AddComponent<GroundMover>();
                 TransformJumper jumper = hero.AddComponent<TransformJumper>();
                 List<(Vector3, Vector3)> finished = new List<(Vector3, Vector3)>();
@@ -254,7 +234,7 @@ namespace Tests
                 capsule.height = 20f;
                 GameObject ball = new GameObject("ball");
                 ball.transform.position = new Vector3(0, 8, 0);
-                GroundMover mover = Add<GroundMover>(ball, ("bouncyness", 0.5f), ("maximumVelocity", 8f));
+                GroundMover mover = Host.Add<GroundMover>(ball, ("bouncyness", 0.5f), ("maximumVelocity", 8f));
 
                 List<float> heights = new List<float> { 8f };
                 for (int i = 0; i < 240; i++)
@@ -352,7 +332,7 @@ namespace Tests
         private static GameObject Hero()
         {
             GameObject hero = new GameObject("Hero");
-            Add<ScriptActorLink>(hero, ("actorName", "Hero"));
+            Host.Add<ScriptActorLink>(hero, ("actorName", "Hero"));
             return hero;
         }
 
@@ -471,7 +451,7 @@ namespace Tests
                     Node(3, "CytaZa.ActorEventScriptEvent", "event=1", "actor=actor:Hero", "eventName=\"OnFollowerReach\"", "onEvent=T:4") +
                     Log(4, "reach {0}", "3_argumentRaw"), path);
                 GameObject hero = Hero();
-                Add<SplineFollower>(hero, ("spline", path), ("startEnabled", true), ("speed", 2f));
+                Host.Add<SplineFollower>(hero, ("spline", path), ("startEnabled", true), ("speed", 2f));
 
                 Host.Frames(20);
                 Assert.Equal(new[] { "started" }, host.Log);
@@ -545,10 +525,10 @@ namespace Tests
             using (new Host())
             {
                 CubicBezierSpline curve = Spline<CubicBezierSpline>(new CubicBezierCurve(Vector3.zero, new Vector3(0, 0, 0.2f), new Vector3(0, 0, 1f), new Vector3(0, 0, 10)));
-                SplineFollower even = Add<SplineFollower>(new GameObject("even"), ("spline", curve), ("startEnabled", true), ("speed", 3f), ("constantSpeed", true));
-                SplineFollower uneven = Add<SplineFollower>(new GameObject("uneven"), ("spline", curve), ("startEnabled", true), ("speed", 0.3f));
+                SplineFollower even = Host.Add<SplineFollower>(new GameObject("even"), ("spline", curve), ("startEnabled", true), ("speed", 3f), ("constantSpeed", true));
+                SplineFollower uneven = Host.Add<SplineFollower>(new GameObject("uneven"), ("spline", curve), ("startEnabled", true), ("speed", 0.3f));
                 LinearSpline line = Spline<LinearSpline>(new LinearCurve(Vector3.zero, new Vector3(0, 0, 1)));
-                SplineFollower easing = Add<SplineFollower>(new GameObject("easing"), ("spline", line), ("startEnabled", true), ("speed", 0.5f), ("useAcceleration", true), ("acceleration", 1f));
+                SplineFollower easing = Host.Add<SplineFollower>(new GameObject("easing"), ("spline", line), ("startEnabled", true), ("speed", 0.5f), ("useAcceleration", true), ("acceleration", 1f));
 
                 List<float> evenSteps = new List<float>(), unevenSteps = new List<float>(), easingSteps = new List<float>();
                 for (int i = 0; i < 100; i++)
@@ -592,7 +572,7 @@ namespace Tests
                 CameraSpline camera = Spline<CameraSpline>(new CameraCatmullRom(Wave, Wave.Select(p => yaw).ToArray()));
                 SplineFollower Follower(SplineFollower.RotationModes mode, SplineBehaviour spline)
                 {
-                    SplineFollower f = Add<SplineFollower>(new GameObject(mode.ToString()), ("spline", spline), ("lookAtSpline", above), ("rotationMode", mode),
+                    SplineFollower f = Host.Add<SplineFollower>(new GameObject(mode.ToString()), ("spline", spline), ("lookAtSpline", above), ("rotationMode", mode),
                         ("rotationTime", 0.1f), ("startEnabled", true), ("speed", 0f));
                     f.SplineTime = 0.5f;
                     return f;
@@ -627,7 +607,7 @@ namespace Tests
                 body.transform.position = new Vector3(0, 2, 0);
                 Rigidbody rigidbody = body.AddComponent<Rigidbody>();
                 body.AddComponent<SphereCollider>().radius = 0.5f;
-                GroundMover mover = Add<GroundMover>(body, ("usePhysics", true));
+                GroundMover mover = Host.Add<GroundMover>(body, ("usePhysics", true));
 
                 Host.Frames(10);
                 Assert.False(mover.IsOnGround);

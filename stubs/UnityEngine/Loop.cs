@@ -581,6 +581,14 @@ namespace UnityEngine
 				}
 			}
 
+			Component component = CreateComponent(go, type);
+			if (runMessages) SyncComponent(component);
+			return component;
+		}
+
+		/// <summary>Constructs a component of the type on the GameObject (the constructor sees it as its object) and registers it.</summary>
+		private static Component CreateComponent(GameObject go, Type type)
+		{
 			Component component;
 			GameObject prev = s_ConstructingGameObject;
 			s_ConstructingGameObject = go;
@@ -599,8 +607,6 @@ namespace UnityEngine
 			component.m_GameObject = go;
 			go.m_Components.Add(component);
 			if (component is MonoBehaviour mb) s_Behaviours.Add(mb);
-
-			if (runMessages) SyncComponent(component);
 			return component;
 		}
 
@@ -1171,24 +1177,7 @@ namespace UnityEngine
 			foreach (Component c in original.m_Components)
 			{
 				if (c is Transform || c.m_Destroyed) continue;
-				Component copy;
-				GameObject prev = s_ConstructingGameObject;
-				s_ConstructingGameObject = clone;
-				try
-				{
-					copy = (Component)Activator.CreateInstance(c.GetType(), true);
-				}
-				catch (TargetInvocationException e)
-				{
-					throw e.InnerException ?? e;
-				}
-				finally
-				{
-					s_ConstructingGameObject = prev;
-				}
-				copy.m_GameObject = clone;
-				clone.m_Components.Add(copy);
-				if (copy is MonoBehaviour mb) s_Behaviours.Add(mb);
+				Component copy = CreateComponent(clone, c.GetType());
 				map[c] = copy;
 				pairs.Add((c, copy));
 			}

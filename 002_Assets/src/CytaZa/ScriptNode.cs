@@ -96,8 +96,6 @@ namespace CytaZa
         private string cachedName = null;
         private bool hasBreakpoint = false;
         private bool ignoreModifications = false;
-        private bool isModified = false;
-        private bool isInitialized = false;
         private bool hasSceneConnections = false;
 
         private InputPort[] inputPorts = null;
@@ -123,8 +121,6 @@ namespace CytaZa
         public Vector2 Position { get { return position; } }
         public bool HasBreakpoint { get { return hasBreakpoint; } set { hasBreakpoint = value; } }
         public bool ActiveBreakpoint { get { return ScriptDebugger.ActiveBreakpointNode == this; } }
-        public bool IsModified { get { return isModified; } }
-        public bool IsInitialized { get { return isInitialized; } }
         public bool HasSceneConnections { get { return hasSceneConnections; } }
         internal bool HasUnresolvedBinds { get { return lateBindings != null && lateBindings.Count > 0; } }
 
@@ -140,15 +136,6 @@ namespace CytaZa
                     cachedName = !string.IsNullOrEmpty(path) ? path.Substring(path.LastIndexOf('/') + 1) : GetType().Name;
                 }
                 return cachedName;
-            }
-        }
-
-        public string NodeDescription
-        {
-            get
-            {
-                ScriptNodeAttribute attribute = ScriptTypeRegister.GetNodeAttribute(GetType());
-                return attribute != null ? attribute.NodeDesc : null;
             }
         }
 
@@ -440,14 +427,12 @@ namespace CytaZa
         #region Lifecycle.
         internal void Initialize(bool stageInit)
         {
-            if (stageInit) isInitialized = true;
             OnInit(stageInit);
         }
 
         internal void Deinitialize(bool stageInit)
         {
             OnDeinit(stageInit);
-            if (stageInit) isInitialized = false;
         }
 
         protected virtual void OnInit(bool stage)
@@ -491,7 +476,6 @@ namespace CytaZa
         protected void SetModified()
         {
             if (ignoreModifications || stage == null || stage.IsParsing || stage.IsReadOnly) return;
-            isModified = true;
             stage.SetModified();
             if (stage.IsInsideFunction)
             {
@@ -850,8 +834,8 @@ namespace CytaZa
                 if (split <= 0) continue;
                 string key = line.Substring(0, split);
                 // The node's class comes first; a port of the node named "type" (Resources nodes) is written after it.
-                if (key == "type" && typeName == null) { typeName = ScriptUtility.UnescapeLine(line.Substring(split + 1)); continue; }
-                properties[key] = ScriptUtility.UnescapeLine(line.Substring(split + 1));
+                if (key == "type" && typeName == null) { typeName = line.Substring(split + 1); continue; }
+                properties[key] = line.Substring(split + 1);
                 keys.Add(key);
                 // The node's place comes first; a port of the node named "pos" (Camera, Rigidbody nodes...) is written after it.
                 if (key == "pos" && position == null) position = properties[key];
@@ -884,7 +868,6 @@ namespace CytaZa
             node.ignoreModifications = true;
             node.ParseProperties(stage, properties, true);
             node.ignoreModifications = false;
-            node.isModified = false;
             return node;
         }
 
@@ -1094,7 +1077,6 @@ namespace CytaZa
             }
 
             writer.WriteLine("}");
-            if (unsetModified) isModified = false;
         }
 
         private static void WriteProperty(TextWriter writer, string key, string value)

@@ -332,11 +332,6 @@ namespace CytaZa
         {
             return text.Replace("\r", "").Replace("\n", "\\n");
         }
-
-        internal static string UnescapeLine(string text)
-        {
-            return text;
-        }
         #endregion
 
         #region Variables.

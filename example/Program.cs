@@ -15,12 +15,12 @@ namespace Example
     {
         public static int Main(string[] args)
         {
-            if (args.Length < 1 || !File.Exists(args[0]))
+            int frameLimit = 600;
+            if (args.Length < 1 || !File.Exists(args[0]) || (args.Length > 1 && !int.TryParse(args[1], out frameLimit)))
             {
                 Console.Error.WriteLine("Usage: dotnet run --project example -- <script file> [frame limit]");
                 return 2;
             }
-            int frameLimit = args.Length > 1 ? int.Parse(args[1]) : 600;
 
             TextAsset asset = new TextAsset(File.ReadAllText(args[0])) { name = Path.GetFileNameWithoutExtension(args[0]) };
 
@@ -33,14 +33,16 @@ namespace Example
             typeof(ScriptComponent).GetField("script", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, browser);
             holder.SetActive(true);
 
+            // The script may outlive its holder (a level load destroys it while the script goes on in the background).
+            Script script = component.Script;
             int frames = 0;
-            while (component.Script != null && component.Script.IsActive && frames < frameLimit)
+            while (script != null && script.IsActive && frames < frameLimit)
             {
                 EngineHost.RunFrame();
                 frames++;
             }
 
-            bool finished = component.Script == null || !component.Script.IsActive;
+            bool finished = script == null || !script.IsActive;
             Console.WriteLine("[example] {0} after {1} frames ({2:0.00} s).", finished ? "Script finished" : "Frame limit reached", frames, Time.time);
             return finished ? 0 : 1;
         }

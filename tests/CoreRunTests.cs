@@ -89,6 +89,51 @@ message=""second""
         }
 
         [Fact]
+        public void TheStartFollowsItsScriptAcrossALevelLoadAndRefusesABadFrameLimit()
+        {
+            using (Host host = new Host())
+            {
+                string file = Path.Combine(Path.GetTempPath(), "CoreRunTests-" + Guid.NewGuid() + ".txt");
+                File.WriteAllText(file, Host.Asset(@"<stage index=0 name=""Main"">
+{
+type=CytaZa.StageEntrypointScriptEvent
+id=1
+onEvent=T:2
+}
+{
+type=CytaZa.PrintLogScriptAction
+id=2
+message=""before""
+onFinished=T:3
+}
+{
+type=CytaZa.ApplicationCallLoadLevelName
+id=3
+levelName=""Level2""
+asynchronous=false
+afterLoaded=T:4
+}
+{
+type=CytaZa.PrintLogScriptAction
+id=4
+message=""after""
+}
+</stage>").text);
+                try
+                {
+                    // The load destroys the holder; the script goes on in the background and the start runs it to its end.
+                    Assert.Equal(0, Example.Program.Main(new[] { file }));
+                    Assert.Equal(new[] { "before", "after" }, host.Log);
+                    Assert.Equal(2, Example.Program.Main(new[] { file, "abc" }));
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+
+        [Fact]
         public void StagesExitNavigateResetTheirVariablesAndTheScriptEndsAfterTheLast()
         {
             using (Host host = new Host())

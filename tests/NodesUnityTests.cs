@@ -781,7 +781,9 @@ namespace Tests
             new GameObject("lid").AddComponent<SphereCollider>().transform.SetParent(crate.transform, false);
             GameObject enemy = new GameObject("enemy") { tag = "Enemy" };
 
-            Run(host, Body("copy:GameObject colliders:int enemyActive:bool=true bodies:int enabled:bool=true name:string",
+            Material glass = new Material(Shader.Find("Standard")) { name = "glass", color = Color.red };
+            Texture2D map = new Texture2D(2, 2) { name = "map" };
+            Run(host, Body("copy:GameObject colliders:int enemyActive:bool=true bodies:int enabled:bool=true name:string glass:Material glassCopy:Object map:Texture2D mapCopy:Object",
                 Flow("FindGameObject;nameOrPath=\"crate\"",
                 "GameObjectInstantiate;prefab=2_result;useCustomPos=true;spawnPos=(5, 0, 0);spawnRot=(0, 0, 0, 1);newObject=O:@copy",
                 "ObjectSetName;obj=@copy;objName=\"crate2\"",
@@ -800,8 +802,10 @@ namespace Tests
                 "ComponentGetEnabled;component=15_component;enabled=O:@enabled",
                 "ObjectDontDestroyOnLoad;target=@copy",
                 "ObjectDestroy;obj=2_result",
-                "ObjectGetName;obj=@copy;resultName=O:@name")),
-                1);
+                "ObjectGetName;obj=@copy;resultName=O:@name",
+                "ObjectInstantiate;original=@glass;newObject=O:@glassCopy",
+                "ObjectInstantiate;original=@map;newObject=O:@mapCopy")),
+                1, ("glass", glass), ("map", map));
 
             GameObject copy = (GameObject)V("copy");
             Assert.Equal("crate2", V("name"));
@@ -815,6 +819,18 @@ namespace Tests
             Assert.Equal(0, counter.hits);
             Assert.Equal(false, V("enabled"));
             Assert.False(copy.GetComponent<BoxCollider>().enabled);
+            // Any Object is copied: the copies hold the originals' values and change apart from them.
+            Material glassCopy = (Material)V("glassCopy");
+            Texture2D mapCopy = (Texture2D)V("mapCopy");
+            Assert.Equal("glass(Clone)", glassCopy.name);
+            Assert.Equal(Color.red, glassCopy.color);
+            glassCopy.color = Color.blue;
+            Assert.Equal(Color.red, glass.color);
+            Assert.Equal("map(Clone)", mapCopy.name);
+            mapCopy.SetPixels(new[] { Color.black, Color.black, Color.black, Color.black });
+            Assert.Equal(2, mapCopy.width);
+            Assert.Equal(Color.black, mapCopy.GetPixel(1, 1));
+            Assert.Equal(Color.white, map.GetPixel(1, 1));
             // The destroy takes effect at the frame's end; the copy kept across loads outlives the scene.
             Assert.True(crate == null);
             SceneManager.LoadScene("Other");

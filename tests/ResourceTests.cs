@@ -154,19 +154,27 @@ namespace Tests
         }
 
         [Fact]
-        public void OnAndroidTheDatabaseIsExtractedFromTheApplicationPackage()
+        public void OnAndroidTheDatabaseAndTheLocalBundlesAreReadFromTheApplicationPackage()
         {
             using (Game game = new Game())
             {
                 string apk = Path.Combine(game.Root, "game.apk");
                 string db = Path.Combine(game.Root, "db");
                 Game.WriteDb(db, Props);
+                game.Bundles("props:oak,pine,rock");
                 using (var zip = System.IO.Compression.ZipFile.Open(apk, System.IO.Compression.ZipArchiveMode.Create))
+                {
                     System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, db, "assets/resourcedb.data");
+                    System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, Path.Combine(game.Streaming, "LocalBundles", "props"), "assets/LocalBundles/props");
+                }
                 EngineHost.Platform = RuntimePlatform.Android;
                 EngineHost.StreamingAssetsPath = "jar:" + new Uri(apk).AbsoluteUri + "!/assets";
                 game.Start();
                 Assert.Equal(7, ResourceDatabase.ResourceCount);
+
+                ResourcePrefab oak = Game.Scene<ResourcePrefab>(new GameObject("oak"), Tags("big"));
+                Host.Frames(4);
+                Assert.Equal("oak(Clone)", oak.SpawnedObject.name);
             }
         }
 

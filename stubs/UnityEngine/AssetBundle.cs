@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 
 namespace UnityEngine
@@ -39,12 +40,32 @@ namespace UnityEngine
 		/// <summary>Loads a bundle file; null (and an error logged) when the file cannot be read.</summary>
 		public static AssetBundle LoadFromFile(string path)
 		{
-			if (!File.Exists(path))
+			string text = ReadFile(path);
+			if (text == null)
 			{
 				Debug.LogError("Unable to open archive file: " + path);
 				return null;
 			}
-			return Read(Path.GetFileName(path), File.ReadAllText(path));
+			return Read(Path.GetFileName(path), text);
+		}
+
+		/// <summary>The file's text, or null when it is missing. On Android a "jar:file:///app.apk!/assets/file" path is read
+		/// from the application package, a zip archive.</summary>
+		private static string ReadFile(string path)
+		{
+			int separator = path.IndexOf("!/", StringComparison.Ordinal);
+			if (Application.platform != RuntimePlatform.Android || !path.StartsWith("jar:", StringComparison.Ordinal) || separator < 0)
+			{
+				return File.Exists(path) ? File.ReadAllText(path) : null;
+			}
+			string package = new Uri(path.Substring(4, separator - 4)).LocalPath;
+			if (!File.Exists(package)) return null;
+			using (ZipArchive archive = ZipFile.OpenRead(package))
+			{
+				ZipArchiveEntry entry = archive.GetEntry(path.Substring(separator + 2));
+				if (entry == null) return null;
+				using (StreamReader reader = new StreamReader(entry.Open())) return reader.ReadToEnd();
+			}
 		}
 
 		/// <summary>Loads a bundle file; the request completes at once, so a coroutine yielding it goes on in the next frame.</summary>

@@ -1089,7 +1089,12 @@ namespace UnityEngine
 			}
 			Object copy;
 			try { copy = (Object)Activator.CreateInstance(original.GetType(), true); }
-			catch (MissingMethodException) { throw new ArgumentException("Cannot instantiate objects of type " + original.GetType().Name); }
+			catch (MissingMethodException)
+			{
+				// no parameterless constructor (Material, Texture2D): an empty object with its own instance id, filled below
+				copy = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(original.GetType());
+				typeof(Object).GetConstructor(Type.EmptyTypes).Invoke(copy, null);
+			}
 			Cloning.CopyObject(original, copy, new Dictionary<Object, Object>());
 			copy.name = original.name + "(Clone)";
 			return copy;
@@ -1231,9 +1236,12 @@ namespace UnityEngine
 				{
 					if (engineType)
 					{
-						// the engine's own component types: copy their plain state
-						if (f.IsInitOnly || f.Name.StartsWith("m_GameObject")) continue;
-						f.SetValue(dst, f.GetValue(src));
+						// the engine's own types: copy their plain state, the copy getting its own arrays and collections
+						if ((f.IsInitOnly && f.GetValue(dst) != null) || f.Name.StartsWith("m_GameObject")) continue;
+						object value = f.GetValue(src);
+						if (value is Array arr) value = arr.Clone();
+						else if (value is IEnumerable && value.GetType().IsGenericType && value.GetType().Namespace == "System.Collections.Generic") value = Activator.CreateInstance(value.GetType(), value);
+						f.SetValue(dst, value);
 						continue;
 					}
 					if (!IsSerialized(f)) continue;

@@ -16,8 +16,8 @@ namespace Tests
     /// The language files are small ones under tests/LocalizationData/Localization, read by Resources.Load as the game reads its own.</summary>
     public class LocalizationTests
     {
-        // "مرحبا" as shown right to left: letters in reverse, each in its joined form (ra after meem takes its final form).
-        private const string Marhaba = "\u0627\uFE92\uFEA3\uFEAE\uFEE3";
+        // "مرحبا" as shown right to left: letters in reverse, each in its joined form (ra after meem and alef after beh take their final forms).
+        private const string Marhaba = "\uFE8E\uFE92\uFEA3\uFEAE\uFEE3";
 
         private static string DataFolder([CallerFilePath] string file = "")
         {
@@ -205,7 +205,7 @@ namespace Tests
 
                 // "في المستشفى الكبير": broken between words only
                 localized.SourceText = "words";
-                Assert.Equal(new[] { " \uFEF2\uFED3", " \uFEF0\uFED4\uFEB8\uFE98\uFEB4\uFEE4\uFEDF\u0627", "\uFEAE\uFEF4\uFE92\uFEDC\uFEDF\u0627" }, text.text.Split('\n'));
+                Assert.Equal(new[] { " \uFEF2\uFED3", " \uFEF0\uFED4\uFEB8\uFE98\uFEB4\uFEE4\uFEDF\uFE8D", "\uFEAE\uFEF4\uFE92\uFEDC\uFEDF\uFE8D" }, text.text.Split('\n'));
             }
         }
 

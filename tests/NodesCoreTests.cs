@@ -174,7 +174,7 @@ namespace Tests
             {
                 ScriptComponent sc = Run(host, Stage(new[] { "fmt:System.String", "joined:System.String", "sub:System.String", "idx:System.Int32", "rep:System.String",
                     "trim:System.String", "up:System.Char='a'", "ch:System.Char='a'", "made:System.String", "n:System.Int32", "ok:System.Boolean", "f:System.Single",
-                    "space:UnityEngine.Space=World", "key:UnityEngine.KeyCode=None" },
+                    "space:UnityEngine.Space=World", "key:UnityEngine.KeyCode=None", "last1:System.Int32", "last2:System.Int32" },
                     N(2, "StringFormatScriptAction", "format=\"{0}-{1:F1}\"", "argumentCount=2", "param-0=\"x\"", "param-1=2.71", "result=O:@fmt", "onFinished=T:3"),
                     N(3, "StringSplit1ScriptAction", "input=\"a,b;;c\"", "separators=[',', ';']", "count=10", "options=RemoveEmptyEntries", "onFinished=T:4"),
                     N(4, "StringJoin1ScriptAction", "separator=\"+\"", "strings=3_result", "result=O:@joined", "onFinished=T:5"),
@@ -188,9 +188,11 @@ namespace Tests
                     N(12, "IntParseScriptAction", "str=\" -42\"", "result=O:@n", "successful=O:@ok", "onFinished=T:13"),
                     N(13, "FloatParseScriptAction", "str=\"2.5e1\"", "result=O:@f", "onFinished=T:14"),
                     N(14, "EnumParseScriptAction", "enumType=type:UnityEngine.Space", "str=\"self\"", "ignoreCase=true", "result=O:@space", "onFinished=T:15"),
-                    N(15, "EnumGetScriptAction", "enumType=type:UnityEngine.KeyCode", "input=Space", "result=O:@key")));
-                Assert.Equal(new object[] { "x-2.7", "a+b+c", "world", 5, "a.b.c", "pad", 'Q', 'y', "ell", -42, true, 25f, Space.Self, KeyCode.Space },
-                    Vars(sc, "fmt joined sub idx rep trim up ch made n ok f space key"));
+                    N(15, "EnumGetScriptAction", "enumType=type:UnityEngine.KeyCode", "input=Space", "result=O:@key", "onFinished=T:16"),
+                    N(16, "StringLastIndexOf1ScriptAction", "str=\"banana\"", "searchString=\"an\"", "startIndex=5", "index=O:@last1", "onFinished=T:17"),
+                    N(17, "StringLastIndexOf2ScriptAction", "str=\"banana\"", "searchString=\"an\"", "startIndex=5", "count=4", "index=O:@last2")));
+                Assert.Equal(new object[] { "x-2.7", "a+b+c", "world", 5, "a.b.c", "pad", 'Q', 'y', "ell", -42, true, 25f, Space.Self, KeyCode.Space, 3, 3 },
+                    Vars(sc, "fmt joined sub idx rep trim up ch made n ok f space key last1 last2"));
             }
         }
 
@@ -257,7 +259,8 @@ namespace Tests
                     N(26, "SetVariableValueScriptAction", "variable=@go", "setValue=true", "onFinished=T:27"),
                     N(27, "PrintLogScriptAction", "message=\"while not\""),
                     N(13, "EvaluateDefineScriptAction", "expression=\"GAME_DEMO && !MISSING\"", "onTrue=T:14", "onFalse=T:99"),
-                    N(14, "EvaluateDefineScriptAction", "expression=\"MISSING || (SECOND && !GAME_DEMO)\"", "onTrue=T:99", "onFalse=T:15"),
+                    N(14, "EvaluateDefineScriptAction", "expression=\"MISSING || (SECOND && !GAME_DEMO)\"", "onTrue=T:99", "onFalse=T:16"),
+                    N(16, "EvaluateDefineScriptAction", "expression=\"(!SECOND && !GAME_DEMO) || !MISSING\"", "onTrue=T:15", "onFalse=T:99"),
                     N(15, "PrintLogScriptAction", "message=\"defines\""),
                     N(99, "PrintLogScriptAction", "message=\"wrong path\"")), 6);
                 System.IO.Directory.Delete(folder, true);

@@ -205,6 +205,20 @@ namespace Tests
             using (Game game = new Game())
             {
                 WithProps(game);
+                // Three resources that weigh the same (unpicked for long): the second of two picks is either of the two left, as often.
+                UnityEngine.Random.InitState(3);
+                EngineHost.DeltaTime = 40f;
+                Resource[] props = ResourceDatabase.GetResources(typeof(GameObject), new ResourceFilterRules());
+                int lastLeft = 0;
+                for (int i = 0; i < 600; i++)
+                {
+                    Host.Frames(1);
+                    Resource[] pick = ResourceDatabase.GetRandomResources(typeof(GameObject), new ResourceFilterRules(), 2, false);
+                    if (pick[1] == props.Last(r => r != pick[0])) lastLeft++;
+                }
+                Assert.InRange(lastLeft, 255, 345);
+                EngineHost.DeltaTime = 1f / 60f;
+
                 ResourcePreloader.Preload("preload", Tags("big"), null, typeof(GameObject));
                 for (int i = 0; i < 10; i++) Assert.Equal("Props/Pine", ResourceDatabase.GetRandomResource(typeof(GameObject), Tags("tree")).Path);
 
@@ -260,6 +274,13 @@ namespace Tests
                 Assert.False(ResourceDatabase.IsDownloadingDatabase);
                 Assert.Equal(7, ResourceDatabase.ResourceCount);
 
+                // An endpoint folder that is missing gives a warning and leaves the database as it is.
+                ResourceCloud.UpdateCloudConfiguration(new CloudConfiguration("Local", CloudType.LocalCloud, Path.Combine(game.Root, "nowhere")));
+                ResourceDatabase.DownloadDatabaseFromCloud();
+                Game.Until(() => !ResourceDatabase.IsDownloadingDatabase);
+                Assert.StartsWith("Warning: Unable to download the resource database from", game.Host.Log.Last());
+                Assert.Equal(7, ResourceDatabase.ResourceCount);
+
                 ResourceDatabase.ReplaceDatabase(new ResourceDatabaseInfo());
                 Assert.False(File.Exists(ResourceDatabase.DownloadedDatabasePath));
                 Assert.Equal(0, ResourceDatabase.ResourceCount);
@@ -293,16 +314,21 @@ namespace Tests
                 Host.Frames(4);
                 Assert.Contains(game.Host.Log, l => l.Contains("Unable to load the bundle art: it is neither among the local bundles nor at an external source."));
 
+                // A source whose file is missing is warned of and the next one is asked.
+                FolderSource nowhere = new FolderSource { Folder = Path.Combine(game.Root, "nowhere") };
                 FolderSource source = new FolderSource { Folder = external };
+                ResourceDatabase.RegisterExternalSource(nowhere);
                 ResourceDatabase.RegisterExternalSource(source);
                 try
                 {
                     ResourceMaterial wood = Game.Scene<ResourceMaterial>(new GameObject("wood"), Tags("wood"));
                     Game.Until(() => wood.IsDone);
                     Assert.Equal("wood", wood.GetComponent<Renderer>().sharedMaterial.name);
+                    Assert.Contains(game.Host.Log, l => l.StartsWith("Warning: Unable to download the bundle art from " + nowhere.GetBundleAddress("art")));
                 }
                 finally
                 {
+                    ResourceDatabase.UnregisterExternalSource(nowhere);
                     ResourceDatabase.UnregisterExternalSource(source);
                 }
 

@@ -120,7 +120,7 @@ namespace CytaZa {
 						}
 						else if (minIndex == indexNextTwinAnd || minIndex == indexNextTwinOr) {
 							string part = defineExpression.Substring(index, minIndex - index).Trim();
-							evalStack.Push(part);
+							if (part.Length > 0) evalStack.Push(part);
 							if (minIndex == indexNextTwinAnd) evalStack.Push("&&");
 							else evalStack.Push("||");
 							index = minIndex + 2;

@@ -128,7 +128,7 @@ namespace ResourceManager
         /// <summary>
         /// Reads the bytes at an address: an http(s) URL, a file URL or a file path.
         /// </summary>
-        internal static Task<byte[]> ReadAddressAsync(string address)
+        internal static async Task<byte[]> ReadAddressAsync(string address)
         {
             if (address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
@@ -137,7 +137,7 @@ namespace ResourceManager
                     httpClient = new HttpClient();
                 }
 
-                return httpClient.GetByteArrayAsync(address);
+                return await httpClient.GetByteArrayAsync(address);
             }
 
             if (address.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
@@ -145,7 +145,7 @@ namespace ResourceManager
                 address = new Uri(address).LocalPath;
             }
 
-            return File.ReadAllBytesAsync(address);
+            return await File.ReadAllBytesAsync(address);
         }
     }
 }

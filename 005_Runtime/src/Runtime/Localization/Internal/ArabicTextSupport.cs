@@ -17,6 +17,7 @@ namespace Localization.Internal{
 		/// </summary>
 		private static char[][] contextCharacterConfiguration={
 			new char[]{'\u0623','\uFE83','\uFE84','\uFE84'},	// أ Alif WithHamzaAbove
+			new char[]{'\u0627','\uFE8D','\uFE8E','\uFE8E'},	// ا Alif
 			new char[]{'\u0628','\uFE91','\uFE92','\uFE90'},	// ب Baa
 			new char[]{'\u062A','\uFE97','\uFE98','\uFE96'},	// ت Taa
 			new char[]{'\u062B','\uFE9B','\uFE9C','\uFE9A'},	// ث Thaa

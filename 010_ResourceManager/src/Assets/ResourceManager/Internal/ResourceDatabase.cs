@@ -1028,10 +1028,10 @@ namespace ResourceManager
                         }
 
                         Resource resource = resourceList[index];
+                        totalTimeWeight -= GetRandomSelectWeight(resource);
                         resource.OnRandomSelected();
                         resourceList.RemoveAt(index);
                         resultList.Add(resource);
-                        totalTimeWeight -= GetRandomSelectWeight(resource);
                         count--;
                     }
                     else

@@ -179,7 +179,7 @@ namespace CytaZa
 			if (!string.IsNullOrEmpty(str) && !string.IsNullOrEmpty(searchString))
 			{
 				int startIndex = this.startIndex.GetValue();
-				if (startIndex >= 0 && startIndex <= str.Length - searchString.Length)
+				if (startIndex >= 0 && startIndex < str.Length)
 				{
 					index.Value = str.LastIndexOf(searchString, startIndex);
 				}
@@ -225,7 +225,7 @@ namespace CytaZa
 			{
 				int startIndex = this.startIndex.GetValue();
 				int count = this.count.GetValue();
-				if (startIndex >= 0 && startIndex <= str.Length - searchString.Length)
+				if (startIndex >= 0 && startIndex < str.Length)
 				{
 					if (count > startIndex + 1)
 					{

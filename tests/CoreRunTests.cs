@@ -94,36 +94,14 @@ message=""second""
             using (Host host = new Host())
             {
                 string file = Path.Combine(Path.GetTempPath(), "CoreRunTests-" + Guid.NewGuid() + ".txt");
-                File.WriteAllText(file, Host.Asset(@"<stage index=0 name=""Main"">
-{
-type=CytaZa.StageEntrypointScriptEvent
-id=1
-onEvent=T:2
-}
-{
-type=CytaZa.PrintLogScriptAction
-id=2
-message=""before""
-onFinished=T:3
-}
-{
-type=CytaZa.ApplicationCallLoadLevelName
-id=3
-levelName=""Level2""
-asynchronous=false
-afterLoaded=T:4
-}
-{
-type=CytaZa.PrintLogScriptAction
-id=4
-message=""after""
-}
-</stage>").text);
+                // The log-wait-log script with a level load in place of its wait.
+                File.WriteAllText(file, Host.Asset(LogWaitLog.Replace("\r", "").Replace("PauseScriptAction\nid=3\npauseTime=0.25\nonFinished",
+                    "ApplicationCallLoadLevelName\nid=3\nlevelName=\"Level2\"\nasynchronous=false\nafterLoaded")).text);
                 try
                 {
                     // The load destroys the holder; the script goes on in the background and the start runs it to its end.
                     Assert.Equal(0, Example.Program.Main(new[] { file }));
-                    Assert.Equal(new[] { "before", "after" }, host.Log);
+                    Assert.Equal(new[] { "first", "second" }, host.Log);
                     Assert.Equal(2, Example.Program.Main(new[] { file, "abc" }));
                 }
                 finally

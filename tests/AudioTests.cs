@@ -174,6 +174,15 @@ namespace Tests
                 Assert.True(scene.Master.PlayAudioClipOnSource(b, source, "SFX", PlayMode.DiscardIfBusy));
                 Assert.True(source.isPlaying);
                 Assert.Equal(0, scene.Master.transform.childCount);
+
+                // A player the AudioMaster handed out is the caller's once played on, busy or done: it is not deleted with the AudioMaster's own.
+                AudioSource busy = scene.Master.PlayAudioClip(a, "SFX"), done = scene.Master.PlayAudioClip(b, "SFX");
+                Assert.True(scene.Master.PlayAudioClipOnSource(c, busy, "SFX", PlayMode.Override));
+                Host.Frames(40);
+                Assert.True(scene.Master.PlayAudioClipOnSource(d, done, "SFX", PlayMode.Override));
+                scene.Master.ClearAudioPlayers();
+                Host.Frames(2);
+                Assert.True(busy != null && done != null);
             }
         }
 

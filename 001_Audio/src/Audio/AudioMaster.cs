@@ -507,7 +507,7 @@ namespace Audio
                 }
                 else
                 {
-                    audioPlayer.isOwnedByAudioMaster = false;
+                    TransferOwnership(audioPlayer);
                 }
 
                 source.clip = clip;
@@ -522,7 +522,7 @@ namespace Audio
                 {
                     // queue the sound
                     audioPlayer.queuedAudio.Enqueue(new QueuedAudio(clip, mixerGroup));
-                    audioPlayer.isOwnedByAudioMaster = false;
+                    TransferOwnership(audioPlayer);
                 }
                 else
                 {
@@ -555,7 +555,7 @@ namespace Audio
                     }
                     else
                     {
-                        audioPlayer.isOwnedByAudioMaster = false;
+                        TransferOwnership(audioPlayer);
                     }
 
                     // play the clip on the AudioSource
@@ -663,7 +663,7 @@ namespace Audio
                 }
                 else
                 {
-                    audioPlayer.isOwnedByAudioMaster = false;
+                    TransferOwnership(audioPlayer);
                     player = audioPlayer;
                 }
 
@@ -694,7 +694,7 @@ namespace Audio
                 {
                     // queue the sound
                     audioPlayer.queuedAudio.Enqueue(new QueuedAudio(rules, mixerGroup));
-                    audioPlayer.isOwnedByAudioMaster = false;
+                    TransferOwnership(audioPlayer);
                 }
                 else
                 {
@@ -746,7 +746,7 @@ namespace Audio
                     }
                     else
                     {
-                        audioPlayer.isOwnedByAudioMaster = false;
+                        TransferOwnership(audioPlayer);
                         player = audioPlayer;
                     }
 
@@ -1106,15 +1106,35 @@ namespace Audio
                 audioPlayer.audioSource = source;
                 audioPlayer.isOwnedByAudioMaster = false;
 
-                audioPlayerList.Remove(audioPlayer);
+                audioPlayerList.RemoveAll(p => p.audioSource == source);
+                audioPlayer.resourceSound = source.GetComponent<ResourceSound>();
             }
 
-            audioPlayer.resourceSound = audioPlayer.gameObject.AddComponent<ResourceSound>();
+            if (audioPlayer.resourceSound == null)
+            {
+                audioPlayer.resourceSound = audioPlayer.gameObject.AddComponent<ResourceSound>();
+            }
             audioPlayer.resourceSound.enabled = false;
 
             audioPlayer.filteringRules = null;
 
             return audioPlayer;
+        }
+
+
+        /// <summary>
+        /// Transfers ownership of a playing AudioPlayer over to the one who plays on its AudioSource: AudioMaster no
+        /// longer owns it, and no longer hands it out or deletes it.
+        /// </summary>
+        ///
+        /// <param name="audioPlayer">
+        /// The AudioPlayer, as found in the list of currently playing audio.
+        /// </param>
+        void TransferOwnership(AudioPlayer audioPlayer)
+        {
+            audioPlayer.isOwnedByAudioMaster = false;
+            currentlyPlayingAudio[currentlyPlayingAudio.FindIndex(p => p.audioSource == audioPlayer.audioSource)] = audioPlayer;
+            audioPlayerList.RemoveAll(p => p.audioSource == audioPlayer.audioSource);
         }
 
 

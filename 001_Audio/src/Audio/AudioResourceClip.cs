@@ -78,11 +78,11 @@ namespace Audio
 
             if (audioMaster != null)
             {
-                if (audioClip != null)
+                if (isAsset && audioClip != null)
                 {
                     return audioMaster.PlayAudioClip(audioClip, channel, looping, fade, playExclusively) != null;
                 }
-                else if (filterRules != null)
+                else if (!isAsset && filterRules != null)
                 {
                     return audioMaster.PlayResourceSound(filterRules, channel, looping, fade, playExclusively) != null;
                 }

@@ -358,6 +358,17 @@ namespace Tests
                     Log(9, "debug"), Log(10, "release {0}", "7_result"))));
                 Host.Frames(7);
                 Assert.Equal(new[] { "a", "any", "after disabled", "release False", "all", "any" }, host.Log);
+
+                // A stage left while its execute-on-all node waits makes that node wait for all its triggers again.
+                host.Log.Clear();
+                Host.Run(Host.Asset("<library>\n" + Var("again", "System.Boolean", "false") + "</library>\n" + Stage(0, Entry("2"),
+                    Node("BoolBranch1ScriptAction", 2, "input=@again", "onTrue=T:4", "onFalse=T:3"),
+                    Log(3, "first", null, "5,6"), Log(4, "again", null, "5"),
+                    Node("PrintLogScriptAction", 5, "executeMode=ExecuteOnAll", "message=\"all\""),
+                    Node("SetVariableValueScriptAction", 6, "variable=@again", "setValue=true", "onFinished=T:7"),
+                    Node("NavigateStageScriptAction", 7, "stageIndex=0"))));
+                Host.Frames(3);
+                Assert.Equal(new[] { "first", "again" }, host.Log);
             }
         }
 

@@ -263,6 +263,7 @@ namespace CytaZa
 			hasExecutedOnce = false;
 			isDone = false;
 			waitingTriggerCompletes = 0;
+			executedTriggers = null;
 			if(callstack != null)
 			{
 				callstack.Clear();

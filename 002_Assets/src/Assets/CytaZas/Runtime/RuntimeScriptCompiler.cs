@@ -344,7 +344,10 @@ namespace CytaZa
 			{
 				if (i>0) sb.Append(separatorChar);
 				Type type = types[i];
-				sb.Append(GetTypeString(type));
+				if (type.HasElementType)
+					GetTypeArrayString(sb, new Type[] { type.GetElementType() }, separatorChar);
+				else
+					sb.Append(GetTypeString(type));
 				if (type.IsGenericType)
 				{
 					Type[] genericArgs = type.GetGenericArguments();

@@ -102,7 +102,7 @@ namespace CytaZa
 		}
 		private void CollectItemsInFolder(string path, bool includeChildren, List<T> itemList)
 		{
-			if (path != null)
+			if (!string.IsNullOrEmpty(path))
 			{
 				int index = path.IndexOf('/');
 				if (index != -1)
@@ -142,6 +142,7 @@ namespace CytaZa
 
 		public bool RemoveFolder(string path)
 		{
+			if (path != null && path.EndsWith("/")) path = path.Substring(0, path.Length - 1);
 			int index = (path != null) ? path.IndexOf('/') : -1;
 			if (index != -1)
 			{

@@ -336,6 +336,25 @@ pauseTime=-1
                 Assert.Contains("sparkles=12", written);
                 Assert.Contains("target=4_arg1", written);
                 Assert.Contains("type=CytaZa.NavigateStageScriptAction", written);
+
+                // An unknown node's output that another node reads, where its input of that name is bound to a variable, loads in a holder.
+                ScriptComponent holder = Host.Run(Host.Asset(@"<library>
+<variable name=""v"" type=System.Int32 public=1>4</variable>
+</library>
+<stage index=0 name=""Main"">
+{
+type=Game.Missing.SparkleScriptAction
+id=5
+sparkles=@v
+}
+{
+type=CytaZa.PrintLogArgScriptAction
+id=2
+message=""{0}""
+arg=5_sparkles
+}
+</stage>"));
+                Assert.True(holder.enabled);
             }
         }
     }

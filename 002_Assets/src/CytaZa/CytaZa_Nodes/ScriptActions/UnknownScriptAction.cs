@@ -86,7 +86,7 @@ namespace CytaZa
             {
                 // HACK: Fix output values data type; if the value has been passed to an input port before we knew its expected type (or an unknown action was before it)
                 // the value would be stored as object when we'd want it to be as the expected type
-                if (!expectedType.IsAssignableFrom(outputPort.OutputType) && outputPort.OutputType.IsAssignableFrom(expectedType))
+                if (expectedType != null && !expectedType.IsAssignableFrom(outputPort.OutputType) && outputPort.OutputType.IsAssignableFrom(expectedType))
                 {
                     var dynamic = outputPort as DynamicOutputPort;
                     if (dynamic != null)

@@ -88,7 +88,7 @@ namespace CytaZa
 			else if (variable != null && variable is UnknownScriptVariable)
 			{
 				UnknownScriptVariable u_variable = variable as UnknownScriptVariable;
-				u_variable.ChangeInputType(outputType);
+				u_variable.ChangeInputType(dynamicType);
 				VariableGeneral = variable;
 				return true;
 			}

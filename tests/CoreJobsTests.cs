@@ -230,14 +230,14 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                Host.Run(Host.Asset("<library>\n" + Greet + "</library>\n" + Stage(0, Entry("2"),
-                    Node("ScriptFunctionNode", 2, "function=\"Greet\"", "param-who=\"Bob\"", "param-times=3", "trigger-Greeted=T:5", "onFinished=T:3"),
+                Host.Run(Host.Asset("<library>\n" + Var("kept", "System.Object", "null") + Greet + "</library>\n" + Stage(0, Entry("2"),
+                    Node("ScriptFunctionNode", 2, "function=\"Greet\"", "param-who=\"Bob\"", "param-times=3", "trigger-Greeted=T:5", "return-said=O:@kept", "onFinished=T:3"),
                     Node("PrintLogTwoArgScriptAction", 3, "message=\"said {0} {1}\"", "arg1=2_return-said", "arg2=2_return-count", "onFinished=T:6"),
                     Log(5, "greeted"),
                     Node("ScriptFunctionNode", 6, "function=\"Stop\"", "onFinished=T:7"),
-                    Log(7, "stopped"))));
+                    Log(7, "stopped {0}", "@kept"))));
                 Host.Frames(1);
-                Assert.Equal(new[] { "hi Bob", "greeted", "said Bob 3", "stopped" }, host.Log);
+                Assert.Equal(new[] { "hi Bob", "greeted", "said Bob 3", "stopped Bob" }, host.Log);
             }
         }
 

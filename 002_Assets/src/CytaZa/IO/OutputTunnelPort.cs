@@ -40,7 +40,7 @@ namespace CytaZa
 				Variable = variable as ScriptVariable<T>;
 				return true;
 			}
-			else if (variable != null && OutputType.IsAssignableFrom(variable.InputType))
+			else if (variable != null && CanBind(variable))
 			{
 				VariableGeneral = variable;
 				return true;

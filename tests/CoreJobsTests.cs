@@ -321,7 +321,7 @@ namespace Tests
                 TextAsset asset = Host.Asset("<library>\n" + Var("speed", "System.Single", "2.5")
                     + Var("secret", "System.Int32", "3", 0)
                     + Var("focused", "System.Boolean", "true") + "</library>\n" + Stage(0,
-                    "<localvar name=\"count\" type=System.Int32 public=1>5</localvar>\n",
+                    "<localvar name=\"count\" type=System.Int32 public=1 tooltip=\"5 > 4\">5</localvar>\n",
                     Entry("2"), Log3(2, "{0} {1} {2}", "@speed", "@secret", "@count", "3"),
                     Log3(3, "{0} {1:0.00} {2}", "@Time.frameCount", "@Math.PI", "@Camera.main", "4"),
                     Node("PrintLogTwoArgScriptAction", 4, "message=\"{0:yyyy} {1}\"", "arg1=@DateTime.MaxValue", "arg2=@TimeSpan.Zero"),

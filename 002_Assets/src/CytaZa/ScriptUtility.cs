@@ -354,7 +354,7 @@ namespace CytaZa
                 if (path.Length == 0) path = null;
             }
 
-            int attributesEnd = line.IndexOf('>', nameEnd);
+            int attributesEnd = FindTagEnd(line, nameEnd + 1);
             if (attributesEnd < 0) return null;
             string attributes = line.Substring(nameEnd + 1, attributesEnd - nameEnd - 1);
             string typeName = ReadAttribute(attributes, "type");
@@ -399,6 +399,19 @@ namespace CytaZa
             writer.Write("<{0} name=\"{1}\" type={2} public={3}", tag, variable.FullPath, typeName, variable.IsPublic ? "1" : "0");
             if (!string.IsNullOrEmpty(variable.TooltipText)) writer.Write(" tooltip=\"{0}\"", Escape(variable.TooltipText));
             writer.WriteLine(">{0}</{1}>", EscapeLine(value ?? string.Empty), tag);
+        }
+
+        private static int FindTagEnd(string line, int start)
+        {
+            bool quoted = false;
+            for (int i = start; i < line.Length; i++)
+            {
+                char c = line[i];
+                if (quoted && c == '\\') i++;
+                else if (c == '"') quoted = !quoted;
+                else if (!quoted && c == '>') return i;
+            }
+            return -1;
         }
 
         private static string ReadAttribute(string attributes, string name)

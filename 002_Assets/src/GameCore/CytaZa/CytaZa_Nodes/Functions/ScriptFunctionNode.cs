@@ -208,8 +208,26 @@ namespace CytaZa
             // HACK: Try to match functions with matching names
             if (function == null || function.Library == library)
             {
+                bool wasCopy = functionIsCopy;
+                if (function != null)
+                {
+                    function.Executed -= OnFunctionExecuted;
+                    function.EventExecuted -= OnFunctionEventExecuted;
+                    if (functionIsCopy)
+                        function.Dispose();
+                }
+                functionIsCopy = false;
                 var func = Library.FindFunction(funcName);
+                if (wasCopy && func != null && func.IsParsed)
+                {
+                    func = func.CreateCopy(Stage.LinkedScript);
+                    func.Executed += OnFunctionExecuted;
+                    func.EventExecuted += OnFunctionEventExecuted;
+                    functionIsCopy = true;
+                }
                 this.function = func;
+                if (wasCopy)
+                    ResetPorts();
             }
         }
 

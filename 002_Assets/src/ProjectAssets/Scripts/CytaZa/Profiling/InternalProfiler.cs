@@ -22,6 +22,8 @@ namespace CytaZa
             availableEntries = null;
             current = null;
             maxNameLength = 0;
+
+            Initialize();
         }
 
         /// <summary>
@@ -201,7 +203,7 @@ namespace CytaZa
             TimeSpan selfTimespan = TimeSpan.FromTicks(totalSelfTicks);
 
             // Write line
-            string format = "{0,-" + (maxNameLength - tabIndex).ToString() + "} | {1:00.00000,10} | {2:00.00000,10} | {3,10} | {4,16} | {5,16} | {6,16} |";
+            string format = "{0,-" + (maxNameLength - tabIndex).ToString() + "} | {1,10:00.00000} | {2,10:00.00000} | {3,10} | {4,16} | {5,16} | {6,16} |";
             writer.Write(string.Format(format, entry.name, totalPerc, selftPerc, entry.runCount, totalTimespan, averageTimespan, selfTimespan));
             writer.Write('\n');
 

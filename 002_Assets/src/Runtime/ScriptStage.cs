@@ -1279,7 +1279,8 @@ namespace CytaZa
         public ScriptNode CreateNode(Type nodeType, Vector2 position)
         {
             ScriptNode node = CreateNode(nodeType);
-            node.SetPosition(position);
+            if (node != null)
+                node.SetPosition(position);
             return node;
         }
 
@@ -1297,7 +1298,8 @@ namespace CytaZa
         public T CreateNode<T>(Vector2 position) where T : ScriptNode
         {
             T node = CreateNode<T>();
-            node.SetPosition(position);
+            if (node != null)
+                node.SetPosition(position);
             return node;
         }
 

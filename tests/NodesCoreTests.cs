@@ -260,7 +260,9 @@ namespace Tests
                     N(27, "PrintLogScriptAction", "message=\"while not\""),
                     N(13, "EvaluateDefineScriptAction", "expression=\"GAME_DEMO && !MISSING\"", "onTrue=T:14", "onFalse=T:99"),
                     N(14, "EvaluateDefineScriptAction", "expression=\"MISSING || (SECOND && !GAME_DEMO)\"", "onTrue=T:99", "onFalse=T:16"),
-                    N(16, "EvaluateDefineScriptAction", "expression=\"(!SECOND && !GAME_DEMO) || !MISSING\"", "onTrue=T:15", "onFalse=T:99"),
+                    N(16, "EvaluateDefineScriptAction", "expression=\"(!SECOND && !GAME_DEMO) || !MISSING\"", "onTrue=T:17", "onFalse=T:99"),
+                    N(17, "EvaluateDefineScriptAction", "expression=\"MISSING && SECOND || GAME_DEMO\"", "onTrue=T:18", "onFalse=T:99"),
+                    N(18, "EvaluateDefineScriptAction", "expression=\"!(SECOND)\"", "onTrue=T:99", "onFalse=T:15"),
                     N(15, "PrintLogScriptAction", "message=\"defines\""),
                     N(99, "PrintLogScriptAction", "message=\"wrong path\"")), 6);
                 System.IO.Directory.Delete(folder, true);

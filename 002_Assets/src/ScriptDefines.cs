@@ -64,7 +64,7 @@ namespace CytaZa {
 			wasError = false;
 			if (defineExpression != null) {
 				defineExpression = defineExpression.Trim();
-				if (defineExpression.IndexOf("&&") == -1 && defineExpression.IndexOf("||") == -1) {
+				if (defineExpression.IndexOf("&&") == -1 && defineExpression.IndexOf("||") == -1 && defineExpression.IndexOf('(') == -1) {
 					return EvaluateSingleExpression(defineExpression);
 				}
 				else {
@@ -105,11 +105,12 @@ namespace CytaZa {
 								bool notOp = (indexNextOpenParenthesis > 1 && defineExpression[indexNextOpenParenthesis - 2] == '!');
 								if (notOp) evalSubExpression = !evalSubExpression;
 								if (evalSubExpression) {
-									evalStack.Push("TRUE");
+									PushOperand(evalStack, "TRUE", logErrors, out wasError);
 								}
 								else {
-									evalStack.Push("FALSE");
+									PushOperand(evalStack, "FALSE", logErrors, out wasError);
 								}
+								if (wasError) return false;
 								index = indexNextCloseParenthesis + 1;
 							}
 							else {
@@ -120,7 +121,8 @@ namespace CytaZa {
 						}
 						else if (minIndex == indexNextTwinAnd || minIndex == indexNextTwinOr) {
 							string part = defineExpression.Substring(index, minIndex - index).Trim();
-							if (part.Length > 0) evalStack.Push(part);
+							if (part.Length > 0) PushOperand(evalStack, part, logErrors, out wasError);
+							if (wasError) return false;
 							if (minIndex == indexNextTwinAnd) evalStack.Push("&&");
 							else evalStack.Push("||");
 							index = minIndex + 2;
@@ -131,7 +133,8 @@ namespace CytaZa {
 					}
 					if (index < defineExpression.Length) {
 						string remaining = defineExpression.Substring(index, defineExpression.Length - index).Trim();
-						evalStack.Push(remaining);
+						PushOperand(evalStack, remaining, logErrors, out wasError);
+						if (wasError) return false;
 					}
 					while (evalStack.Count > 0) {
 						string part = evalStack.Pop();
@@ -181,6 +184,18 @@ namespace CytaZa {
 				}
 			}
 			else return false;
+		}
+		private static void PushOperand(Stack<string> evalStack, string part, bool logErrors, out bool wasError) {
+			wasError = false;
+			if (evalStack.Count > 1 && string.Equals(evalStack.Peek(), "&&")) {
+				evalStack.Pop();
+				bool rightEval = EvaluteExpression(part, logErrors, out wasError);
+				if (wasError) return;
+				bool leftEval = EvaluteExpression(evalStack.Pop(), logErrors, out wasError);
+				if (wasError) return;
+				part = (leftEval && rightEval) ? "TRUE" : "FALSE";
+			}
+			evalStack.Push(part);
 		}
 		private static bool EvaluateSingleExpression(string defineExpression) {
 			bool notOp = defineExpression.Length > 0 && defineExpression[0] == '!';

@@ -226,7 +226,7 @@ namespace CytaZa
 			{
 				for (int c = 0; c < excludeCharacters.Length; ++c)
 				{
-					list.Remove (excludeCharacters[c]);
+					while (list.Remove (excludeCharacters[c])) { }
 				}
 			}
 

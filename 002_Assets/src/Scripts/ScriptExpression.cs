@@ -204,6 +204,10 @@ public class ScriptExpression : IErrorEvaluated {
 						dblValue = longValue;
 					}
 				} else {
+					if(error) {
+						throw new FormatException("Invalid value [" + strValue + "]");
+					}
+					
 					longValue = (long)dblValue;
 				}
 			} else {
@@ -212,8 +216,7 @@ public class ScriptExpression : IErrorEvaluated {
 				if(long.TryParse(hex, NumberStyles.AllowHexSpecifier | NumberStyles.HexNumber, CultureInfo.InvariantCulture, out longValue)) {
 					dblValue = longValue;
 				} else {
-					dblValue = 0;
-					longValue = 0;
+					throw new FormatException("Invalid value [" + strValue + "]");
 				}
 			}
 			
@@ -1023,6 +1026,9 @@ public class ScriptExpression : IErrorEvaluated {
 				if(hasNext && expression[charIndex + 1] == '=') {
 					tokens.Add(new Token(ConditionTypes.Equals));
 					charIndex++;
+				} else {
+					OnError("Invalid expression character [" + ch + "] in expression: " + expression);
+					return false;
 				}
 			} else if(ch == '!') {
 				// Used for Not Equals !=, but also for ! as logical not
@@ -1087,6 +1093,11 @@ public class ScriptExpression : IErrorEvaluated {
 		for(int i = 0; i < tokens.Count; i++) {
 			if(tokens[i].tokenType == TokenTypes.Value && (i + 1 == tokens.Count || tokens[i + 1].tokenType != TokenTypes.BracketBegin)) {
 				string val = tokens[i].tokenStr;
+				double number;
+				
+				if(val.StartsWith("0x") || double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
+					continue;
+				}
 				
 				for(int j = 0; j < s_contantNames.Length; j++) {
 					int indexOfIn = val.IndexOf(s_contantNames[j]);

@@ -220,7 +220,7 @@ public abstract class OutputPort
             tooltipSb.Append(variable.Name);
         }
         tooltip = tooltipSb.ToString();
-        tooltipFormat = String.Format("{0}\nValue: {{0}}", tooltip);
+        tooltipFormat = String.Format("{0}\nValue: {{0}}", tooltip.Replace("{", "{{").Replace("}", "}}"));
     }
 }
 }

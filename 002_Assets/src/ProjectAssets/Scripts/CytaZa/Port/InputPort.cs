@@ -346,7 +346,7 @@ namespace CytaZa
 
             // This will only alert a small change in the value itself (hence the format for value) without
             // rebuilding the entire method if only the value needs to change
-            tooltipFormat = string.Format("{0}\nValue: {{0}}", sb.ToString());
+            tooltipFormat = string.Format("{0}\nValue: {{0}}", sb.ToString().Replace("{", "{{").Replace("}", "}}"));
 
             if (this.HasDefaultValue)
             {

@@ -217,13 +217,16 @@ namespace Tests
                     N(12, "ObjToComponentScriptAction", "input=11_result", "output=O:@comp", "onFinished=T:13"),
                     N(13, "ObjToRigidbodyScriptAction", "input=11_result", "output=O:@body", "onFinished=T:14"),
                     N(14, "CastingTypeScriptAction", "input=11_result", "castType=type:UnityEngine.Component", "output=O:@cast", "onFinished=T:15"),
-                    N(15, "CastingTypeScriptAction", "input=11_result", "castType=type:UnityEngine.Collider", "output=O:@miss")));
+                    N(15, "CastingTypeScriptAction", "input=11_result", "castType=type:UnityEngine.Collider", "output=O:@miss", "onFinished=T:16"),
+                    N(16, "CastingTypeScriptAction", "input=11_result", "castType=type:UnityEngine.RectTransform", "onFinished=T:17"),
+                    N(17, "PrintLogArgScriptAction", "message=\"rect {0}\"", "arg=16_output")));
                 Assert.Equal(new object[] { 4, 2.5, true, -3, Space.Self, 32, 65, 'a', "Space" },
                     Vars(sc, "i d b floor space code ci c str"));
                 Assert.Same(sc.transform, Var(sc, "comp"));
                 Assert.Null(Var(sc, "body"));
                 Assert.Same(sc.transform, Var(sc, "cast"));
                 Assert.Null(Var(sc, "miss"));
+                Assert.Equal(new[] { "rect " }, host.Log);
             }
         }
 

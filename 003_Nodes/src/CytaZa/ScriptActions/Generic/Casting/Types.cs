@@ -38,7 +38,7 @@ namespace CytaZa
       if (val != null && ct != null)
       {
         Type t = val.GetType();
-        if (t == ct || t.IsSubclassOf(ct) || ct.IsSubclassOf(t) || ct.IsAssignableFrom(t))
+        if (t == ct || t.IsSubclassOf(ct) || ct.IsAssignableFrom(t))
         {
           output.Value = val;
         }

@@ -23,9 +23,9 @@ namespace CytaZa
 
 		protected override void OnExecuted()
 		{
-			var systemTypeInstance = type.GetValue();
+			var systemTypeInstance = type.GetValue() ?? typeof(UnityEngine.Object);
 			var objects = UnityEngine.Resources.FindObjectsOfTypeAll(systemTypeInstance);
-			var typedObjects = System.Array.CreateInstance(systemTypeInstance ?? typeof(UnityEngine.Object), objects.Length);
+			var typedObjects = System.Array.CreateInstance(systemTypeInstance, objects.Length);
 			System.Array.Copy(objects, typedObjects, objects.Length);
 			result.Value = typedObjects;
 			SetAsDone();
@@ -58,7 +58,7 @@ namespace CytaZa
 
 		protected override void OnExecuted()
 		{
-			var systemTypeInstance = type.GetValue();
+			var systemTypeInstance = type.GetValue() ?? typeof(UnityEngine.Object);
 			var pathValue = path.GetValue();
 			result.Value = UnityEngine.Resources.GetBuiltinResource(systemTypeInstance, pathValue);
 			SetAsDone();
@@ -113,7 +113,7 @@ namespace CytaZa
 		protected override void OnExecuted()
 		{
 			var pathValue = path.GetValue();
-			var systemTypeInstanceValue = systemTypeInstance.GetValue();
+			var systemTypeInstanceValue = systemTypeInstance.GetValue() ?? typeof(UnityEngine.Object);
 			result.Value = UnityEngine.Resources.Load(pathValue, systemTypeInstanceValue);
 			SetAsDone();
 		}
@@ -167,9 +167,9 @@ namespace CytaZa
 		protected override void OnExecuted()
 		{
 			var pathValue = path.GetValue();
-			var systemTypeInstanceValue = systemTypeInstance.GetValue();
+			var systemTypeInstanceValue = systemTypeInstance.GetValue() ?? typeof(UnityEngine.Object);
 			var objects = UnityEngine.Resources.LoadAll(pathValue, systemTypeInstanceValue);
-			var typedObjects = System.Array.CreateInstance(systemTypeInstanceValue ?? typeof(UnityEngine.Object), objects.Length);
+			var typedObjects = System.Array.CreateInstance(systemTypeInstanceValue, objects.Length);
 			System.Array.Copy(objects, typedObjects, objects.Length);
 			result.Value = typedObjects;
 			SetAsDone();

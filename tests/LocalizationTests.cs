@@ -215,6 +215,8 @@ namespace Tests
             Assert.Equal(" world<color=red>\u0645\u0627\u0644\u0633</color>\nline two", Loc.ConvertToRTL("<color=red>سلام</color> world\nline two"));
             Assert.Equal("!<i>\u0645\u0644\u0627\u0639</i>Hello ", Loc.ConvertToRTL("Hello <i>عالم</i>!"));
             Assert.Equal("abc def", Loc.ConvertToRTL("abc def"));
+            Assert.Equal(" 5< \u0645\u0627\u0644\u0633", Loc.ConvertToRTL("سلام < 5"));
+            Assert.Equal(" world</b>\u0645\u0627\u0644\u0633", Loc.ConvertToRTL("سلام</b> world"));
         }
 
         [Fact]

@@ -87,6 +87,7 @@ namespace Localization.Internal
 			bool endOfTagFound = tokenizer.MoveToNextOccurence(TagEndCharacter);
 			if (!endOfTagFound)
 			{
+				tokenizer.RevertToPosition(begin);
 				return null;
 			}
 			bool isEnd = false;
@@ -252,6 +253,10 @@ namespace Localization.Internal
 						rootNode.AddChild(node);
 						rootNode = node;
 					}
+					else if (rootNode.Parent == null)
+					{
+						rootNode.AddChild(tag);
+					}
 					else
 					{
 						if (rootNode.Right == null)
@@ -297,6 +302,14 @@ namespace Localization.Internal
 					if (tag != null)
 					{
 						nodes.Add(tag);
+					}
+					else
+					{
+						Text text = ParseText(tokenizer);
+						if (text != null)
+						{
+							nodes.Add(text);
+						}
 					}
 				}
 				else

@@ -217,6 +217,7 @@ namespace Tests
             Assert.Equal("abc def", Loc.ConvertToRTL("abc def"));
             Assert.Equal(" 5< \u0645\u0627\u0644\u0633", Loc.ConvertToRTL("سلام < 5"));
             Assert.Equal(" world</b>\u0645\u0627\u0644\u0633", Loc.ConvertToRTL("سلام</b> world"));
+            Assert.Equal("\n w<i><b>\u0645\u0627\u0644\u0633</b></i>", Loc.ConvertToRTL("<i><b>\nسلام</b></i> w"));
         }
 
         [Fact]

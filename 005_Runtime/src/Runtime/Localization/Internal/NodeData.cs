@@ -189,6 +189,11 @@ namespace Localization.Internal{
 					List<NodeData> new_children=((children[cc] as NodeHierarchy)).RegroupNestedNewLine();
 					children.RemoveAt(cc);
 					children.InsertRange(cc,new_children.ToArray());
+					if(new_children.Count==0){
+						cc--;
+						continue;
+					}
+					type_of_node=children[cc].GetType();
 				}
 				if(type_of_node==typeof(NewLine)){
 					List<NodeData> new_children=new List<NodeData>();

@@ -19,7 +19,6 @@ namespace Localization.Internal{
 				j=i;
 				for(;j<input.Length&&input[j]!='\n';j++){}
 				int off=j-i;
-				if(off>0)
 				if(j<input.Length&&input[j]=='\n')
 					final+=StringUtility.FlipString(input.Substring(i,off))+input[j];
 				else

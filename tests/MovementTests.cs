@@ -129,6 +129,10 @@ namespace Tests
                 Near(t.TransformVector(local.Spline.EvaluateVelocity(0.6f)), local.EvaluateVelocity(0.6f));
                 Near(t.TransformDirection(local.Spline.EvaluateForward(0.6f)), local.EvaluateForward(0.6f));
                 Assert.Equal(0f, Quaternion.Angle(t.rotation, local.EvaluateRotation(0.6f)), 2);
+                Vector3 on = local.EvaluatePoint(0.6f);
+                Near(on, local.GetClosestPoint(on + t.forward), 0.05f);
+                Near(0.6f, local.GetClosestT(on), 0.01f);
+                Near(1f, local.GetDistanceFromPoint(on + t.forward), 0.05f);
 
                 Host.Set(local, "optimized", true);
                 Assert.Equal(Wave, local.Points);

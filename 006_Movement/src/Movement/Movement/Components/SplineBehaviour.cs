@@ -472,7 +472,7 @@ namespace Movement.Components
 
             if (spline != null)
             {
-                return spline.GetClosestPoint(point, samples);
+                return optimized ? spline.GetClosestPoint(point, samples) : transform.TransformPoint(spline.GetClosestPoint(transform.InverseTransformPoint(point), samples));
             }
             else
             {
@@ -492,7 +492,7 @@ namespace Movement.Components
 
             if (spline != null)
             {
-                return spline.GetClosestT(point, samples);
+                return optimized ? spline.GetClosestT(point, samples) : spline.GetClosestT(transform.InverseTransformPoint(point), samples);
             }
             else
             {
@@ -512,7 +512,7 @@ namespace Movement.Components
 
             if (spline != null)
             {
-                return spline.GetDistanceFromPoint(point, samples);
+                return optimized ? spline.GetDistanceFromPoint(point, samples) : Vector3.Distance(point, GetClosestPoint(point, samples));
             }
             else
             {

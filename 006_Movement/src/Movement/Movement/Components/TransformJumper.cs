@@ -69,6 +69,11 @@ namespace Movement.Components
         private QuadraticBezierCurve jumpCurve;
         private bool useRotation;
         private GroundMover deactivatedGroundMover;
+        private NavMeshAgent deactivatedNavMesh;
+        private bool navMeshWasStopped;
+        private bool navMeshUpdatedPosition;
+        private bool navMeshUpdatedRotation;
+        private bool navMeshUpdatedUpAxis;
         private FinishedJumpDelegate onFinishedJumpInvoker;
         private Vector3 latestJumpStartPosition;
 
@@ -201,6 +206,15 @@ namespace Movement.Components
             var navMesh = tmpTransform.GetComponent<NavMeshAgent>();
             if (navMesh != null)
             {
+                if (deactivatedNavMesh == null)
+                {
+                    deactivatedNavMesh = navMesh;
+                    navMeshWasStopped = navMesh.isStopped;
+                    navMeshUpdatedPosition = navMesh.updatePosition;
+                    navMeshUpdatedRotation = navMesh.updateRotation;
+                    navMeshUpdatedUpAxis = navMesh.updateUpAxis;
+                }
+
                 navMesh.isStopped = true;
                 navMesh.updatePosition = false;
                 navMesh.updateRotation = false;
@@ -246,6 +260,18 @@ namespace Movement.Components
             }
 
             deactivatedGroundMover = null;
+
+            // Restore NavMeshAgent's control over our rotation and position.
+            if (deactivatedNavMesh != null)
+            {
+                deactivatedNavMesh.Warp(transform.position);
+                deactivatedNavMesh.updatePosition = navMeshUpdatedPosition;
+                deactivatedNavMesh.updateRotation = navMeshUpdatedRotation;
+                deactivatedNavMesh.updateUpAxis = navMeshUpdatedUpAxis;
+                deactivatedNavMesh.isStopped = navMeshWasStopped;
+            }
+
+            deactivatedNavMesh = null;
 
             // Fire finished invoker.
             if (onFinishedJumpInvoker != null)

@@ -177,6 +177,7 @@ namespace Movement.Components
                     if(speed >= minWalkSpeed)
                     {
                         animator.SetBool(walkBoolParameter, true);
+                        wasWalking = true;
 
                         if(speed >= minRunSpeed)
                         {

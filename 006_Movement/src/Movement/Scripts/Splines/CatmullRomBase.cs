@@ -338,7 +338,7 @@ namespace Movement.Splines
 			times[times.Length - 1] = 1;
 			float total = 0;
 			for (int i = 1; i < times.Length - 1; i++) {
-				float d = lengths[i] / totalDistance;
+				float d = lengths[i - 1] / totalDistance;
 				total += d;
 				times[i] = total;
 			}

@@ -281,6 +281,27 @@ namespace Tests
                 Assert.StartsWith("Warning: Unable to download the resource database from", game.Host.Log.Last());
                 Assert.Equal(7, ResourceDatabase.ResourceCount);
 
+                // Bundles are found by their ids in lower case, among the local ones or in the cloud, on a Turkish device too.
+                Directory.CreateDirectory(Path.Combine(game.Root, "cloud", "Standalone"));
+                File.WriteAllLines(Path.Combine(game.Root, "cloud", "Standalone", "icons"), new[] { "assets/oak.asset" });
+                ResourceCloud.UpdateCloudConfiguration(new CloudConfiguration("Local", CloudType.LocalCloud, Path.Combine(game.Root, "cloud")));
+                game.Bundles("items:pine");
+                ResourceDatabase.ReplaceDatabase(Game.Db("Icons|Props/Oak|GameObject|tree", "Items|Props/Pine|GameObject|pine"));
+                System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+                try
+                {
+                    ResourcePrefab oak = Game.Scene<ResourcePrefab>(new GameObject("oak"), Tags("tree"));
+                    ResourcePrefab pine = Game.Scene<ResourcePrefab>(new GameObject("pine"), Tags("pine"));
+                    Game.Until(() => oak.IsDone && pine.IsDone);
+                    Assert.NotNull(oak.SpawnedObject);
+                    Assert.NotNull(pine.SpawnedObject);
+                }
+                finally
+                {
+                    System.Globalization.CultureInfo.CurrentCulture = culture;
+                }
+
                 ResourceDatabase.ReplaceDatabase(new ResourceDatabaseInfo());
                 Assert.False(File.Exists(ResourceDatabase.DownloadedDatabasePath));
                 Assert.Equal(0, ResourceDatabase.ResourceCount);

@@ -38,7 +38,7 @@ namespace ResourceManager
         /// </summary>
         internal static string GetLocalBundlePath(string bundleID)
         {
-            return Application.streamingAssetsPath + "/" + LocalBundlesFolderName + "/" + bundleID.ToLower();
+            return Application.streamingAssetsPath + "/" + LocalBundlesFolderName + "/" + bundleID.ToLowerInvariant();
         }
 
         /// <summary>

@@ -111,7 +111,7 @@ namespace ResourceManager.Cloud
 
         internal static string GetBundleAddress(string bundleID)
         {
-            return GetAddress(bundleID.ToLower());
+            return GetAddress(bundleID.ToLowerInvariant());
         }
 
         private static string GetAddress(string fileName)

@@ -14,7 +14,7 @@ namespace Utils
         /// </summary>
         public static Stream CreateCompressionStream(Stream stream, CompressionLevel level)
         {
-            return new DeflateStream(stream, System.IO.Compression.CompressionLevel.SmallestSize, true);
+            return new DeflateStream(stream, System.IO.Compression.CompressionLevel.Optimal, true);
         }
 
         /// <summary>

@@ -29,6 +29,7 @@ public class FadeAudio : MonoBehaviour
 
 			if(deltavolume == fadeTo)
 			{
+				source.volume = deltavolume;
 				if(fadeTo == 0f)
 				{
 					if(delete)

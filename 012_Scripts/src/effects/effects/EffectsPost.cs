@@ -19,6 +19,6 @@ public class EffectsPost : MonoBehaviour
 	}
 	void OnRenderImage(RenderTexture source, RenderTexture destination)
 	{
-		Graphics.Blit(source, null, material);
+		Graphics.Blit(source, destination, material);
 	}
 }

@@ -230,14 +230,14 @@ namespace Tests
         {
             using (Host host = new Host())
             {
-                Host.Run(Host.Asset("<library>\n" + Greet + "</library>\n" + Stage(0, Entry("2"),
-                    Node("ScriptFunctionNode", 2, "function=\"Greet\"", "param-who=\"Bob\"", "param-times=3", "trigger-Greeted=T:5", "onFinished=T:3"),
+                Host.Run(Host.Asset("<library>\n" + Var("kept", "System.Object", "null") + Greet + "</library>\n" + Stage(0, Entry("2"),
+                    Node("ScriptFunctionNode", 2, "function=\"Greet\"", "param-who=\"Bob\"", "param-times=3", "trigger-Greeted=T:5", "return-said=O:@kept", "onFinished=T:3"),
                     Node("PrintLogTwoArgScriptAction", 3, "message=\"said {0} {1}\"", "arg1=2_return-said", "arg2=2_return-count", "onFinished=T:6"),
                     Log(5, "greeted"),
                     Node("ScriptFunctionNode", 6, "function=\"Stop\"", "onFinished=T:7"),
-                    Log(7, "stopped"))));
+                    Log(7, "stopped {0}", "@kept"))));
                 Host.Frames(1);
-                Assert.Equal(new[] { "hi Bob", "greeted", "said Bob 3", "stopped" }, host.Log);
+                Assert.Equal(new[] { "hi Bob", "greeted", "said Bob 3", "stopped Bob" }, host.Log);
             }
         }
 
@@ -321,7 +321,7 @@ namespace Tests
                 TextAsset asset = Host.Asset("<library>\n" + Var("speed", "System.Single", "2.5")
                     + Var("secret", "System.Int32", "3", 0)
                     + Var("focused", "System.Boolean", "true") + "</library>\n" + Stage(0,
-                    "<localvar name=\"count\" type=System.Int32 public=1>5</localvar>\n",
+                    "<localvar name=\"count\" type=System.Int32 public=1 tooltip=\"5 > 4\">5</localvar>\n",
                     Entry("2"), Log3(2, "{0} {1} {2}", "@speed", "@secret", "@count", "3"),
                     Log3(3, "{0} {1:0.00} {2}", "@Time.frameCount", "@Math.PI", "@Camera.main", "4"),
                     Node("PrintLogTwoArgScriptAction", 4, "message=\"{0:yyyy} {1}\"", "arg1=@DateTime.MaxValue", "arg2=@TimeSpan.Zero"),
@@ -358,6 +358,17 @@ namespace Tests
                     Log(9, "debug"), Log(10, "release {0}", "7_result"))));
                 Host.Frames(7);
                 Assert.Equal(new[] { "a", "any", "after disabled", "release False", "all", "any" }, host.Log);
+
+                // A stage left while its execute-on-all node waits makes that node wait for all its triggers again.
+                host.Log.Clear();
+                Host.Run(Host.Asset("<library>\n" + Var("again", "System.Boolean", "false") + "</library>\n" + Stage(0, Entry("2"),
+                    Node("BoolBranch1ScriptAction", 2, "input=@again", "onTrue=T:4", "onFalse=T:3"),
+                    Log(3, "first", null, "5,6"), Log(4, "again", null, "5"),
+                    Node("PrintLogScriptAction", 5, "executeMode=ExecuteOnAll", "message=\"all\""),
+                    Node("SetVariableValueScriptAction", 6, "variable=@again", "setValue=true", "onFinished=T:7"),
+                    Node("NavigateStageScriptAction", 7, "stageIndex=0"))));
+                Host.Frames(3);
+                Assert.Equal(new[] { "first", "again" }, host.Log);
             }
         }
 
@@ -373,14 +384,17 @@ namespace Tests
             using (Host host = new Host())
             {
                 ScriptExpression.RegisterFunction("twice", (ScriptExpression.DoubleFunc)(args => args[0] * 2), 1);
-                Host.Run(Host.Asset("<library>\n" + Var("b", "System.Single", "4") + "</library>\n" + Stage(0, Entry("2,4,6"),
+                Host.Run(Host.Asset("<library>\n" + Var("b", "System.Single", "4") + "</library>\n" + Stage(0, Entry("2,4,6,8,10"),
                     Calc(2, "max(A, B) * 2 + twice(C)", "1", "@b", "0.5"),
                     Calc(4, "(A + B) * C - pi * 0", "1", "2", "3"),
-                    Calc(6, "A +* (", "1", "2", "3"))));
+                    Calc(6, "A +* (", "1", "2", "3"),
+                    Calc(8, "2e2 + 0x1e - A", "1", "2", "3"),
+                    Calc(10, "A + foo", "1", "2", "3"))));
                 Assert.Contains(host.Log, l => l.StartsWith("Warning: [CytaZa] Unable to read value [\"A +* (\"] of [expression]"));
+                Assert.Contains(host.Log, l => l.StartsWith("Warning: [CytaZa] Unable to read value [\"A + foo\"] of [expression]"));
                 host.Log.Clear();
                 Host.Frames(1);
-                Assert.Equal(new[] { "= 9", "= 9" }, host.Log);
+                Assert.Equal(new[] { "= 9", "= 9", "= 229" }, host.Log);
             }
         }
 

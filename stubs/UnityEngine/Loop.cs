@@ -210,7 +210,7 @@ namespace UnityEngine
 
 		public static float time => s_InFixedStep ? (float)s_FixedTime : (float)s_Time;
 		public static double timeAsDouble => s_InFixedStep ? s_FixedTime : s_Time;
-		public static float deltaTime => s_InFixedStep ? s_FixedDeltaTime * 1f : s_DeltaTime;
+		public static float deltaTime => s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime;
 		public static float unscaledTime => (float)s_UnscaledTime;
 		public static double unscaledTimeAsDouble => s_UnscaledTime;
 		public static float unscaledDeltaTime => s_UnscaledDeltaTime;
@@ -1248,8 +1248,7 @@ namespace UnityEngine
 					f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, 0));
 				}
 			}
-			Object o = dst;
-			o.hideFlags = src.hideFlags;
+			dst.hideFlags = src.hideFlags;
 		}
 
 		private static bool IsSerialized(FieldInfo f)

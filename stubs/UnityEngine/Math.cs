@@ -861,8 +861,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				float[] a = ToArray();
-				return Det4(a);
+				return Det4(ToArray());
 			}
 		}
 

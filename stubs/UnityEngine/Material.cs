@@ -46,7 +46,7 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
-		public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : new Color(0f, 0f, 0f, 0f); }
+		public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : Color.clear; }
 		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float f; return m_Floats.TryGetValue(propertyName, out f) ? f : 0f; }
 		public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }

@@ -525,7 +525,7 @@ namespace UnityEngine
 			float w = Mathf.Clamp(q.w, -1f, 1f);
 			angle = 2f * (float)Math.Acos(w) * Mathf.Rad2Deg;
 			float s = (float)Math.Sqrt(1f - w * w);
-			if (s < 0.0001f) axis = new Vector3(1f, 0f, 0f);
+			if (s < 0.0001f) axis = Vector3.right;
 			else axis = new Vector3(q.x / s, q.y / s, q.z / s);
 		}
 

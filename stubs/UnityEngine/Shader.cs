@@ -49,6 +49,6 @@ namespace UnityEngine
 		public static void SetGlobalFloat(string name, float value) { s_GlobalFloats[PropertyToID(name)] = value; }
 		public static float GetGlobalFloat(string name) { float value; return s_GlobalFloats.TryGetValue(PropertyToID(name), out value) ? value : 0f; }
 		public static void SetGlobalColor(string name, Color value) { s_GlobalColors[PropertyToID(name)] = value; }
-		public static Color GetGlobalColor(string name) { Color value; return s_GlobalColors.TryGetValue(PropertyToID(name), out value) ? value : new Color(0f, 0f, 0f, 0f); }
+		public static Color GetGlobalColor(string name) { Color value; return s_GlobalColors.TryGetValue(PropertyToID(name), out value) ? value : Color.clear; }
 	}
 }

@@ -46,7 +46,7 @@ namespace UnityEngine
 		public int pixelWidth => (int)pixelRect.width;
 		public int pixelHeight => (int)pixelRect.height;
 
-		/// <summary>Half the view's height at distance 1 (perspective) or half its height (orthographic).</summary>
+		/// <summary>Half the view's height at the distance (perspective) or half its height (orthographic).</summary>
 		private float HalfHeight(float distance)
 		{
 			return orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;

@@ -384,17 +384,18 @@ namespace Tests
             using (Host host = new Host())
             {
                 ScriptExpression.RegisterFunction("twice", (ScriptExpression.DoubleFunc)(args => args[0] * 2), 1);
-                Host.Run(Host.Asset("<library>\n" + Var("b", "System.Single", "4") + "</library>\n" + Stage(0, Entry("2,4,6,8,10"),
+                Host.Run(Host.Asset("<library>\n" + Var("b", "System.Single", "4") + "</library>\n" + Stage(0, Entry("2,4,6,8,10,12"),
                     Calc(2, "max(A, B) * 2 + twice(C)", "1", "@b", "0.5"),
                     Calc(4, "(A + B) * C - pi * 0", "1", "2", "3"),
                     Calc(6, "A +* (", "1", "2", "3"),
                     Calc(8, "2e2 + 0x1e - A", "1", "2", "3"),
-                    Calc(10, "A + foo", "1", "2", "3"))));
+                    Calc(10, "A + foo", "1", "2", "3"),
+                    Calc(12, "0xFF - A", "1", "2", "3"))));
                 Assert.Contains(host.Log, l => l.StartsWith("Warning: [CytaZa] Unable to read value [\"A +* (\"] of [expression]"));
                 Assert.Contains(host.Log, l => l.StartsWith("Warning: [CytaZa] Unable to read value [\"A + foo\"] of [expression]"));
                 host.Log.Clear();
                 Host.Frames(1);
-                Assert.Equal(new[] { "= 9", "= 9", "= 229" }, host.Log);
+                Assert.Equal(new[] { "= 9", "= 9", "= 229", "= 254" }, host.Log);
             }
         }
 

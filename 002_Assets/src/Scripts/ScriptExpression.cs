@@ -1138,9 +1138,9 @@ public class ScriptExpression : IErrorEvaluated {
 			}
 		}
 		
-		// Handle variables that are in the beginning or end of a value
+		// Handle variables that are in the beginning or end of a value (a hex value keeps its digits)
 		for(int i = 0; i < tokens.Count; i++) {
-			if(tokens[i].tokenType == TokenTypes.Value) {
+			if(tokens[i].tokenType == TokenTypes.Value && !tokens[i].tokenStr.StartsWith("0x")) {
 				string val = tokens[i].tokenStr;
 				
 				for(int j = 0; j < val.Length; j++) {
